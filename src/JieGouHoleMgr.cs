@@ -1,0 +1,45 @@
+using DG.Tweening;
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+/// <summary>
+/// 空洞管理
+/// </summary>
+public class JieGouHoleMgr : MonoBehaviour
+{
+    private void OnMouseDown()
+    {
+        // This check has no effect, because the handler does nothing after it.
+        if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.OpenType.None)
+        {
+            return;
+        }
+    }
+
+    private void OnMouseDrag()
+    {
+        // Ignores drags over UI or while another open mode is active.
+        if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.OpenType.None)
+        {
+            return;
+        }
+
+        JieGouAddHole.OnDrag();
+    }
+
+    private void OnMouseUp()
+    {
+        JieGouAddHole.OnUp();
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        // Bounds follow this hole every frame, but only when idle; during a drag OnDrag updates
+        // them.
+        if (EnumList.mType == EnumList.OpenType.None && JieGouAddHole.ctrType == JieGouAddHole.CtrType.MOUSE_UP)
+        {
+            DragRectMgr.GetTwoBoundPos(gameObject);
+        }
+    }
+}

@@ -1,0 +1,212 @@
+using System.Collections.Generic;
+using DelegateFunc;
+using DG.Tweening;
+using GameTool;
+using script;
+using script.common;
+using script.Net;
+using script.OfflineImages.utils;
+using ScriptCommon.misc;
+using script.common.system;
+using script.widget;
+using UnityEngine;
+using UnityEngine.UI;
+using UTIL;
+using script.resource;
+
+public class ModelSelect
+{
+	public enum ModelType
+	{
+		doorWindow = 0,
+		floor = 1,
+		roof = 2,
+		cubeFace = 3
+	}
+
+	public static GameObject lastEelecObj;
+
+	private static Vector3 initSize = Vector3.one;
+
+	private static MessageInterface<MessageDef.OnYZAttribute>.MessageHandle ws;
+
+	private static MessageInterface<MessageDef.OnYZAttribute>.MessageHandle wt;
+
+	public static DelegateFunc.FllowMouse fllowMouse = DowningMoveCtr.mGetBool;
+
+	private static readonly float delayTime = 0.3f;
+
+	public static void SelcecOBJ(GameObject curSelecObj, ModelType type)
+	{
+		// While an item follows the mouse, selection changes are ignored.
+		if (fllowMouse())
+		{
+			return;
+		}
+		// Only the outline of the previous item is turned off; its component stays for reuse.
+		if ((bool)lastEelecObj && (bool)lastEelecObj.GetComponent<OpenGLOutLine>())
+		{
+			lastEelecObj.GetComponent<OpenGLOutLine>().enabled = false;
+			OverrideModelToolPlaneController.sType = OverrideModelToolPlaneController.ToolSelect.None;
+		}
+		lastEelecObj = curSelecObj;
+		if (!curSelecObj.GetComponent<OpenGLOutLine>())
+		{
+			OpenGLOutLine openGLOutLine = curSelecObj.AddComponent<OpenGLOutLine>();
+			openGLOutLine.MGLType = StrokeMgr.GLType.STROKE;
+			openGLOutLine.CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;
+		}
+		else
+		{
+			curSelecObj.GetComponent<OpenGLOutLine>().enabled = true;
+		}
+		PropertyUI(curSelecObj);
+		// The move tool is shown only for items that are not doors or windows, not draggable wall
+		// faces and not on the roof layer; roof items instead get drag points, and only in top
+		// view.
+		if (type != ModelType.doorWindow && !curSelecObj.GetComponent<TuoDongQiangMian>() && curSelecObj.layer != LayerMask.NameToLayer("Jiaju_roof"))
+		{
+			curSelecObj.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE;
+			GameToolCtr.ActiveTool(curSelecObj.transform);
+		}
+		else if (curSelecObj.layer == LayerMask.NameToLayer("Jiaju_roof") && EnumList.mType == EnumList.ViewType.Top)
+		{
+			curSelecObj.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE_RAY_INPUT_DRAGPOINT;
+		}
+		UIToolplane(curSelecObj);
+		script.OverrideModelToolPlaneController.GetSelectObj(curSelecObj);
+	}
+
+	public static void UnSelect()
+	{
+		// Nothing is closed unless an item was selected with an outline.
+		if ((bool)lastEelecObj && (bool)lastEelecObj.GetComponent<OpenGLOutLine>())
+		{
+			CommInter.OnCloseWindow(PanelName.UIEditorWall, true);
+			CommInter.OnCloseWindow(PanelName.UIProduct, true);
+			lastEelecObj.GetComponent<OpenGLOutLine>().enabled = false;
+			OverrideModelToolPlaneController.sType = OverrideModelToolPlaneController.ToolSelect.None;
+			GameToolCtr.ActiveTool(null);
+			UIToolplane(null);
+			OverrideModelToolPlaneController.SetNull();
+			MBaseEvent.Instane.mVisibleCtr(MEventType.EngineType.NONE, false);
+		}
+	}
+
+	private static void PropertyUI(GameObject selectObj)
+	{
+		if (!selectObj.CompareTag("model"))
+		{
+			return;
+		}
+		if (!selectObj.GetComponent<ComebinMesheDemo>())
+		{
+			selectObj.AddComponent<ComebinMesheDemo>();
+		}
+		// Sizes are in thousandths of a world unit; the allowed ranges are half to double the
+		// width and half to one and a half the depth and height, e.g. width 800 gives 400 to 1600.
+		initSize = GetSize(selectObj.transform);
+		MessageDef.OnYZAttribute yza = new MessageDef.OnYZAttribute
+		{
+			width = (int)Mathf.Round(initSize.x),
+			depth = (int)Mathf.Round(initSize.z),
+			hight = (int)Mathf.Round(initSize.y),
+			angle = (int)Mathf.Round(selectObj.transform.eulerAngles.y),
+			offground = (int)Mathf.Round(selectObj.transform.position.y * 1000f),
+			arg_width = new Vector2(initSize.x * 0.5f, initSize.x * 2f),
+			arg_depth = new Vector2(initSize.z * 0.5f, initSize.z * 1.5f),
+			arg_hight = new Vector2(initSize.y * 0.5f, initSize.y * 1.5f),
+			arg_offground = new Vector2(0f, DHConfig.wallHeight * 1000f - initSize.y)
+		};
+		// Removing before adding keeps exactly one subscription however often an item is picked.
+		MessageInterface<MessageDef.OnYZAttribute>.msgHandler -= OnYZAttributeArg;
+		MessageInterface<MessageDef.OnYZAttribute>.msgHandler += OnYZAttributeArg;
+		CommInter.OnOpenWindow(PanelName.UIProduct, new UIProductData(string.Empty, yza), true, null, UIManager.UITrasType.DefUI);
+		MessageInterface<MessageDef.IsModel>.Dispatch(new MessageDef.IsModel
+		{
+			arg_obj = selectObj
+		});
+	}
+
+	private static void OnYZAttributeArg(MessageDef.OnYZAttribute arg)
+	{
+		Vector3 position = lastEelecObj.transform.position;
+		Vector3 eulerAngles = lastEelecObj.transform.eulerAngles;
+		// Scale is the requested size over the size measured at selection, so a 1200 wide item set
+		// to 600 gets x scale 0.5; this assumes scale was 1 when initSize was taken.
+		lastEelecObj.transform.localScale = new Vector3(arg.width / initSize.x, arg.hight / initSize.y, arg.depth / initSize.z);
+		// The panel's off-ground value is in thousandths of a world unit, so 250 puts the item at
+		// y = 0.25.
+		lastEelecObj.transform.position = new Vector3(position.x, (float)arg.offground / 1000f, position.z);
+		lastEelecObj.transform.eulerAngles = new Vector3(eulerAngles.x, arg.angle, eulerAngles.z);
+	}
+
+	private static Vector3 GetSize(Transform trans)
+	{
+		// Width is measured along the collider's local x edge and depth along its local z edge,
+		// both mapped through the transform so rotation and scale count; height comes from the
+		// world bounds.
+		Vector3 vector = trans.GetComponent<BoxCollider>().size / 2f;
+		Vector3 vector2 = trans.GetComponent<BoxCollider>().center;
+		Vector3 position = new Vector3(vector2.x - vector.x, vector2.y, vector2.z + vector.z);
+		Vector3 position2 = new Vector3(vector2.x + vector.x, vector2.y, vector2.z + vector.z);
+		Vector3 position3 = new Vector3(vector2.x - vector.x, vector2.y, vector2.z + vector.z);
+		Vector3 position4 = new Vector3(vector2.x - vector.x, vector2.y, vector2.z - vector.z);
+		return new Vector3(Vector3.Distance(trans.TransformPoint(position), trans.TransformPoint(position2)), trans.GetComponent<BoxCollider>().bounds.size.y, Vector3.Distance(trans.TransformPoint(position3), trans.TransformPoint(position4))) * 1000f;
+	}
+
+	public static void UIToolplane(GameObject m_SetleObj = null)
+	{
+		GameObject gameObject = CommonUtils.SetProductTool();
+		RectTransform component = gameObject.GetComponent<RectTransform>();
+		if ((bool)m_SetleObj)
+		{
+			gameObject.SetActive(true);
+			gameObject.GetComponent<UIProductTool>();
+			// The bar slides to a point 1/2.5 of the parent height below centre when shown, and a
+			// full parent height down when hidden.
+			component.DOLocalMoveY(0f - gameObject.transform.parent.GetComponent<RectTransform>().rect.height / 2.5f, delayTime);
+			MessageInterface<MessageDef.IsModel>.Dispatch(new MessageDef.IsModel
+			{
+				arg_obj = m_SetleObj
+			});
+			// Items whose layer is one of these codes cannot be copied, rotated or deleted; every
+			// other item re-enables all buttons, since the bar is shared between selections.
+			switch (m_SetleObj.GetComponent<ModelInfo>().info.json["layer"].ToString())
+			{
+			case "41":
+			case "42":
+			case "43":
+			case "51":
+			case "52":
+			case "53":
+				gameObject.transform.Find("Copy").GetComponent<Button>().interactable = false;
+				gameObject.transform.Find("XuanZhuan").GetComponent<Button>().interactable = false;
+				gameObject.transform.Find("Del").GetComponent<Button>().interactable = false;
+				break;
+			default:
+				{
+					for (int i = 0; i < gameObject.transform.childCount; i++)
+					{
+						gameObject.transform.GetChild(i).GetComponent<Button>().interactable = true;
+					}
+					break;
+				}
+			}
+		}
+		else if (gameObject.activeSelf)
+		{
+			OverrideModelToolPlaneController.sType = OverrideModelToolPlaneController.ToolSelect.None;
+			component.DOLocalMoveY(0f - gameObject.transform.parent.GetComponent<RectTransform>().rect.height, delayTime);
+			// The bar is deactivated only after the slide-out tween of the same length has
+			// finished.
+			SystemEvt.StartCoroutineAction(CloseUI(gameObject));
+		}
+	}
+
+	private static System.Collections.IEnumerator CloseUI(GameObject m_obj)
+	{
+		yield return new WaitForSeconds(delayTime);
+		m_obj.SetActive(false);
+	}
+}
