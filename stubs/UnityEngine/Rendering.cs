@@ -1,0 +1,1329 @@
+// Stand-in for the Unity engine (UnityEngine): meshes, materials, textures, renderers, GL and cameras.
+// Nothing is drawn: cameras project and run their render callbacks, GL counts what is drawn, textures keep
+// real pixels (PNG/JPEG through StbImageSharp and StbImageWriteSharp) and rendered pixels are blank.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+
+namespace UnityEngine.Rendering
+{
+    public enum BlendMode
+    {
+        Zero = 0,
+        One = 1,
+        DstColor = 2,
+        SrcColor = 3,
+        OneMinusDstColor = 4,
+        SrcAlpha = 5,
+        OneMinusSrcColor = 6,
+        DstAlpha = 7,
+        OneMinusDstAlpha = 8,
+        SrcAlphaSaturate = 9,
+        OneMinusSrcAlpha = 10
+    }
+
+    public enum ShadowCastingMode
+    {
+        Off,
+        On,
+        TwoSided,
+        ShadowsOnly
+    }
+}
+
+namespace UnityEngine
+{
+    public sealed class Shader : Object
+    {
+        private static readonly Dictionary<string, Shader> s_shaders = new Dictionary<string, Shader>();
+
+        public static Shader Find(string name)
+        {
+            if (!s_shaders.TryGetValue(name, out var shader))
+                s_shaders[name] = shader = new Shader { name = name };
+            return shader;
+        }
+
+        public static int PropertyToID(string name)
+        {
+            return name.GetHashCode();
+        }
+    }
+
+    public class Material : Object
+    {
+        private Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
+        private Dictionary<string, float> m_floats = new Dictionary<string, float>();
+        private Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
+        private Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
+        private Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
+        private HashSet<string> m_keywords = new HashSet<string>();
+        internal Renderer m_owner;
+
+        public Material(Shader shader)
+        {
+            this.shader = shader;
+            name = shader != null ? shader.name : "";
+            m_colors["_Color"] = Color.white;
+        }
+
+        public Material(Material source)
+        {
+            CopyFrom(source);
+            name = source.name;
+        }
+
+        private static Material s_default;
+
+        internal static Material Default
+        {
+            get { return s_default ?? (s_default = new Material(Shader.Find("Standard")) { name = "Default-Material" }); }
+        }
+
+        private void CopyFrom(Material source)
+        {
+            shader = source.shader;
+            m_colors = new Dictionary<string, Color>(source.m_colors);
+            m_floats = new Dictionary<string, float>(source.m_floats);
+            m_textures = new Dictionary<string, Texture>(source.m_textures);
+            m_scales = new Dictionary<string, Vector2>(source.m_scales);
+            m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
+            m_keywords = new HashSet<string>(source.m_keywords);
+            renderQueue = source.renderQueue;
+        }
+
+        internal override Object CloneAsset()
+        {
+            var copy = new Material(this);
+            return copy;
+        }
+
+        public Shader shader { get; set; }
+
+        public int renderQueue { get; set; } = 2000;
+
+        public Color color
+        {
+            get { return GetColor("_Color"); }
+            set { SetColor("_Color", value); }
+        }
+
+        public Texture mainTexture
+        {
+            get { return GetTexture("_MainTex"); }
+            set { SetTexture("_MainTex", value); }
+        }
+
+        public Vector2 mainTextureScale
+        {
+            get { return GetTextureScale("_MainTex"); }
+            set { SetTextureScale("_MainTex", value); }
+        }
+
+        public Vector2 mainTextureOffset
+        {
+            get { return GetTextureOffset("_MainTex"); }
+            set { SetTextureOffset("_MainTex", value); }
+        }
+
+        public string[] shaderKeywords
+        {
+            get { return m_keywords.ToArray(); }
+            set { m_keywords = new HashSet<string>(value ?? new string[0]); }
+        }
+
+        public bool HasProperty(string name)
+        {
+            return true;
+        }
+
+        public void SetColor(string name, Color value)
+        {
+            m_colors[name] = value;
+        }
+
+        public Color GetColor(string name)
+        {
+            return m_colors.TryGetValue(name, out var c) ? c : Color.white;
+        }
+
+        public void SetFloat(string name, float value)
+        {
+            m_floats[name] = value;
+        }
+
+        public float GetFloat(string name)
+        {
+            return m_floats.TryGetValue(name, out var f) ? f : 0f;
+        }
+
+        public void SetInt(string name, int value)
+        {
+            m_floats[name] = value;
+        }
+
+        public int GetInt(string name)
+        {
+            return (int)GetFloat(name);
+        }
+
+        public void SetVector(string name, Vector4 value)
+        {
+            m_colors[name] = value;
+        }
+
+        public Vector4 GetVector(string name)
+        {
+            return GetColor(name);
+        }
+
+        public void SetTexture(string name, Texture value)
+        {
+            m_textures[name] = value;
+        }
+
+        public Texture GetTexture(string name)
+        {
+            return m_textures.TryGetValue(name, out var t) && !IsNull(t) ? t : null;
+        }
+
+        public void SetTextureScale(string name, Vector2 value)
+        {
+            m_scales[name] = value;
+        }
+
+        public Vector2 GetTextureScale(string name)
+        {
+            return m_scales.TryGetValue(name, out var v) ? v : Vector2.one;
+        }
+
+        public void SetTextureOffset(string name, Vector2 value)
+        {
+            m_offsets[name] = value;
+        }
+
+        public Vector2 GetTextureOffset(string name)
+        {
+            return m_offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
+        }
+
+        public void EnableKeyword(string keyword)
+        {
+            m_keywords.Add(keyword);
+        }
+
+        public void DisableKeyword(string keyword)
+        {
+            m_keywords.Remove(keyword);
+        }
+
+        public bool IsKeywordEnabled(string keyword)
+        {
+            return m_keywords.Contains(keyword);
+        }
+
+        public void SetOverrideTag(string tag, string val)
+        {
+        }
+
+        public bool SetPass(int pass)
+        {
+            return true;
+        }
+
+        public void CopyPropertiesFromMaterial(Material mat)
+        {
+            CopyFrom(mat);
+        }
+    }
+
+    public enum TextureFormat
+    {
+        Alpha8 = 1,
+        ARGB4444 = 2,
+        RGB24 = 3,
+        RGBA32 = 4,
+        ARGB32 = 5,
+        RGB565 = 7,
+        DXT1 = 10,
+        DXT5 = 12,
+        BGRA32 = 14
+    }
+
+    public enum FilterMode
+    {
+        Point,
+        Bilinear,
+        Trilinear
+    }
+
+    public enum TextureWrapMode
+    {
+        Repeat,
+        Clamp,
+        Mirror,
+        MirrorOnce
+    }
+
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public TextureWrapMode wrapMode { get; set; }
+        public int anisoLevel { get; set; } = 1;
+        public float mipMapBias { get; set; }
+    }
+
+    /// <summary>A texture with real RGBA pixels, rows bottom to top as in Unity.</summary>
+    public sealed class Texture2D : Texture
+    {
+        private Color32[] m_pixels;
+
+        public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true)
+        {
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
+        {
+            format = textureFormat;
+            Allocate(width, height);
+        }
+
+        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain)
+        {
+        }
+
+        public TextureFormat format { get; private set; }
+
+        public int mipmapCount
+        {
+            get { return 1; }
+        }
+
+        public bool isReadable
+        {
+            get { return true; }
+        }
+
+        private void Allocate(int w, int h)
+        {
+            width = w;
+            height = h;
+            m_pixels = new Color32[Math.Max(0, w * h)];
+            for (int i = 0; i < m_pixels.Length; i++)
+                m_pixels[i] = new Color32(205, 205, 205, 255);
+        }
+
+        internal override Object CloneAsset()
+        {
+            var copy = (Texture2D)base.CloneAsset();
+            copy.m_pixels = (Color32[])m_pixels.Clone();
+            return copy;
+        }
+
+        public static Texture2D whiteTexture
+        {
+            get { return Solid(Color.white); }
+        }
+
+        public static Texture2D blackTexture
+        {
+            get { return Solid(Color.black); }
+        }
+
+        private static Texture2D Solid(Color c)
+        {
+            var t = new Texture2D(4, 4);
+            t.SetPixels32(Enumerable.Repeat((Color32)c, 16).ToArray());
+            return t;
+        }
+
+        public Color GetPixel(int x, int y)
+        {
+            x = Mathf.Clamp(x, 0, width - 1);
+            y = Mathf.Clamp(y, 0, height - 1);
+            return m_pixels[y * width + x];
+        }
+
+        public Color GetPixelBilinear(float u, float v)
+        {
+            return GetPixel((int)(u * width), (int)(v * height));
+        }
+
+        public void SetPixel(int x, int y, Color color)
+        {
+            if (x >= 0 && y >= 0 && x < width && y < height)
+                m_pixels[y * width + x] = color;
+        }
+
+        public Color[] GetPixels()
+        {
+            return m_pixels.Select(p => (Color)p).ToArray();
+        }
+
+        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
+        {
+            var result = new Color[blockWidth * blockHeight];
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
+            return result;
+        }
+
+        public void SetPixels(Color[] colors)
+        {
+            SetPixels(0, 0, width, height, colors);
+        }
+
+        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
+        {
+            for (int j = 0; j < blockHeight; j++)
+                for (int i = 0; i < blockWidth; i++)
+                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+        }
+
+        public Color32[] GetPixels32()
+        {
+            return (Color32[])m_pixels.Clone();
+        }
+
+        public void SetPixels32(Color32[] colors)
+        {
+            Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
+        }
+
+        public void Apply()
+        {
+        }
+
+        public void Apply(bool updateMipmaps)
+        {
+        }
+
+        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
+        {
+        }
+
+        public bool Resize(int width, int height)
+        {
+            Allocate(width, height);
+            return true;
+        }
+
+        /// <summary>Rendered pixels are not drawn here: what is read is blank.</summary>
+        public void ReadPixels(Rect source, int destX, int destY)
+        {
+            for (int y = 0; y < (int)source.height; y++)
+                for (int x = 0; x < (int)source.width; x++)
+                    SetPixel(destX + x, destY + y, new Color(0, 0, 0, 0));
+        }
+
+        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+        {
+            ReadPixels(source, destX, destY);
+        }
+
+        public bool LoadImage(byte[] data)
+        {
+            try
+            {
+                var image = StbImageSharp.ImageResult.FromMemory(data, StbImageSharp.ColorComponents.RedGreenBlueAlpha);
+                Allocate(image.Width, image.Height);
+                for (int y = 0; y < image.Height; y++)
+                {
+                    int row = (image.Height - 1 - y) * image.Width * 4;
+                    for (int x = 0; x < image.Width; x++)
+                    {
+                        int i = row + x * 4;
+                        m_pixels[y * width + x] = new Color32(image.Data[i], image.Data[i + 1], image.Data[i + 2], image.Data[i + 3]);
+                    }
+                }
+                return true;
+            }
+            catch (Exception)
+            {
+                Allocate(8, 8);
+                for (int i = 0; i < m_pixels.Length; i++)
+                    m_pixels[i] = new Color32(255, 0, 255, 255);
+                return false;
+            }
+        }
+
+        internal byte[] TopDownRgba()
+        {
+            var data = new byte[width * height * 4];
+            for (int y = 0; y < height; y++)
+            {
+                for (int x = 0; x < width; x++)
+                {
+                    var p = m_pixels[y * width + x];
+                    int i = ((height - 1 - y) * width + x) * 4;
+                    data[i] = p.r;
+                    data[i + 1] = p.g;
+                    data[i + 2] = p.b;
+                    data[i + 3] = p.a;
+                }
+            }
+            return data;
+        }
+    }
+
+    public static class ImageConversion
+    {
+        public static byte[] EncodeToPNG(this Texture2D tex)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new StbImageWriteSharp.ImageWriter().WritePng(tex.TopDownRgba(), tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream);
+                return stream.ToArray();
+            }
+        }
+
+        public static byte[] EncodeToJPG(this Texture2D tex)
+        {
+            return EncodeToJPG(tex, 75);
+        }
+
+        public static byte[] EncodeToJPG(this Texture2D tex, int quality)
+        {
+            using (var stream = new MemoryStream())
+            {
+                new StbImageWriteSharp.ImageWriter().WriteJpg(tex.TopDownRgba(), tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
+                return stream.ToArray();
+            }
+        }
+
+        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
+        {
+            return tex.LoadImage(data);
+        }
+    }
+
+    public enum RenderTextureFormat
+    {
+        ARGB32 = 0,
+        Depth = 1,
+        Default = 7
+    }
+
+    public sealed class RenderTexture : Texture
+    {
+        public static RenderTexture active { get; set; }
+
+        public RenderTexture(int width, int height, int depth)
+        {
+            this.width = width;
+            this.height = height;
+            this.depth = depth;
+        }
+
+        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
+        {
+        }
+
+        public int depth { get; set; }
+
+        public int antiAliasing { get; set; } = 1;
+
+        public bool Create()
+        {
+            return true;
+        }
+
+        public void Release()
+        {
+        }
+
+        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
+        {
+            return new RenderTexture(width, height, depthBuffer);
+        }
+
+        public static void ReleaseTemporary(RenderTexture temp)
+        {
+        }
+    }
+
+    public sealed class Sprite : Object
+    {
+        public Texture2D texture { get; private set; }
+        public Rect rect { get; private set; }
+
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
+        {
+            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
+        }
+    }
+
+    /// <summary>A mesh keeps its arrays and computes bounds, normals and tangents.</summary>
+    public sealed class Mesh : Object
+    {
+        private Vector3[] m_vertices = new Vector3[0];
+        private Vector3[] m_normals = new Vector3[0];
+        private Vector4[] m_tangents = new Vector4[0];
+        private Vector2[] m_uv = new Vector2[0];
+        private Vector2[] m_uv2 = new Vector2[0];
+        private Color[] m_colors = new Color[0];
+        private List<int[]> m_submeshes = new List<int[]> { new int[0] };
+        internal MeshFilter m_owner;
+
+        public Mesh()
+        {
+            name = "";
+        }
+
+        internal override Object CloneAsset()
+        {
+            var copy = new Mesh
+            {
+                m_vertices = (Vector3[])m_vertices.Clone(),
+                m_normals = (Vector3[])m_normals.Clone(),
+                m_tangents = (Vector4[])m_tangents.Clone(),
+                m_uv = (Vector2[])m_uv.Clone(),
+                m_uv2 = (Vector2[])m_uv2.Clone(),
+                m_colors = (Color[])m_colors.Clone(),
+                m_submeshes = m_submeshes.Select(s => (int[])s.Clone()).ToList(),
+                bounds = bounds
+            };
+            return copy;
+        }
+
+        public Vector3[] vertices
+        {
+            get { return (Vector3[])m_vertices.Clone(); }
+            set
+            {
+                m_vertices = (Vector3[])(value ?? new Vector3[0]).Clone();
+                RecalculateBounds();
+            }
+        }
+
+        public int vertexCount
+        {
+            get { return m_vertices.Length; }
+        }
+
+        public Vector3[] normals
+        {
+            get { return (Vector3[])m_normals.Clone(); }
+            set { m_normals = (Vector3[])(value ?? new Vector3[0]).Clone(); }
+        }
+
+        public Vector4[] tangents
+        {
+            get { return (Vector4[])m_tangents.Clone(); }
+            set { m_tangents = (Vector4[])(value ?? new Vector4[0]).Clone(); }
+        }
+
+        public Vector2[] uv
+        {
+            get { return (Vector2[])m_uv.Clone(); }
+            set { m_uv = (Vector2[])(value ?? new Vector2[0]).Clone(); }
+        }
+
+        public Vector2[] uv2
+        {
+            get { return (Vector2[])m_uv2.Clone(); }
+            set { m_uv2 = (Vector2[])(value ?? new Vector2[0]).Clone(); }
+        }
+
+        public Color[] colors
+        {
+            get { return (Color[])m_colors.Clone(); }
+            set { m_colors = (Color[])(value ?? new Color[0]).Clone(); }
+        }
+
+        public Color32[] colors32
+        {
+            get { return m_colors.Select(c => (Color32)c).ToArray(); }
+            set { m_colors = (value ?? new Color32[0]).Select(c => (Color)c).ToArray(); }
+        }
+
+        public int[] triangles
+        {
+            get { return m_submeshes.SelectMany(s => s).ToArray(); }
+            set
+            {
+                m_submeshes = new List<int[]> { (int[])(value ?? new int[0]).Clone() };
+                RecalculateBounds();
+            }
+        }
+
+        public int subMeshCount
+        {
+            get { return m_submeshes.Count; }
+            set
+            {
+                while (m_submeshes.Count < value)
+                    m_submeshes.Add(new int[0]);
+                while (m_submeshes.Count > value && m_submeshes.Count > 1)
+                    m_submeshes.RemoveAt(m_submeshes.Count - 1);
+            }
+        }
+
+        public Bounds bounds { get; set; }
+
+        public void SetTriangles(int[] triangles, int submesh)
+        {
+            subMeshCount = Math.Max(subMeshCount, submesh + 1);
+            m_submeshes[submesh] = (int[])triangles.Clone();
+            RecalculateBounds();
+        }
+
+        public void SetTriangles(List<int> triangles, int submesh)
+        {
+            SetTriangles(triangles.ToArray(), submesh);
+        }
+
+        public int[] GetTriangles(int submesh)
+        {
+            return (int[])m_submeshes[submesh].Clone();
+        }
+
+        public void SetVertices(List<Vector3> inVertices)
+        {
+            vertices = inVertices.ToArray();
+        }
+
+        public void SetUVs(int channel, List<Vector2> uvs)
+        {
+            if (channel == 0)
+                uv = uvs.ToArray();
+            else
+                uv2 = uvs.ToArray();
+        }
+
+        public void SetNormals(List<Vector3> inNormals)
+        {
+            normals = inNormals.ToArray();
+        }
+
+        public void Clear()
+        {
+            Clear(true);
+        }
+
+        public void Clear(bool keepVertexLayout)
+        {
+            m_vertices = new Vector3[0];
+            m_normals = new Vector3[0];
+            m_tangents = new Vector4[0];
+            m_uv = new Vector2[0];
+            m_uv2 = new Vector2[0];
+            m_colors = new Color[0];
+            m_submeshes = new List<int[]> { new int[0] };
+            bounds = new Bounds();
+        }
+
+        public void MarkDynamic()
+        {
+        }
+
+        public void UploadMeshData(bool markNoLongerReadable)
+        {
+        }
+
+        public void Optimize()
+        {
+        }
+
+        public void RecalculateBounds()
+        {
+            if (m_vertices.Length == 0)
+            {
+                bounds = new Bounds();
+                return;
+            }
+            var b = new Bounds(m_vertices[0], Vector3.zero);
+            foreach (var v in m_vertices)
+                b.Encapsulate(v);
+            bounds = b;
+        }
+
+        public void RecalculateNormals()
+        {
+            var n = new Vector3[m_vertices.Length];
+            foreach (var tris in m_submeshes)
+            {
+                for (int i = 0; i + 2 < tris.Length; i += 3)
+                {
+                    int a = tris[i], b = tris[i + 1], c = tris[i + 2];
+                    if (a >= n.Length || b >= n.Length || c >= n.Length)
+                        continue;
+                    var face = Vector3.Cross(m_vertices[b] - m_vertices[a], m_vertices[c] - m_vertices[a]);
+                    n[a] += face;
+                    n[b] += face;
+                    n[c] += face;
+                }
+            }
+            for (int i = 0; i < n.Length; i++)
+                n[i] = n[i].normalized;
+            m_normals = n;
+        }
+
+        public void RecalculateTangents()
+        {
+            var t = new Vector4[m_vertices.Length];
+            for (int i = 0; i < t.Length; i++)
+            {
+                var normal = i < m_normals.Length ? m_normals[i] : Vector3.up;
+                var tangent = Vector3.Cross(normal, Vector3.forward);
+                if (tangent.sqrMagnitude < 1e-6f)
+                    tangent = Vector3.Cross(normal, Vector3.up);
+                tangent = tangent.normalized;
+                t[i] = new Vector4(tangent.x, tangent.y, tangent.z, 1f);
+            }
+            m_tangents = t;
+        }
+
+        /// <summary>The engine's built-in primitive meshes (cube, quad, plane, sphere, cylinder, capsule).</summary>
+        internal static Mesh Primitive(PrimitiveType type)
+        {
+            var mesh = new Mesh { name = type.ToString() };
+            var v = new List<Vector3>();
+            var uv = new List<Vector2>();
+            var t = new List<int>();
+            switch (type)
+            {
+                case PrimitiveType.Cube:
+                    var faces = new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back };
+                    foreach (var n in faces)
+                    {
+                        var u = Mathf.Abs(n.y) > 0.5f ? Vector3.right : Vector3.up;
+                        var w = Vector3.Cross(n, u);
+                        int start = v.Count;
+                        v.Add((n - u - w) * 0.5f);
+                        v.Add((n + u - w) * 0.5f);
+                        v.Add((n + u + w) * 0.5f);
+                        v.Add((n - u + w) * 0.5f);
+                        uv.AddRange(new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(1, 1), new Vector2(0, 1) });
+                        AddQuad(v, t, start, n);
+                    }
+                    break;
+                case PrimitiveType.Quad:
+                    v.AddRange(new[] { new Vector3(-0.5f, -0.5f, 0), new Vector3(0.5f, -0.5f, 0), new Vector3(-0.5f, 0.5f, 0), new Vector3(0.5f, 0.5f, 0) });
+                    uv.AddRange(new[] { new Vector2(0, 0), new Vector2(1, 0), new Vector2(0, 1), new Vector2(1, 1) });
+                    t.AddRange(new[] { 0, 3, 1, 3, 0, 2 });
+                    break;
+                case PrimitiveType.Plane:
+                    for (int z = 0; z <= 10; z++)
+                    {
+                        for (int x = 0; x <= 10; x++)
+                        {
+                            v.Add(new Vector3(5 - x, 0, 5 - z));
+                            uv.Add(new Vector2(x / 10f, z / 10f));
+                        }
+                    }
+                    for (int z = 0; z < 10; z++)
+                    {
+                        for (int x = 0; x < 10; x++)
+                        {
+                            int i = z * 11 + x;
+                            t.AddRange(new[] { i, i + 11, i + 1, i + 1, i + 11, i + 12 });
+                        }
+                    }
+                    break;
+                default:
+                    const int rings = 8, sides = 12;
+                    float height = type == PrimitiveType.Sphere ? 1f : 2f;
+                    for (int r = 0; r <= rings; r++)
+                    {
+                        float f = r / (float)rings;
+                        float y = type == PrimitiveType.Sphere ? -Mathf.Cos(f * Mathf.PI) * 0.5f : (f - 0.5f) * height;
+                        float radius = type == PrimitiveType.Sphere ? Mathf.Sin(f * Mathf.PI) * 0.5f : 0.5f;
+                        for (int s = 0; s <= sides; s++)
+                        {
+                            float a = s / (float)sides * 2 * Mathf.PI;
+                            v.Add(new Vector3(Mathf.Cos(a) * radius, y, Mathf.Sin(a) * radius));
+                            uv.Add(new Vector2(s / (float)sides, f));
+                        }
+                    }
+                    for (int r = 0; r < rings; r++)
+                    {
+                        for (int s = 0; s < sides; s++)
+                        {
+                            int i = r * (sides + 1) + s;
+                            t.AddRange(new[] { i, i + sides + 1, i + 1, i + 1, i + sides + 1, i + sides + 2 });
+                        }
+                    }
+                    break;
+            }
+            mesh.vertices = v.ToArray();
+            mesh.uv = uv.ToArray();
+            mesh.triangles = t.ToArray();
+            mesh.RecalculateNormals();
+            mesh.RecalculateTangents();
+            return mesh;
+        }
+
+        private static void AddQuad(List<Vector3> v, List<int> t, int s, Vector3 normal)
+        {
+            var face = Vector3.Cross(v[s + 1] - v[s], v[s + 2] - v[s]);
+            if (Vector3.Dot(face, normal) > 0)
+                t.AddRange(new[] { s, s + 1, s + 2, s, s + 2, s + 3 });
+            else
+                t.AddRange(new[] { s, s + 2, s + 1, s, s + 3, s + 2 });
+        }
+    }
+
+    public sealed class MeshFilter : Component
+    {
+        private Mesh m_mesh;
+
+        public Mesh sharedMesh
+        {
+            get { return m_mesh; }
+            set { m_mesh = value; }
+        }
+
+        /// <summary>As in Unity, reading mesh gives the filter its own copy of a shared mesh.</summary>
+        public Mesh mesh
+        {
+            get
+            {
+                if (IsNull(m_mesh))
+                {
+                    m_mesh = new Mesh { m_owner = this };
+                }
+                else if (m_mesh.m_owner != this)
+                {
+                    var copy = (Mesh)m_mesh.CloneAsset();
+                    copy.name = m_mesh.name + " Instance";
+                    copy.m_owner = this;
+                    m_mesh = copy;
+                }
+                return m_mesh;
+            }
+            set
+            {
+                m_mesh = value;
+                if (value != null && value.m_owner == null)
+                    value.m_owner = this;
+            }
+        }
+    }
+
+    public class Renderer : Component
+    {
+        private Material[] m_materials = new Material[0];
+        private bool m_enabled = true;
+
+        public bool enabled
+        {
+            get { return m_enabled; }
+            set { m_enabled = value; }
+        }
+
+        public bool isVisible
+        {
+            get { return m_enabled && gameObject.activeInHierarchy; }
+        }
+
+        public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
+
+        public bool receiveShadows { get; set; } = true;
+
+        public int sortingOrder { get; set; }
+
+        public Material sharedMaterial
+        {
+            get { return m_materials.Length > 0 ? m_materials[0] : null; }
+            set
+            {
+                if (m_materials.Length == 0)
+                    m_materials = new Material[1];
+                m_materials = (Material[])m_materials.Clone();
+                m_materials[0] = value;
+            }
+        }
+
+        public Material[] sharedMaterials
+        {
+            get { return (Material[])m_materials.Clone(); }
+            set { m_materials = (Material[])(value ?? new Material[0]).Clone(); }
+        }
+
+        private Material Own(int i)
+        {
+            var m = m_materials[i];
+            if (IsNull(m) || m.m_owner == this)
+                return m;
+            var copy = new Material(m) { name = m.name + " (Instance)", m_owner = this };
+            m_materials = (Material[])m_materials.Clone();
+            m_materials[i] = copy;
+            return copy;
+        }
+
+        /// <summary>As in Unity, the renderer gets its own copy of its material on first use.</summary>
+        public Material material
+        {
+            get { return m_materials.Length > 0 ? Own(0) : null; }
+            set
+            {
+                sharedMaterial = value;
+                if (value != null)
+                    value.m_owner = this;
+            }
+        }
+
+        public Material[] materials
+        {
+            get
+            {
+                for (int i = 0; i < m_materials.Length; i++)
+                    Own(i);
+                return (Material[])m_materials.Clone();
+            }
+            set
+            {
+                sharedMaterials = value;
+                foreach (var m in m_materials)
+                    if (m != null)
+                        m.m_owner = this;
+            }
+        }
+
+        internal virtual Mesh RenderedMesh
+        {
+            get { return GetComponent<MeshFilter>()?.sharedMesh; }
+        }
+
+        public Bounds bounds
+        {
+            get
+            {
+                var mesh = RenderedMesh;
+                return mesh == null ? new Bounds(transform.position, Vector3.zero) : Physics.WorldBounds(transform, mesh.bounds);
+            }
+        }
+    }
+
+    public sealed class MeshRenderer : Renderer
+    {
+    }
+
+    public sealed class SkinnedMeshRenderer : Renderer
+    {
+        public Mesh sharedMesh { get; set; }
+        public Transform[] bones { get; set; } = new Transform[0];
+        public Transform rootBone { get; set; }
+
+        public Bounds localBounds
+        {
+            get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); }
+        }
+
+        internal override Mesh RenderedMesh
+        {
+            get { return sharedMesh; }
+        }
+
+        public void BakeMesh(Mesh mesh)
+        {
+            if (sharedMesh == null)
+                return;
+            mesh.vertices = sharedMesh.vertices;
+            mesh.triangles = sharedMesh.triangles;
+            mesh.uv = sharedMesh.uv;
+        }
+    }
+
+    /// <summary>Immediate-mode drawing: nothing is drawn, the vertices of each frame are counted.</summary>
+    public static class GL
+    {
+        public const int TRIANGLES = 4;
+        public const int TRIANGLE_STRIP = 5;
+        public const int QUADS = 7;
+        public const int LINES = 1;
+        public const int LINE_STRIP = 2;
+        private static int s_count;
+        internal static int LastFrameVertices;
+
+        public static Matrix4x4 modelview { get; set; } = Matrix4x4.identity;
+
+        public static bool wireframe { get; set; }
+
+        public static bool invertCulling { get; set; }
+
+        internal static void BeginFrame()
+        {
+            s_count = 0;
+        }
+
+        internal static void EndFrame()
+        {
+            LastFrameVertices = s_count;
+        }
+
+        public static void Begin(int mode)
+        {
+        }
+
+        public static void End()
+        {
+        }
+
+        public static void Vertex3(float x, float y, float z)
+        {
+            s_count++;
+        }
+
+        public static void Vertex(Vector3 v)
+        {
+            s_count++;
+        }
+
+        public static void Color(Color c)
+        {
+        }
+
+        public static void TexCoord(Vector3 v)
+        {
+        }
+
+        public static void TexCoord2(float x, float y)
+        {
+        }
+
+        public static void TexCoord3(float x, float y, float z)
+        {
+        }
+
+        public static void MultiTexCoord2(int unit, float x, float y)
+        {
+        }
+
+        public static void PushMatrix()
+        {
+        }
+
+        public static void PopMatrix()
+        {
+        }
+
+        public static void LoadOrtho()
+        {
+        }
+
+        public static void LoadIdentity()
+        {
+        }
+
+        public static void LoadPixelMatrix()
+        {
+        }
+
+        public static void LoadProjectionMatrix(Matrix4x4 mat)
+        {
+        }
+
+        public static void MultMatrix(Matrix4x4 m)
+        {
+        }
+
+        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
+        {
+        }
+
+        public static void Viewport(Rect pixelRect)
+        {
+        }
+    }
+
+    public enum CameraClearFlags
+    {
+        Skybox = 1,
+        Color = 2,
+        SolidColor = 2,
+        Depth = 3,
+        Nothing = 4
+    }
+
+    /// <summary>A camera projects between world and screen; rendering only runs its callbacks.</summary>
+    public sealed class Camera : Behaviour
+    {
+        private Matrix4x4? m_projection;
+
+        public static Camera current { get; internal set; }
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (var go in Scene.Objects)
+                {
+                    if (go.tag != "MainCamera" || !go.activeInHierarchy)
+                        continue;
+                    var cam = go.GetComponent<Camera>();
+                    if (cam != null && cam.enabled)
+                        return cam;
+                }
+                return null;
+            }
+        }
+
+        public static Camera[] allCameras
+        {
+            get
+            {
+                return Scene.Objects.Where(go => go.activeInHierarchy)
+                    .SelectMany(go => go.GetComponents<Camera>()).Where(c => c.enabled).ToArray();
+            }
+        }
+
+        public static int allCamerasCount
+        {
+            get { return allCameras.Length; }
+        }
+
+        public float fieldOfView { get; set; } = 60f;
+        public float nearClipPlane { get; set; } = 0.3f;
+        public float farClipPlane { get; set; } = 1000f;
+        public bool orthographic { get; set; }
+        public float orthographicSize { get; set; } = 5f;
+        public float depth { get; set; }
+        public int cullingMask { get; set; } = -1;
+        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
+        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public RenderTexture targetTexture { get; set; }
+        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
+        public bool allowHDR { get; set; }
+        public bool allowMSAA { get; set; }
+        public bool useOcclusionCulling { get; set; }
+        public int eventMask { get; set; } = -1;
+
+        public int pixelWidth
+        {
+            get { return targetTexture != null ? targetTexture.width : (int)(Screen.width * rect.width); }
+        }
+
+        public int pixelHeight
+        {
+            get { return targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height); }
+        }
+
+        public Rect pixelRect
+        {
+            get { return new Rect(targetTexture != null ? 0 : rect.x * Screen.width, targetTexture != null ? 0 : rect.y * Screen.height, pixelWidth, pixelHeight); }
+            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+        }
+
+        public float aspect
+        {
+            get { return pixelHeight == 0 ? 1f : pixelWidth / (float)pixelHeight; }
+        }
+
+        public Matrix4x4 projectionMatrix
+        {
+            get
+            {
+                if (m_projection.HasValue)
+                    return m_projection.Value;
+                if (orthographic)
+                {
+                    float h = orthographicSize, w = h * aspect;
+                    return Matrix4x4.Ortho(-w, w, -h, h, nearClipPlane, farClipPlane);
+                }
+                return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
+            }
+            set { m_projection = value; }
+        }
+
+        public void ResetProjectionMatrix()
+        {
+            m_projection = null;
+        }
+
+        public Matrix4x4 worldToCameraMatrix
+        {
+            get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
+        }
+
+        public Matrix4x4 cameraToWorldMatrix
+        {
+            get { return worldToCameraMatrix.inverse; }
+        }
+
+        public Vector3 WorldToScreenPoint(Vector3 position)
+        {
+            var view = worldToCameraMatrix.MultiplyPoint3x4(position);
+            var clip = projectionMatrix * new Vector4(view.x, view.y, view.z, 1f);
+            float w = Mathf.Abs(clip.w) < 1e-8f ? 1e-8f : clip.w;
+            var r = pixelRect;
+            return new Vector3((clip.x / w + 1f) * 0.5f * r.width + r.x, (clip.y / w + 1f) * 0.5f * r.height + r.y, -view.z);
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 position)
+        {
+            var s = WorldToScreenPoint(position);
+            var r = pixelRect;
+            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
+        }
+
+        private void ViewLine(Vector3 screen, out Vector3 near, out Vector3 far)
+        {
+            var r = pixelRect;
+            float x = (screen.x - r.x) / r.width * 2f - 1f;
+            float y = (screen.y - r.y) / r.height * 2f - 1f;
+            var inv = projectionMatrix.inverse;
+            var n = inv * new Vector4(x, y, -1f, 1f);
+            var f = inv * new Vector4(x, y, 1f, 1f);
+            near = new Vector3(n.x, n.y, n.z) / n.w;
+            far = new Vector3(f.x, f.y, f.z) / f.w;
+        }
+
+        public Vector3 ScreenToWorldPoint(Vector3 position)
+        {
+            ViewLine(position, out var near, out var far);
+            float dz = far.z - near.z;
+            float t = Mathf.Abs(dz) < 1e-8f ? 0f : (-position.z - near.z) / dz;
+            return cameraToWorldMatrix.MultiplyPoint3x4(near + (far - near) * t);
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 position)
+        {
+            var r = pixelRect;
+            return ScreenToWorldPoint(new Vector3(position.x * r.width + r.x, position.y * r.height + r.y, position.z));
+        }
+
+        public Vector3 ScreenToViewportPoint(Vector3 position)
+        {
+            var r = pixelRect;
+            return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
+        }
+
+        public Vector3 ViewportToScreenPoint(Vector3 position)
+        {
+            var r = pixelRect;
+            return new Vector3(position.x * r.width + r.x, position.y * r.height + r.y, position.z);
+        }
+
+        public Ray ScreenPointToRay(Vector3 position)
+        {
+            ViewLine(position, out var near, out var far);
+            var toWorld = cameraToWorldMatrix;
+            var a = toWorld.MultiplyPoint3x4(near);
+            var b = toWorld.MultiplyPoint3x4(far);
+            return new Ray(a, b - a);
+        }
+
+        public Ray ViewportPointToRay(Vector3 position)
+        {
+            return ScreenPointToRay(ViewportToScreenPoint(position));
+        }
+
+        /// <summary>Renders the camera once: pixels are not drawn, its OnPostRender callbacks run.</summary>
+        public void Render()
+        {
+            Scene.PostRender(this);
+        }
+
+        internal void RenderCallbacks()
+        {
+            if (enabled && gameObject.activeInHierarchy)
+                Scene.PostRender(this);
+        }
+    }
+}

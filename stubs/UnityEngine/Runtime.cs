@@ -1,0 +1,1175 @@
+// Stand-in for the Unity engine (UnityEngine): the scene, the frame loop and the engine's static services
+// (Time, Screen, Debug, Application, Input, Cursor, SystemInfo).
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+    /// <summary>The running scene: its objects, the lifecycle calls and one frame of the player loop.</summary>
+    internal static class Scene
+    {
+        private static readonly List<GameObject> s_objects = new List<GameObject>();
+        private static readonly List<Transform> s_roots = new List<Transform>();
+        private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
+        private static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
+        private static readonly List<Invocation> s_invokes = new List<Invocation>();
+        private static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
+        private static Dictionary<Object, Object> s_lastCloneMap;
+        private static GameObject s_mouseOver, s_mouseDown;
+        internal static bool CreatingAsset;
+        internal static event Action AfterUpdate;
+
+        private class Invocation
+        {
+            public MonoBehaviour target;
+            public string method;
+            public float time;
+            public float repeat;
+        }
+
+        internal static IEnumerable<GameObject> Objects
+        {
+            get { return s_objects.ToArray(); }
+        }
+
+        internal static IEnumerable<Transform> Roots
+        {
+            get { return s_roots.ToArray(); }
+        }
+
+        internal static void Register(GameObject go)
+        {
+            s_objects.Add(go);
+            s_roots.Add(go.transform);
+        }
+
+        internal static void AddRoot(Transform t)
+        {
+            if (!t.gameObject.m_isAsset && !s_roots.Contains(t))
+                s_roots.Add(t);
+        }
+
+        internal static void RemoveRoot(Transform t)
+        {
+            s_roots.Remove(t);
+        }
+
+        internal static int RootIndex(Transform t)
+        {
+            return s_roots.IndexOf(t);
+        }
+
+        // ---------------------------------------------------------------- lifecycle
+
+        private static MethodInfo Method(Type type, string name)
+        {
+            string key = type.FullName + ":" + name;
+            if (s_methods.TryGetValue(key, out var found))
+                return found;
+            MethodInfo m = null;
+            for (var t = type; t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
+            {
+                foreach (var candidate in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (candidate.Name == name && candidate.GetParameters().Length <= 1 && !candidate.IsGenericMethodDefinition)
+                    {
+                        m = candidate;
+                        if (candidate.GetParameters().Length == 0)
+                            break;
+                    }
+                }
+            }
+            s_methods[key] = m;
+            return m;
+        }
+
+        /// <summary>Calls a message method by name, logging what it throws as Unity does.</summary>
+        internal static object Invoke(MonoBehaviour target, string name, object arg = null)
+        {
+            var m = Method(target.GetType(), name);
+            if (m == null)
+                return null;
+            try
+            {
+                var result = m.Invoke(target, m.GetParameters().Length == 0 ? null : new[] { arg });
+                if (result is IEnumerator routine && m.ReturnType == typeof(IEnumerator) && (name == "Start" || name.StartsWith("OnMouse")))
+                    return target.StartCoroutine(routine);
+                return result;
+            }
+            catch (TargetInvocationException e)
+            {
+                Debug.LogException(e.InnerException ?? e);
+                return null;
+            }
+        }
+
+        private static void Awaken(Component c)
+        {
+            if (!(c is MonoBehaviour mb) || mb.m_destroyed)
+                return;
+            if (!mb.m_awoken)
+            {
+                mb.m_awoken = true;
+                Invoke(mb, "Awake");
+            }
+            if (mb.enabled && !mb.m_enabledCalled && !mb.m_destroyed && mb.gameObject.activeInHierarchy)
+            {
+                mb.m_enabledCalled = true;
+                Invoke(mb, "OnEnable");
+            }
+        }
+
+        internal static void Enable(Behaviour b)
+        {
+            if (b is MonoBehaviour mb && mb.m_awoken && !mb.m_enabledCalled)
+            {
+                mb.m_enabledCalled = true;
+                Invoke(mb, "OnEnable");
+            }
+            else if (b is MonoBehaviour fresh && !fresh.m_awoken)
+                Awaken(fresh);
+        }
+
+        internal static void Disable(Behaviour b)
+        {
+            if (b is MonoBehaviour mb && mb.m_enabledCalled)
+            {
+                mb.m_enabledCalled = false;
+                Invoke(mb, "OnDisable");
+            }
+        }
+
+        internal static Component AddComponent(GameObject go, Type type)
+        {
+            if (type == typeof(Transform))
+                return go.transform;
+            if (type == typeof(RectTransform))
+                return ToRectTransform(go);
+            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
+                if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null)
+                    AddComponent(go, req.m_Type0);
+            var c = (Component)Activator.CreateInstance(type, true);
+            c.m_gameObject = go;
+            go.m_components.Add(c);
+            c.OnAttached();
+            if (c is MonoBehaviour mb)
+                s_behaviours.Add(mb);
+            if (!go.m_isAsset && go.activeInHierarchy)
+                Awaken(c);
+            return c;
+        }
+
+        private static RectTransform ToRectTransform(GameObject go)
+        {
+            if (go.transform is RectTransform existing)
+                return existing;
+            var old = go.transform;
+            var rt = new RectTransform { m_gameObject = go };
+            rt.localPosition = old.localPosition;
+            rt.localRotation = old.localRotation;
+            rt.localScale = old.localScale;
+            rt.m_parent = old.m_parent;
+            rt.m_children.AddRange(old.m_children);
+            foreach (var child in rt.m_children)
+                child.m_parent = rt;
+            if (old.m_parent != null)
+                old.m_parent.m_children[old.m_parent.m_children.IndexOf(old)] = rt;
+            else if (s_roots.Contains(old))
+                s_roots[s_roots.IndexOf(old)] = rt;
+            go.m_components[go.m_components.IndexOf(old)] = rt;
+            go.m_transform = rt;
+            return rt;
+        }
+
+        internal static List<KeyValuePair<GameObject, bool>> ActiveStates(GameObject go)
+        {
+            var list = new List<KeyValuePair<GameObject, bool>>();
+            Walk(go.transform, t => list.Add(new KeyValuePair<GameObject, bool>(t.gameObject, t.gameObject.activeInHierarchy)));
+            return list;
+        }
+
+        internal static void ApplyActiveChanges(List<KeyValuePair<GameObject, bool>> before)
+        {
+            foreach (var pair in before)
+            {
+                var go = pair.Key;
+                bool now = go.activeInHierarchy;
+                if (now == pair.Value || go.m_destroyed)
+                    continue;
+                foreach (var c in go.m_components.ToArray())
+                {
+                    if (now)
+                        Awaken(c);
+                    else if (c is MonoBehaviour mb)
+                    {
+                        Disable(mb);
+                        Coroutine.StopAll(mb);
+                    }
+                }
+            }
+        }
+
+        private static void Walk(Transform t, Action<Transform> action)
+        {
+            action(t);
+            foreach (var child in t.m_children.ToArray())
+                Walk(child, action);
+        }
+
+        // ---------------------------------------------------------------- destroy
+
+        internal static void QueueDestroy(Object obj, float time)
+        {
+            s_destroyQueue.Add(new KeyValuePair<Object, float>(obj, time));
+        }
+
+        internal static void DestroyNow(Object obj)
+        {
+            if (Object.IsNull(obj))
+                return;
+            if (obj is GameObject go)
+            {
+                var all = new List<Transform>();
+                Walk(go.transform, all.Add);
+                foreach (var t in all)
+                    foreach (var c in t.gameObject.m_components.ToArray())
+                        Retire(c, t.gameObject.activeInHierarchy);
+                if (go.transform.m_parent != null)
+                    go.transform.m_parent.m_children.Remove(go.transform);
+                s_roots.Remove(go.transform);
+                foreach (var t in all)
+                {
+                    t.gameObject.m_destroyed = true;
+                    foreach (var c in t.gameObject.m_components)
+                        c.m_destroyed = true;
+                    s_objects.Remove(t.gameObject);
+                }
+                if (s_mouseOver == go)
+                    s_mouseOver = null;
+            }
+            else if (obj is Component c)
+            {
+                if (c is Transform)
+                {
+                    Debug.LogError("Destroying the transform component is not permitted.");
+                    return;
+                }
+                Retire(c, c.gameObject.activeInHierarchy);
+                c.gameObject.m_components.Remove(c);
+                c.m_destroyed = true;
+            }
+            else
+                obj.m_destroyed = true;
+        }
+
+        private static void Retire(Component c, bool active)
+        {
+            if (!(c is MonoBehaviour mb) || mb.m_destroyed)
+                return;
+            if (active)
+                Disable(mb);
+            Coroutine.StopAll(mb);
+            CancelInvoke(mb, null);
+            if (mb.m_awoken)
+                Invoke(mb, "OnDestroy");
+            s_behaviours.Remove(mb);
+        }
+
+        private static void ProcessDestroyQueue()
+        {
+            var due = s_destroyQueue.Where(p => p.Value <= Time.time).ToList();
+            foreach (var pair in due)
+                s_destroyQueue.Remove(pair);
+            foreach (var pair in due)
+                DestroyNow(pair.Key);
+        }
+
+        // ---------------------------------------------------------------- instantiate
+
+        internal static GameObject CloneGameObject(GameObject source, Transform parent, bool worldPositionStays)
+        {
+            var map = new Dictionary<Object, Object>();
+            bool wasAsset = CreatingAsset;
+            CreatingAsset = false;
+            GameObject copy;
+            try
+            {
+                copy = CloneTree(source, map);
+            }
+            finally
+            {
+                CreatingAsset = wasAsset;
+            }
+            foreach (var pair in map)
+                if (pair.Value is Component c && !(c is Transform))
+                    Remap(c, map);
+            copy.name = source.name + "(Clone)";
+            copy.m_activeSelf = source.m_activeSelf;
+            if (parent != null)
+                copy.transform.SetParent(parent, worldPositionStays);
+            s_lastCloneMap = map;
+            Walk(copy.transform, t =>
+            {
+                if (t.gameObject.activeInHierarchy)
+                    foreach (var c in t.gameObject.m_components.ToArray())
+                        Awaken(c);
+            });
+            return copy;
+        }
+
+        internal static Object Counterpart(Object original, GameObject copy)
+        {
+            return s_lastCloneMap != null && s_lastCloneMap.TryGetValue(original, out var found) ? found : copy;
+        }
+
+        private static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
+        {
+            var go = source.transform is RectTransform
+                ? new GameObject(source.name, typeof(RectTransform))
+                : new GameObject(source.name);
+            map[source] = go;
+            map[source.transform] = go.transform;
+            go.m_isAsset = false;
+            go.layer = source.layer;
+            go.tag = source.tag;
+            go.m_activeSelf = source == null || source.m_activeSelf;
+            var st = source.transform;
+            var dt = go.transform;
+            dt.localPosition = st.localPosition;
+            dt.localRotation = st.localRotation;
+            dt.localScale = st.localScale;
+            if (st is RectTransform srt && dt is RectTransform drt)
+            {
+                drt.anchorMin = srt.anchorMin;
+                drt.anchorMax = srt.anchorMax;
+                drt.pivot = srt.pivot;
+                drt.sizeDelta = srt.sizeDelta;
+            }
+            foreach (var c in source.m_components)
+            {
+                if (c is Transform || c.m_destroyed)
+                    continue;
+                var clone = CloneComponent(c);
+                clone.m_gameObject = go;
+                go.m_components.Add(clone);
+                if (clone is MonoBehaviour mb)
+                    s_behaviours.Add(mb);
+                map[c] = clone;
+            }
+            foreach (var child in st.m_children.ToArray())
+            {
+                var childCopy = CloneTree(child.gameObject, map);
+                s_roots.Remove(childCopy.transform);
+                childCopy.transform.m_parent = dt;
+                dt.m_children.Add(childCopy.transform);
+            }
+            return go;
+        }
+
+        private static readonly Assembly s_engine = typeof(Scene).Assembly;
+
+        private static Component CloneComponent(Component c)
+        {
+            Component clone;
+            var type = c.GetType();
+            if (type.Assembly == s_engine)
+                clone = (Component)c.ShallowCopy();
+            else
+            {
+                clone = (Component)Activator.CreateInstance(type, true);
+                foreach (var f in Fields(type))
+                    if (Serialized(f))
+                        f.SetValue(clone, f.GetValue(c));
+                if (c is Behaviour b)
+                    ((Behaviour)clone).enabled = b.enabled;
+            }
+            if (clone is MonoBehaviour m)
+            {
+                m.m_awoken = false;
+                m.m_started = false;
+                m.m_enabledCalled = false;
+            }
+            return clone;
+        }
+
+        private static bool Serialized(FieldInfo f)
+        {
+            if (f.IsStatic || f.IsInitOnly || f.IsNotSerialized || f.DeclaringType.Assembly == s_engine)
+                return false;
+            if (!f.IsPublic && f.GetCustomAttribute<SerializeField>() == null)
+                return false;
+            var t = f.FieldType;
+            return !typeof(Delegate).IsAssignableFrom(t) && !(t.IsGenericType && t.GetGenericTypeDefinition() != typeof(List<>)) || t.IsArray;
+        }
+
+        private static IEnumerable<FieldInfo> Fields(Type type)
+        {
+            for (var t = type; t != null && t != typeof(Object); t = t.BaseType)
+                foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    yield return f;
+        }
+
+        private static void Remap(Component c, Dictionary<Object, Object> map)
+        {
+            foreach (var f in Fields(c.GetType()))
+            {
+                if (f.DeclaringType == typeof(Component) || f.IsInitOnly && f.DeclaringType.Assembly != s_engine)
+                    continue;
+                var value = f.GetValue(c);
+                if (value == null)
+                    continue;
+                if (value is Object o)
+                {
+                    if (map.TryGetValue(o, out var mapped))
+                        f.SetValue(c, mapped);
+                }
+                else if (value is UnityEngine.Events.UnityEventBase)
+                    f.SetValue(c, Activator.CreateInstance(value.GetType()));
+                else if (value is Array array && !f.IsInitOnly)
+                {
+                    var copy = (Array)array.Clone();
+                    for (int i = 0; i < copy.Length; i++)
+                        if (copy.GetValue(i) is Object e && map.TryGetValue(e, out var m))
+                            copy.SetValue(m, i);
+                    f.SetValue(c, copy);
+                }
+                else if (value is IList list && value.GetType().IsGenericType && value.GetType().GetGenericTypeDefinition() == typeof(List<>) && !f.IsInitOnly)
+                {
+                    var copy = (IList)Activator.CreateInstance(value.GetType());
+                    foreach (var e in list)
+                        copy.Add(e is Object eo && map.TryGetValue(eo, out var m) ? m : e);
+                    f.SetValue(c, copy);
+                }
+            }
+        }
+
+        // ---------------------------------------------------------------- invoke by name
+
+        internal static void Schedule(MonoBehaviour target, string method, float delay, float repeat)
+        {
+            s_invokes.Add(new Invocation { target = target, method = method, time = Time.time + delay, repeat = repeat });
+        }
+
+        internal static void CancelInvoke(MonoBehaviour target, string method)
+        {
+            s_invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
+        }
+
+        internal static bool IsInvoking(MonoBehaviour target, string method)
+        {
+            return s_invokes.Any(i => i.target == (object)target && i.method == method);
+        }
+
+        private static void RunInvokes()
+        {
+            foreach (var inv in s_invokes.ToArray())
+            {
+                if (inv.time > Time.time || !s_invokes.Contains(inv))
+                    continue;
+                if (inv.repeat > 0)
+                    inv.time += inv.repeat;
+                else
+                    s_invokes.Remove(inv);
+                if (!Object.IsNull(inv.target) && inv.target.isActiveAndEnabled)
+                    Invoke(inv.target, inv.method);
+            }
+        }
+
+        // ---------------------------------------------------------------- the frame
+
+        private static bool Live(MonoBehaviour mb)
+        {
+            return !mb.m_destroyed && mb.m_awoken && mb.enabled && mb.gameObject.activeInHierarchy;
+        }
+
+        /// <summary>One frame of the player loop.</summary>
+        internal static void Frame()
+        {
+            Time.BeginFrame();
+            GL.BeginFrame();
+            MouseEvents();
+            var snapshot = s_behaviours.ToArray();
+            foreach (var mb in snapshot)
+            {
+                if (Live(mb) && !mb.m_started)
+                {
+                    mb.m_started = true;
+                    Invoke(mb, "Start");
+                }
+            }
+            foreach (var mb in snapshot)
+                if (mb.m_started && Live(mb))
+                    Invoke(mb, "Update");
+            RunInvokes();
+            Coroutine.ResumeAll(false);
+            AfterUpdate?.Invoke();
+            foreach (var mb in snapshot)
+                if (mb.m_started && Live(mb))
+                    Invoke(mb, "LateUpdate");
+            foreach (var mb in s_behaviours.ToArray())
+                if (Live(mb))
+                    Invoke(mb, "OnRenderObject");
+            foreach (var cam in Camera.allCameras.OrderBy(c => c.depth))
+                cam.RenderCallbacks();
+            GL.EndFrame();
+            Coroutine.ResumeAll(true);
+            ProcessDestroyQueue();
+            Input.EndFrame();
+        }
+
+        internal static void PostRender(Camera cam)
+        {
+            var previous = Camera.current;
+            Camera.current = cam;
+            foreach (var c in cam.gameObject.m_components.ToArray())
+                if (c is MonoBehaviour mb && Live(mb))
+                    Invoke(mb, "OnPostRender");
+            Camera.current = previous;
+        }
+
+        /// <summary>OnMouse* messages to the collider under the mouse, as Unity sends them.</summary>
+        private static void MouseEvents()
+        {
+            var cam = Camera.main;
+            GameObject hit = null;
+            if (cam != null)
+            {
+                var ray = cam.ScreenPointToRay(Input.mousePosition);
+                if (Physics.Raycast(ray, out var info, float.PositiveInfinity, cam.cullingMask & ~(1 << 2)))
+                    hit = info.collider.gameObject;
+            }
+            if (Object.IsNull(s_mouseOver))
+                s_mouseOver = null;
+            if (hit != s_mouseOver)
+            {
+                if (s_mouseOver != null)
+                    Send(s_mouseOver, "OnMouseExit");
+                s_mouseOver = hit;
+                if (hit != null)
+                    Send(hit, "OnMouseEnter");
+            }
+            if (hit != null)
+                Send(hit, "OnMouseOver");
+            if (Input.GetMouseButtonDown(0) && hit != null)
+            {
+                s_mouseDown = hit;
+                Send(hit, "OnMouseDown");
+            }
+            else if (s_mouseDown != null && Input.GetMouseButton(0) && !Input.GetMouseButtonUp(0))
+            {
+                if (Object.IsNull(s_mouseDown))
+                    s_mouseDown = null;
+                else
+                    Send(s_mouseDown, "OnMouseDrag");
+            }
+            if (Input.GetMouseButtonUp(0) && s_mouseDown != null)
+            {
+                var down = s_mouseDown;
+                s_mouseDown = null;
+                if (!Object.IsNull(down))
+                {
+                    Send(down, "OnMouseUp");
+                    if (down == hit)
+                        Send(down, "OnMouseUpAsButton");
+                }
+            }
+        }
+
+        private static void Send(GameObject go, string message)
+        {
+            foreach (var c in go.m_components.ToArray())
+                if (c is MonoBehaviour mb && Live(mb))
+                    Invoke(mb, message);
+        }
+    }
+
+    public static class Time
+    {
+        private static readonly Stopwatch s_clock = Stopwatch.StartNew();
+        private static float s_time = -1f / 30f;
+
+        public static float deltaTime
+        {
+            get { return 1f / 30f * timeScale; }
+        }
+
+        public static float unscaledDeltaTime
+        {
+            get { return 1f / 30f; }
+        }
+
+        public static float smoothDeltaTime
+        {
+            get { return deltaTime; }
+        }
+
+        public static float fixedDeltaTime { get; set; } = 0.02f;
+
+        public static float timeScale { get; set; } = 1f;
+
+        public static float time
+        {
+            get { return Math.Max(0f, s_time); }
+        }
+
+        public static float unscaledTime
+        {
+            get { return time; }
+        }
+
+        public static float timeSinceLevelLoad
+        {
+            get { return time; }
+        }
+
+        public static int frameCount { get; private set; }
+
+        public static float realtimeSinceStartup
+        {
+            get { return (float)s_clock.Elapsed.TotalSeconds; }
+        }
+
+        internal static void BeginFrame()
+        {
+            frameCount++;
+            s_time += 1f / 30f;
+        }
+    }
+
+    public static class Screen
+    {
+        public static int width
+        {
+            get { return 1280; }
+        }
+
+        public static int height
+        {
+            get { return 720; }
+        }
+
+        public static float dpi
+        {
+            get { return 96f; }
+        }
+
+        public static bool fullScreen { get; set; }
+
+        public static void SetResolution(int width, int height, bool fullscreen)
+        {
+        }
+    }
+
+    public enum LogType
+    {
+        Error,
+        Assert,
+        Warning,
+        Log,
+        Exception
+    }
+
+    public static class Debug
+    {
+        private static readonly object s_lock = new object();
+
+        public static bool isDebugBuild
+        {
+            get { return true; }
+        }
+
+        private static void Write(string text)
+        {
+            lock (s_lock)
+                Console.Out.WriteLine(text);
+        }
+
+        public static void Log(object message)
+        {
+            Write(message == null ? "Null" : message.ToString());
+        }
+
+        public static void Log(object message, Object context)
+        {
+            Log(message);
+        }
+
+        public static void LogFormat(string format, params object[] args)
+        {
+            Log(string.Format(format, args));
+        }
+
+        public static void LogWarning(object message)
+        {
+            Write("Warning: " + message);
+        }
+
+        public static void LogWarning(object message, Object context)
+        {
+            LogWarning(message);
+        }
+
+        public static void LogWarningFormat(string format, params object[] args)
+        {
+            LogWarning(string.Format(format, args));
+        }
+
+        public static void LogError(object message)
+        {
+            Write("Error: " + message);
+        }
+
+        public static void LogError(object message, Object context)
+        {
+            LogError(message);
+        }
+
+        public static void LogErrorFormat(string format, params object[] args)
+        {
+            LogError(string.Format(format, args));
+        }
+
+        public static void LogException(Exception exception)
+        {
+            Write("Exception: " + exception);
+        }
+
+        public static void LogException(Exception exception, Object context)
+        {
+            LogException(exception);
+        }
+
+        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
+        {
+        }
+
+        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f)
+        {
+        }
+    }
+
+    public enum RuntimePlatform
+    {
+        OSXEditor = 0,
+        OSXPlayer = 1,
+        WindowsPlayer = 2,
+        WindowsEditor = 7,
+        LinuxPlayer = 13,
+        LinuxEditor = 16
+    }
+
+    public static class Application
+    {
+        internal static bool s_quitRequested;
+
+        public static bool isPlaying
+        {
+            get { return true; }
+        }
+
+        public static bool isEditor
+        {
+            get { return false; }
+        }
+
+        public static RuntimePlatform platform
+        {
+            get { return RuntimePlatform.LinuxPlayer; }
+        }
+
+        public static string dataPath
+        {
+            get { return AppContext.BaseDirectory; }
+        }
+
+        public static string streamingAssetsPath
+        {
+            get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
+        }
+
+        public static string persistentDataPath
+        {
+            get { return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "HouseDesign"); }
+        }
+
+        public static string temporaryCachePath
+        {
+            get { return System.IO.Path.GetTempPath(); }
+        }
+
+        public static int targetFrameRate { get; set; } = 30;
+
+        public static bool runInBackground { get; set; }
+
+        public static string version
+        {
+            get { return "1.0"; }
+        }
+
+        public static void Quit()
+        {
+            s_quitRequested = true;
+        }
+
+        public static void OpenURL(string url)
+        {
+            Debug.Log("OpenURL " + url);
+        }
+    }
+
+    public enum CursorMode
+    {
+        Auto,
+        ForceSoftware
+    }
+
+    public enum CursorLockMode
+    {
+        None,
+        Locked,
+        Confined
+    }
+
+    public static class Cursor
+    {
+        internal static Texture2D s_texture;
+
+        public static bool visible { get; set; } = true;
+
+        public static CursorLockMode lockState { get; set; }
+
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
+        {
+            s_texture = texture;
+        }
+    }
+
+    public static class SystemInfo
+    {
+        public static string graphicsDeviceVendor
+        {
+            get { return "StandIn"; }
+        }
+
+        public static string graphicsDeviceName
+        {
+            get { return "StandIn"; }
+        }
+
+        public static string deviceUniqueIdentifier
+        {
+            get { return "stand-in-device"; }
+        }
+
+        public static string operatingSystem
+        {
+            get { return Environment.OSVersion.ToString(); }
+        }
+    }
+
+    public enum TouchPhase
+    {
+        Began,
+        Moved,
+        Stationary,
+        Ended,
+        Canceled
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public TouchPhase phase { get; set; }
+    }
+
+    /// <summary>Input as the Player feeds it: mouse, buttons, keys and the axes derived from them.</summary>
+    public static class Input
+    {
+        private static Vector3 s_mouse, s_prevMouse;
+        private static readonly bool[] s_buttons = new bool[3], s_buttonsDown = new bool[3], s_buttonsUp = new bool[3];
+        private static readonly HashSet<KeyCode> s_keys = new HashSet<KeyCode>(), s_keysDown = new HashSet<KeyCode>(), s_keysUp = new HashSet<KeyCode>();
+        private static float s_scroll;
+
+        public static Vector3 mousePosition
+        {
+            get { return s_mouse; }
+        }
+
+        public static Vector2 mouseScrollDelta
+        {
+            get { return new Vector2(0, s_scroll); }
+        }
+
+        public static int touchCount
+        {
+            get { return 0; }
+        }
+
+        public static Touch[] touches
+        {
+            get { return new Touch[0]; }
+        }
+
+        public static bool touchSupported
+        {
+            get { return false; }
+        }
+
+        public static bool multiTouchEnabled { get; set; }
+
+        public static Touch GetTouch(int index)
+        {
+            throw new ArgumentException("Index out of bounds.");
+        }
+
+        public static bool anyKey
+        {
+            get { return s_keys.Count > 0 || s_buttons.Any(b => b); }
+        }
+
+        public static bool anyKeyDown
+        {
+            get { return s_keysDown.Count > 0 || s_buttonsDown.Any(b => b); }
+        }
+
+        public static string inputString
+        {
+            get { return ""; }
+        }
+
+        public static bool GetMouseButton(int button)
+        {
+            return button >= 0 && button < 3 && s_buttons[button];
+        }
+
+        public static bool GetMouseButtonDown(int button)
+        {
+            return button >= 0 && button < 3 && s_buttonsDown[button];
+        }
+
+        public static bool GetMouseButtonUp(int button)
+        {
+            return button >= 0 && button < 3 && s_buttonsUp[button];
+        }
+
+        public static bool GetKey(KeyCode key)
+        {
+            return s_keys.Contains(key);
+        }
+
+        public static bool GetKeyDown(KeyCode key)
+        {
+            return s_keysDown.Contains(key);
+        }
+
+        public static bool GetKeyUp(KeyCode key)
+        {
+            return s_keysUp.Contains(key);
+        }
+
+        public static float GetAxis(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Mouse X":
+                    return (s_mouse.x - s_prevMouse.x) * 0.1f;
+                case "Mouse Y":
+                    return (s_mouse.y - s_prevMouse.y) * 0.1f;
+                case "Mouse ScrollWheel":
+                    return s_scroll;
+                case "Horizontal":
+                    return (GetKey(KeyCode.D) || GetKey(KeyCode.RightArrow) ? 1f : 0f) - (GetKey(KeyCode.A) || GetKey(KeyCode.LeftArrow) ? 1f : 0f);
+                case "Vertical":
+                    return (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1f : 0f);
+                default:
+                    throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+            }
+        }
+
+        public static float GetAxisRaw(string axisName)
+        {
+            return GetAxis(axisName);
+        }
+
+        internal static void SetMouse(Vector3 position)
+        {
+            s_mouse = position;
+        }
+
+        internal static void SetButton(int button, bool down)
+        {
+            if (s_buttons[button] == down)
+                return;
+            s_buttons[button] = down;
+            if (down)
+                s_buttonsDown[button] = true;
+            else
+                s_buttonsUp[button] = true;
+        }
+
+        internal static void SetKey(KeyCode key, bool down)
+        {
+            if (down && s_keys.Add(key))
+                s_keysDown.Add(key);
+            else if (!down && s_keys.Remove(key))
+                s_keysUp.Add(key);
+        }
+
+        internal static void Scroll(float delta)
+        {
+            s_scroll = delta;
+        }
+
+        internal static void EndFrame()
+        {
+            s_prevMouse = s_mouse;
+            Array.Clear(s_buttonsDown, 0, 3);
+            Array.Clear(s_buttonsUp, 0, 3);
+            s_keysDown.Clear();
+            s_keysUp.Clear();
+            s_scroll = 0;
+        }
+    }
+
+    public enum KeyCode
+    {
+        None = 0,
+        Backspace = 8,
+        Tab = 9,
+        Clear = 12,
+        Return = 13,
+        Pause = 19,
+        Escape = 27,
+        Space = 32,
+        Exclaim = 33,
+        DoubleQuote = 34,
+        Hash = 35,
+        Dollar = 36,
+        Ampersand = 38,
+        Quote = 39,
+        LeftParen = 40,
+        RightParen = 41,
+        Asterisk = 42,
+        Plus = 43,
+        Comma = 44,
+        Minus = 45,
+        Period = 46,
+        Slash = 47,
+        Alpha0 = 48,
+        Alpha1 = 49,
+        Alpha2 = 50,
+        Alpha3 = 51,
+        Alpha4 = 52,
+        Alpha5 = 53,
+        Alpha6 = 54,
+        Alpha7 = 55,
+        Alpha8 = 56,
+        Alpha9 = 57,
+        Colon = 58,
+        Semicolon = 59,
+        Less = 60,
+        Equals = 61,
+        Greater = 62,
+        Question = 63,
+        At = 64,
+        LeftBracket = 91,
+        Backslash = 92,
+        RightBracket = 93,
+        Caret = 94,
+        Underscore = 95,
+        BackQuote = 96,
+        A = 97,
+        B = 98,
+        C = 99,
+        D = 100,
+        E = 101,
+        F = 102,
+        G = 103,
+        H = 104,
+        I = 105,
+        J = 106,
+        K = 107,
+        L = 108,
+        M = 109,
+        N = 110,
+        O = 111,
+        P = 112,
+        Q = 113,
+        R = 114,
+        S = 115,
+        T = 116,
+        U = 117,
+        V = 118,
+        W = 119,
+        X = 120,
+        Y = 121,
+        Z = 122,
+        Delete = 127,
+        Keypad0 = 256,
+        Keypad1 = 257,
+        Keypad2 = 258,
+        Keypad3 = 259,
+        Keypad4 = 260,
+        Keypad5 = 261,
+        Keypad6 = 262,
+        Keypad7 = 263,
+        Keypad8 = 264,
+        Keypad9 = 265,
+        KeypadPeriod = 266,
+        KeypadDivide = 267,
+        KeypadMultiply = 268,
+        KeypadMinus = 269,
+        KeypadPlus = 270,
+        KeypadEnter = 271,
+        KeypadEquals = 272,
+        UpArrow = 273,
+        DownArrow = 274,
+        RightArrow = 275,
+        LeftArrow = 276,
+        Insert = 277,
+        Home = 278,
+        End = 279,
+        PageUp = 280,
+        PageDown = 281,
+        F1 = 282,
+        F2 = 283,
+        F3 = 284,
+        F4 = 285,
+        F5 = 286,
+        F6 = 287,
+        F7 = 288,
+        F8 = 289,
+        F9 = 290,
+        F10 = 291,
+        F11 = 292,
+        F12 = 293,
+        Numlock = 300,
+        CapsLock = 301,
+        ScrollLock = 302,
+        RightShift = 303,
+        LeftShift = 304,
+        RightControl = 305,
+        LeftControl = 306,
+        RightAlt = 307,
+        LeftAlt = 308,
+        RightCommand = 309,
+        LeftCommand = 310,
+        LeftWindows = 311,
+        RightWindows = 312,
+        AltGr = 313,
+        Help = 315,
+        Print = 316,
+        SysReq = 317,
+        Break = 318,
+        Menu = 319,
+        Mouse0 = 323,
+        Mouse1 = 324,
+        Mouse2 = 325
+    }
+}
