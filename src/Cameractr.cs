@@ -213,9 +213,9 @@ public class CameraCtr
                 return;
             // The left button pans only in CLICK mode with drawing finished. The middle button
             // always pans.
-            if (EditRegion.drawType == EditRegion.DRAW_TYPE.CLICK || Input.GetMouseButton(2))
+            if (EditRegion.drawType == Enums.DrawType.None || Input.GetMouseButton(2))
             {
-                if ((DHConfig.DrawHouseType)DrawHouseUnit.unique.drawType == DHConfig.DrawHouseType.DH_Finish || Input.GetMouseButton(2))
+                if (DrawHouseUnit.unique.drawType != Enums.DrawType.Free || Input.GetMouseButton(2))
                 {
                     target.rotation = cam.transform.rotation;
                     target.Translate(Vector3.right * -Input.GetAxis("Mouse X") * panSpeed);

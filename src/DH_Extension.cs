@@ -194,7 +194,7 @@ public class DHEdge : RegEdge
                     dwInfosFloor.Add(item);
                 }
             }
-            SortedList<float, DWinfo>.Enumerator erL = dwInfosWaIcing.GetEnumerator();
+            IEnumerator<KeyValuePair<float, DWinfo>> erL = dwInfosWaIcing.GetEnumerator();
             float angle = AngleToX(false);//取xoz平面的值，方便后面Mathf.PI/4判断
             while (erL.MoveNext())
             {

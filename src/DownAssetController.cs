@@ -178,7 +178,7 @@ public class DownAssetController
             bundle.Unload(false);
             www.Dispose();
             www = null;
-            if (EnumList.relese == EnumList.ReleseType.true_Release && RegainHouseMgr.backmgr == RegainHouseMgr.BackMgr.close)
+            if (EnumList.relese == EnumList.MouseRelese.YES && RegainHouseMgr.backmgr == RegainHouseMgr.BackMgr.close)
             {
                 obj.transform.position = pBar.transform.position;
             }

@@ -71,7 +71,7 @@ public class DowningMoveCtr : MonoBehaviour
 
     private void DelObj()
     {
-        if (EnumList.mType == EnumList.ViewType.Default || EnumList.mType == EnumList.ViewType.Top)
+        if (EnumList.mType == EnumList.ViewType.TwoD || EnumList.mType == EnumList.ViewType.Top)
         {
             // Only an unplaced object, such as the progress bar, is removed when the view clears
             // followers; tagged models stay.

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Alchemy.WallLine2D;
 using AnalyticGeometry2D;
-using EnumList;
 using UnityEngine;
 using UnityEngine.EventSystems;
 
@@ -327,16 +326,16 @@ public class DrawHouseUnit : RegionAlgorism.Region
 
         // A point is removed once its last wall is gone; otherwise only its colour is refreshed to
         // match the new number of linked walls.
-        if (e.p1.linkedEdges.Count == 0)
+        if (((DHPoint)e.p1).linkedEdges.Count == 0)
             DelPoint(e.p1);
         else
-            e.p1.pInfo.CheckColor();
+            ((DHPoint)e.p1).pInfo.CheckColor();
 
 
-        if (e.p2.linkedEdges.Count == 0)
+        if (((DHPoint)e.p2).linkedEdges.Count == 0)
             DelPoint(e.p2);
         else
-            e.p2.pInfo.CheckColor();
+            ((DHPoint)e.p2).pInfo.CheckColor();
 
 
         // Regions must be recomputed before CalcHouse, which reads outlineRegions and regions.

@@ -22,12 +22,12 @@ public class EdgeUnit : MonoBehaviour
     /// </summary>
     private void OnMouseEnter()//必须存在  不能删除
     {
-        if (DrawHouseUnit.unique.drawType != DrawHouseUnit.DrawType.Edit || EventSystem.current.IsPointerOverGameObject()) return;
+        if (DrawHouseUnit.unique.drawType != Enums.DrawType.Edit || EventSystem.current.IsPointerOverGameObject()) return;
     }
 
     private void OnMouseExit()//必须存在  不能删除
     {
-        if (DrawHouseUnit.unique.drawType != DrawHouseUnit.DrawType.Edit || EventSystem.current.IsPointerOverGameObject()) return;
+        if (DrawHouseUnit.unique.drawType != Enums.DrawType.Edit || EventSystem.current.IsPointerOverGameObject()) return;
 
     }
 
@@ -38,7 +38,7 @@ public class EdgeUnit : MonoBehaviour
     private void OnMouseUp()
     {
         if (EventSystem.current.IsPointerOverGameObject()) return;
-        if (DrawHouseUnit.unique.drawType != DrawHouseUnit.DrawType.Edit)
+        if (DrawHouseUnit.unique.drawType != Enums.DrawType.Edit)
         {
             selectedWall = null;
         }
@@ -55,7 +55,7 @@ public class EdgeUnit : MonoBehaviour
 
     private void OnMouseDrag()//墙体拖动
     {
-        if (DrawHouseUnit.unique.drawType != DrawHouseUnit.DrawType.Edit && EventSystem.current.IsPointerOverGameObject()) return;
+        if (DrawHouseUnit.unique.drawType != Enums.DrawType.Edit && EventSystem.current.IsPointerOverGameObject()) return;
 
         CameraCtr.freezeCam = true;
     }

@@ -6,7 +6,7 @@ using Newtonsoft.Json.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using static Enums;
+using Enums;
 using static PanelName;
 using static UICommEditorData;
 using static UICommTipsData;
@@ -56,7 +56,7 @@ public class HouseDeco
         EnumList.payProject = EnumList.PayProjec.NONE;
         CommInter.OnCloseWindow(UIRegionalSetting, true);
         Debug.Log("注销");
-        Message_Deal.IsTagType(false, EnumList.MainState.YingZhuang);
+        Message_Deal.IsTagType(false, MainState.YingZhuang);
         SystemEvt.lastAction = null;
         MessageInterface<MessageDef.OnEditorFloorTile>.msgHandler -= OnTilePropertyChange;
         MessageInterface<MessageDef.OnEditorWidthTile>.msgHandler -= OnWidthChange;
@@ -415,7 +415,7 @@ public class HouseDeco
 
             List<Vector3> np = new List<Vector3>(polyInfor.polygon);
 
-            Vector3 center = BIM.Math.AnalyticGeometry3D.CalcCenter(np.ToArray());
+            Vector3 center = AnalyticGeometry3D.CalcCenter(np.ToArray());
             for (int i = 0; i < np.Count; i++)
                 np[i] -= center;
             for (int i = 0; i < np.Count; i++)
@@ -883,7 +883,7 @@ public class HouseDeco
         {
             Quaternion q = Quaternion.FromToRotation(polyinfo.polyNormal, Vector3.up);
             List<Vector3> np = new List<Vector3>(polyinfo.polygon);
-            Vector3 center = BIM.Math.AnalyticGeometry3D.CalcCenter(np.ToArray());
+            Vector3 center = AnalyticGeometry3D.CalcCenter(np.ToArray());
             for (int i = 0; i < np.Count; i++)
                 np[i] -= center;
             for (int i = 0; i < np.Count; i++)
@@ -1650,7 +1650,7 @@ public class HouseDeco
     private static GameObject CeilingLine(RaycastHit hit, JsonData json)
     {
         Vector2[] profiles = GetProfile(json);
-        BIM.Math.AnalyticGeometry2D.Point roomId;
+        AnalyticGeometry2D.Point roomId;
         var eg = DrawHouseUnit.unique.CheckRoomPoly(hit.point, out roomId);
         if (eg == null)
         {
@@ -1662,7 +1662,7 @@ public class HouseDeco
             _pos.Add(new Vector3(eg[i].x, DHConfig.wallHeight, eg[i].y));
         // The outline is reversed when its area is positive, so the loft always gets the same
         // winding, then the loop is closed by repeating the first point.
-        if (BIM.Math.Polygon.Area(eg) > 0) _pos.Reverse();
+        if (AnalyticGeometry2D.Polygon.Area(eg) > 0) _pos.Reverse();
         if (_pos[0] != _pos[_pos.Count - 1]) _pos.Add(_pos[0]);
         Material mat = GameObject.Instantiate(Resources.Load("Materials/Mat")) as Material;
         mat.color = new Color(0.75f, 0.75f, 0.75f);
@@ -1696,7 +1696,7 @@ public class HouseDeco
             // The path is closed by repeating the first point when it is open, so the loft forms a
             // full loop.
             if (_pos[0] != _pos[_pos.Count - 1]) _pos.Add(_pos[0]);
-            if (BIM.Math.Polygon.Area(_pos) < 0f)
+            if (AnalyticGeometry2D.Polygon.Area(_pos) < 0f)
             {
                 if (hasPoly) _pos.Reverse();
             }
@@ -1783,12 +1783,12 @@ public class HouseDeco
     /// <returns>物件</returns>
     private static GameObject KickingLine(Texture _tex, int roomIndex)
     {
-        List<BIM.Math.AnalyticGeometry2D.Point> eg
-            = new List<BIM.Math.AnalyticGeometry2D.Point>(DrawHouseUnit.unique.regions[roomIndex]);
+        List<AnalyticGeometry2D.Point> eg
+            = new List<AnalyticGeometry2D.Point>(DrawHouseUnit.unique.regions[roomIndex]);
         if (eg[0] != eg[eg.Count - 1]) eg.Add(eg[0]);
         // The room outline is pulled in by half the wall width, so the skirting line sits on the
         // wall face rather than along its centre line.
-        Vector2[] pos = BIM.Math.Polygon.PolygonOffset(eg, -(DHConfig.wallWidth / 2));
+        Vector2[] pos = AnalyticGeometry2D.Polygon.PolygonOffset(eg, -(DHConfig.wallWidth / 2));
         Vector3[] _pos = new Vector3[pos.Length];
         for (int i = 0; i < pos.Length; i++)
         {

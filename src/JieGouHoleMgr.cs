@@ -10,7 +10,7 @@ public class JieGouHoleMgr : MonoBehaviour
     private void OnMouseDown()
     {
         // This check has no effect, because the handler does nothing after it.
-        if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.OpenType.None)
+        if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.ViewType.TwoD)
         {
             return;
         }
@@ -19,7 +19,7 @@ public class JieGouHoleMgr : MonoBehaviour
     private void OnMouseDrag()
     {
         // Ignores drags over UI or while another open mode is active.
-        if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.OpenType.None)
+        if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.ViewType.TwoD)
         {
             return;
         }
@@ -37,7 +37,7 @@ public class JieGouHoleMgr : MonoBehaviour
     {
         // Bounds follow this hole every frame, but only when idle; during a drag OnDrag updates
         // them.
-        if (EnumList.mType == EnumList.OpenType.None && JieGouAddHole.ctrType == JieGouAddHole.CtrType.MOUSE_UP)
+        if (EnumList.mType == EnumList.ViewType.TwoD && JieGouAddHole.ctrType == JieGouAddHole.CtrType.MOUSE_UP)
         {
             DragRectMgr.GetTwoBoundPos(gameObject);
         }

@@ -397,7 +397,7 @@ public class JieGouRayline
             // at (1,0,0) and the face at (1.2,0,0), the origin moves to (0.8,0,0).
             var dis = ct.transform.position * 2 - target2Dpos[id];
             ct.transform.position = dis;
-            if (EnumList.payProject == EnumList.PayProjectState.Close)
+            if (EnumList.payProject == EnumList.PayProjec.NONE)
             {
                 GameToolCtr.ActiveTool(ct.transform);
             }

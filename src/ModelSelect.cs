@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using DelegateFunc;
 using DG.Tweening;
 using GameTool;
 using script;

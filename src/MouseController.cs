@@ -56,7 +56,7 @@ public class MouseController
         {
             // A right-click release outside the UI clears the pending placement only while a model
             // type is active.
-            if (EnumList.mType != EnumList.ModelType.Null)
+            if (EnumList.mType != EnumList.ViewType.TwoD)
             {
                 CoordinateTrans.mouseStyle = null;
                 CoordinateTrans.json = null;

@@ -38,7 +38,7 @@ public class ObjectMeta : MonoBehaviour
         }
         switch (EnumList.mType)
         {
-            case EnumList.ViewType.DesignHouseView:
+            case EnumList.ViewType.TwoD:
                 Selecte();
                 break;
         }

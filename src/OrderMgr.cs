@@ -53,7 +53,7 @@ public class OrderMgr
     static void SetDistanceTime(object source, System.Timers.ElapsedEventArgs e)
     { 
         // Auto-save is armed only while a restore mode is set, and is re-evaluated on every tick.
-        if (RegainHouseMgr.backmgr != RegainHouseMgr.BackDiningMgr.none)
+        if (RegainHouseMgr.backmgr != RegainHouseMgr.BackMgr.close)
             autoSO = AutoSaveOrder.open;
         else
             autoSO = AutoSaveOrder.close;
@@ -62,7 +62,7 @@ public class OrderMgr
     public static void SaveAutoOrder()
     {
         // Consumes the armed flag only when there is a model type and at least one placed model.
-        if (autoSO == AutoSaveOrder.open&& EnumList.mType != EnumList.ModelType.Null && DataMgr.AllModelInfoList.Count != 0)
+        if (autoSO == AutoSaveOrder.open&& EnumList.mType != EnumList.ViewType.TwoD && DataMgr.AllModelInfoList.Count != 0)
         {
             autoSO = AutoSaveOrder.close;
         }

@@ -23,7 +23,7 @@ public class PointUnit : MonoBehaviour
     void OnMouseEnter()//必须存在  不能删除
     {
         if (EventSystem.current.IsPointerOverGameObject()) return;
-        if (EnumList.mType != EnumList.MousePointType.MouseUsual) return;
+        if (EnumList.mType != EnumList.ViewType.TwoD) return;
         if (mats[0])
             mats[0].color = new Color32(255, 255, 255, 255);
 
@@ -44,7 +44,7 @@ public class PointUnit : MonoBehaviour
     void OnMouseDown()
     {
         if (EventSystem.current.IsPointerOverGameObject()) return;
-        if (EnumList.mType != EnumList.MousePointType.MouseUsual || DrawHouseUnit.unique.drawType != DrawHouseUnit.DrawType.Edit) return;
+        if (EnumList.mType != EnumList.ViewType.TwoD || DrawHouseUnit.unique.drawType != Enums.DrawType.Edit) return;
         // Keeps the starting position so the drag can tell whether the point really moved and so
         // Attach can ignore it.
         op = new DHPoint(p.x, p.y);
@@ -68,7 +68,7 @@ public class PointUnit : MonoBehaviour
     void OnMouseUp()
     {
         if (EventSystem.current.IsPointerOverGameObject()) return;
-        if (EnumList.mType != EnumList.MousePointType.MouseUsual || DrawHouseUnit.unique.drawType != DrawHouseUnit.DrawType.Edit) return;
+        if (EnumList.mType != EnumList.ViewType.TwoD || DrawHouseUnit.unique.drawType != Enums.DrawType.Edit) return;
 
         if (moved)
         {
@@ -129,7 +129,7 @@ public class PointUnit : MonoBehaviour
     void OnMouseDrag()
     {
         if (EventSystem.current.IsPointerOverGameObject()) return;
-        if (EnumList.mType != EnumList.MousePointType.MouseUsual || DrawHouseUnit.unique.drawType != DrawHouseUnit.DrawType.Edit) return;
+        if (EnumList.mType != EnumList.ViewType.TwoD || DrawHouseUnit.unique.drawType != Enums.DrawType.Edit) return;
 
         CameraCtr.freezeCam = true;
 

@@ -38,7 +38,7 @@ public class QuitAppMgr
             {                
                 // When no panel view is set, Escape closes the enlarged texture rather than asking
                 // to quit.
-                if (EnumList._viewTex == EnumList.PanelView.None)
+                if (EnumList._viewTex == EnumList.ViewTex.YES)
                 {
                     RenderTexList.CloseBigTexture();
                 }
@@ -56,7 +56,7 @@ public class QuitAppMgr
     {
         
         // The first callback quits without saving; the second saves, then quits.
-        UISTools.CommInter.OnOpenWindow(PanelName.UICommonTips,new UICommonTipData("温馨提示", "是否在关闭前保存对此场景的修改？", "如果不保存你的修改将要丢失", Alchemy.TipsType.saveAndQuit, null,() =>
+        CommInter.OnOpenWindow(PanelName.UICommonTips,new UICommonTipData("温馨提示", "是否在关闭前保存对此场景的修改？", "如果不保存你的修改将要丢失", Alchemy.TipsType.saveAndQuit, null,() =>
         {
             Application.Quit();
         }, () =>

@@ -246,7 +246,7 @@ namespace Player
 
         private static string V(Vector3 v)
         {
-            return string.Format(CultureInfo.InvariantCulture, "({0:0.###}, {1:0.###}, {2:0.###})", v.x, v.y, v.z);
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####}, {2:0.####})", v.x, v.y, v.z);
         }
 
         private static string C(Color c)
@@ -306,9 +306,9 @@ namespace Player
             sb.AppendLine();
             foreach (var c in go.GetComponents<Component>())
             {
-                if (c is Transform && !(c is RectTransform))
-                    continue;
                 var state = State(c);
+                if (c is Transform && state.Length == 0)
+                    continue;
                 sb.Append(indent).Append("  - ").Append(c.GetType().Name);
                 if (c is Behaviour b && !b.enabled || c is Renderer r && !r.enabled || c is Collider col && !col.enabled)
                     sb.Append(" (disabled)");
@@ -333,7 +333,7 @@ namespace Player
             switch (c)
             {
                 case RectTransform rt:
-                    return "size=" + V(rt.sizeDelta);
+                    return rt.sizeDelta == new Vector2(100, 100) ? "" : "size=" + V(rt.sizeDelta);
                 case MeshFilter mf:
                     return mf.sharedMesh == null ? "mesh=null" : "vertices=" + mf.sharedMesh.vertexCount + " triangles=" + mf.sharedMesh.triangles.Length / 3;
                 case SkinnedMeshRenderer smr:

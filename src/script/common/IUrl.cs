@@ -7,7 +7,7 @@ namespace script.common
 
         //服务器链接
 
-        public static string root = "http://www.designhub.example/index.php?keyid=" + keyID + "&accesskey=" + accesskey + "&";
+        public static string root = (System.Environment.GetEnvironmentVariable("DESIGNHUB_ROOT") ?? "http://www.designhub.example") + "/index.php?keyid=" + keyID + "&accesskey=" + accesskey + "&";
 
 
         //注册接口

@@ -1,0 +1,177 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// 通用工具: the UI facade the scripts share (canvas, tips, small panels, buttons, cursors).
+/// </summary>
+public static class CommonUtils
+{
+    public enum ImageType
+    {
+        DefaultIcon
+    }
+
+    public enum SetColorType
+    {
+        SetBlue_Black
+    }
+
+    /// <summary>最近一次保存的户型图</summary>
+    public static Texture2D CADtex;
+
+    private static Transform canvas;
+    private static int tipsVersion;
+
+    /// <summary>The main UI canvas (UIRoot/Canvas).</summary>
+    public static Transform SetCanvas()
+    {
+        if (!canvas)
+            canvas = GameObject.Find("UIRoot/Canvas").transform;
+        return canvas;
+    }
+
+    public static Camera GetUICamera()
+    {
+        return GameObject.Find("UIRoot/UI Camera").GetComponent<Camera>();
+    }
+
+    /// <summary>The Resources path of an icon.</summary>
+    public static string SetPicName(string name, ImageType type)
+    {
+        return "Icon/" + name;
+    }
+
+    /// <summary>The container of the labels placed over the plan (room names, sizes).</summary>
+    public static Transform IsImportObj()
+    {
+        return SetCanvas().Find("ImportObj");
+    }
+
+    public static void SetLog(string log)
+    {
+        Debug.Log(log);
+    }
+
+    public static void SetErrorLog(string log)
+    {
+        Debug.Log(log);
+    }
+
+    /// <summary>
+    /// Shows (or hides) the tip bar; a tip that is not kept hides itself after two seconds.
+    /// </summary>
+    public static void SetTips(bool show, string text, bool keep = false)
+    {
+        var tips = SetCanvas().Find("Tips");
+        tips.gameObject.SetActive(show);
+        tips.GetComponentInChildren<Text>(true).text = show ? text : string.Empty;
+        int version = ++tipsVersion;
+        if (show)
+            Debug.Log(text);
+        if (show && !keep)
+            SystemEvt.StartCoroutineAction(HideTips(version));
+    }
+
+    private static IEnumerator HideTips(int version)
+    {
+        yield return new WaitForSeconds(2f);
+        if (version == tipsVersion)
+            SetTips(false, string.Empty, false);
+    }
+
+    /// <summary>Shows or hides a small panel by its path under the canvas.</summary>
+    public static void SmallPanelState(string path, bool active)
+    {
+        var panel = SetCanvas().Find(path);
+        if (panel)
+            panel.gameObject.SetActive(active);
+    }
+
+    /// <summary>
+    /// Whether there is a house to show; without one, asking (tip) shows why the view can't change.
+    /// </summary>
+    public static bool SetHouseTips(bool tip)
+    {
+        if (DrawHouseUnit.unique.allEdges.Count > 0)
+            return true;
+        if (tip)
+            SetTips(true, "请先绘制户型");
+        return false;
+    }
+
+    /// <summary>Colours the text of the named button blue and the others black.</summary>
+    public static void m_textColor(string name, Button[] buttons, SetColorType type)
+    {
+        foreach (var button in buttons)
+        {
+            var text = button.GetComponentInChildren<Text>(true);
+            if (text)
+                text.color = button.name == name ? new Color32(93, 148, 248, 255) : new Color32(66, 66, 66, 255);
+        }
+    }
+
+    /// <summary>Shows or hides the floating finish-editing button; its click calls onClick.</summary>
+    public static void SetEditorButton(bool show, Action onClick)
+    {
+        var button = SetCanvas().Find("EditorButton").GetComponent<Button>();
+        button.onClick.RemoveAllListeners();
+        if (onClick != null)
+            button.onClick.AddListener(() => onClick());
+        button.gameObject.SetActive(show);
+    }
+
+    /// <summary>A cursor-sized (32 x 32) copy of a goods picture.</summary>
+    public static Texture2D ConvertPictures(Texture2D src)
+    {
+        const int size = 32;
+        var cursor = new Texture2D(size, size, TextureFormat.RGBA32, false);
+        if (src == null)
+            return cursor;
+        for (int y = 0; y < size; y++)
+            for (int x = 0; x < size; x++)
+                cursor.SetPixel(x, y, src.GetPixel(x * src.width / size, y * src.height / size));
+        cursor.Apply();
+        return cursor;
+    }
+
+    /// <summary>Clears the whole design.</summary>
+    public static void CleanScene()
+    {
+        if (SystemEvt.CleanData != null)
+            SystemEvt.CleanData();
+    }
+
+    public static void OnInputAllDestroy()
+    {
+        throw new NotImplementedException("Edit surface regions and lay tiles");
+    }
+
+    public static void CloseAttr(AttrNameType type)
+    {
+        throw new NotImplementedException("Structures, wall holes and measuring lines");
+    }
+
+    public static GameObject LoadProgressbar(int id, string goodsId, string layer)
+    {
+        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+    }
+
+    public static IEnumerator OnAddCollection(string url)
+    {
+        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+    }
+
+    public static GameObject SetProductTool()
+    {
+        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+    }
+
+    public static void UISave(string taonei, string build, string shi, string ting, string chu, string wei)
+    {
+        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+    }
+}
