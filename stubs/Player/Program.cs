@@ -246,7 +246,12 @@ namespace Player
 
         private static string V(Vector3 v)
         {
-            return string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####}, {2:0.####})", v.x, v.y, v.z);
+            return string.Format(CultureInfo.InvariantCulture, "({0:0.####}, {1:0.####}, {2:0.####})", R(v.x), R(v.y), R(v.z));
+        }
+
+        private static double R(float f)
+        {
+            return Math.Round(f, 4) + 0.0;
         }
 
         private static string C(Color c)

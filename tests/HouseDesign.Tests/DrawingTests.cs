@@ -1,0 +1,36 @@
+using Xunit;
+
+namespace HouseDesign.Tests
+{
+    public class DrawingTests
+    {
+        private const string Start = "frames 20\nwait\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\n";
+
+        [Fact]
+        public void ClickedWallsMakeAHouseWithTwoRooms()
+        {
+            string output;
+            using (var service = new Service())
+                output = PlayerRun.Run(Start + "world 0 0\nclick 0\nworld 6 0\nclick 0\nworld 6 4\nclick 0\nworld 0 4\nclick 0\nworld 0 0\nclick 0\nclick 1\n"
+                    + "world 2 0\nclick 0\nworld 2 4\nclick 0\nclick 1\nframes 2\ndump ROOT\ndump UIRoot/Canvas/ImportObj\n", service);
+            Assert.Contains("House0 inactive", output);
+            Assert.DoesNotContain("House1 ", output);
+            Assert.Contains("Room1_Floor active layer=FloorLayer", output);
+            Assert.DoesNotContain("Room2", output);
+            Assert.Contains("Wall6 active layer=WallLayer", output);
+            Assert.Contains("text=\"15.05m²\"", output);
+            Assert.Contains("text=\"7.29m²\"", output);
+            Assert.Contains("text=\"未命名\"", output);
+            Assert.Contains("text=\"6000\"", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void ATypedLengthAddsAWallAlongTheMouse()
+        {
+            var output = PlayerRun.Run(Start + "world 0 0\nclick 0\nworld 1 0\ntype UIRoot/Canvas/input_rect 3000\nkey KeypadEnter\ndump ROOT/Draft2D\n");
+            Assert.Contains("Point1 active layer=WallLayer tag=WALL pos=(3, 2.905, 0)", output);
+            Assert.Contains("Wall0 active", output);
+        }
+    }
+}
