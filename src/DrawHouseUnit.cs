@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Alchemy.WallLine2D;
 using AnalyticGeometry2D;
 using UnityEngine;
@@ -309,10 +310,10 @@ public class DrawHouseUnit : RegionAlgorism.Region
     {
         // Each table is copied into a new dictionary with the same entries, and the sorted
         // direction vectors are rebuilt from the current edges.
-        allPoints = new Dictionary<AnalyticGeometry2D.Point, AnalyticGeometry2D.Point>(allPoints);
-        allEdges = new Dictionary<AnalyticGeometry2D.Edge, AnalyticGeometry2D.Edge>(allEdges);
-        walls = new Dictionary<AnalyticGeometry2D.Edge, GameObject>(walls);
-        points = new Dictionary<DHPoint, GameObject>(points);
+        allPoints = new Dictionary<AnalyticGeometry2D.Point, AnalyticGeometry2D.Point>(allPoints.ToArray());
+        allEdges = new Dictionary<AnalyticGeometry2D.Edge, AnalyticGeometry2D.Edge>(allEdges.ToArray());
+        walls = new Dictionary<AnalyticGeometry2D.Edge, GameObject>(walls.ToArray());
+        points = new Dictionary<DHPoint, GameObject>(points.ToArray());
         sortedVectors.Clear();
         foreach (var edge in allEdges)
         {

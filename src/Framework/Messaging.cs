@@ -137,6 +137,9 @@ public static class Mess
 {
     public static void OnViewState(EnumList.ViewType view)
     {
+        // The plan's corners and walls can be edited in the floor plan while no wall is being drawn.
+        if (!DrawHouseUnit.Active)
+            DrawHouseUnit.unique.drawType = view == EnumList.ViewType.TwoD ? Enums.DrawType.Edit : Enums.DrawType.None;
         MessageInterface<MessageDef.OnViewState>.Dispatch(new MessageDef.OnViewState { arg_viewTypee = view });
     }
 }

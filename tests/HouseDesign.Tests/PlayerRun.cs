@@ -51,6 +51,11 @@ namespace HouseDesign.Tests
     /// <summary>Runs the Player with a script, as the user does, and returns what it printed.</summary>
     public static class PlayerRun
     {
+        /// <summary>Draws the 6 x 4 house with a wall at x = 2, leaves drawing and returns to the floor plan.</summary>
+        public const string House = "frames 20\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\n"
+            + "world 0 0\nclick 0\nworld 6 0\nclick 0\nworld 6 4\nclick 0\nworld 0 4\nclick 0\nworld 0 0\nclick 0\nclick 1\n"
+            + "world 2 0\nclick 0\nworld 2 4\nclick 0\nclick 1\nclick 1\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nframes 2\n";
+
         public static string Build(string project)
         {
             var dir = new DirectoryInfo(AppContext.BaseDirectory);

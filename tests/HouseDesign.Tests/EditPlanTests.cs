@@ -1,0 +1,47 @@
+using Xunit;
+
+namespace HouseDesign.Tests
+{
+    public class EditPlanTests
+    {
+        [Fact]
+        public void DraggingACornerReshapesItsRoom()
+        {
+            var output = PlayerRun.Run(PlayerRun.House + "world 6 4\ndown 0\nworld 7 4\nup 0\nframes 2\ndump UIRoot/Canvas/ImportObj\n");
+            Assert.Contains("text=\"16.99m²\"", output);
+            Assert.Contains("text=\"7.29m²\"", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void DraggingACornerOntoAnotherMergesThemAndKeepsTheirWalls()
+        {
+            var output = PlayerRun.Run("frames 20\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\nworld 0 0\nclick 0\nworld 4 0\nclick 0\nworld 4 3\nclick 0\nworld 0 3\nclick 0\n"
+                + "click 1\nclick 1\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nworld 0 3\ndown 0\nworld 0 0\nup 0\nframes 2\ndump ROOT/Draft2D\ndump UIRoot/Canvas/ImportObj\n");
+            Assert.Contains("Wall2 active", output);
+            Assert.DoesNotContain("Point0", output);
+            Assert.Contains("Point3 active layer=WallLayer tag=WALL pos=(0, 2.905, 0)", output);
+            Assert.Contains("text=\"5.30m²\"", output);
+        }
+
+        [Fact]
+        public void ASelectedWallIsDeletedWithTheDeleteKey()
+        {
+            var output = PlayerRun.Run(PlayerRun.House + "world 2 2\nclick 0\ndump UIRoot/Canvas/UIEditorWall\nkey Delete\nframes 2\ndump UIRoot/Canvas/ImportObj\ndump UIRoot/Canvas/UIEditorWall\n");
+            Assert.Contains("UIEditorWall active", output);
+            Assert.Contains("dump: UIRoot/Canvas/UIEditorWall not found", output);
+            Assert.Contains("text=\"22.81m²\"", output);
+            Assert.DoesNotContain("text=\"7.29m²\"", output);
+        }
+
+        [Fact]
+        public void ARoomIsNamedAndItsNameCanBeHidden()
+        {
+            var output = PlayerRun.Run(PlayerRun.House + "world 4 2\nclick 0\ntype UIRoot/Canvas/UIRoomPanel/Name 客厅\nui UIRoot/Canvas/UIRoomPanel/Confirm\n"
+                + "world 4 2\nclick 0\ndump UIRoot/Canvas/UIRoomPanel\nui UIRoot/Canvas/Display/RoomName\ndump UIRoot/Canvas/ImportObj\n");
+            Assert.Contains("dump: UIRoot/Canvas/UIRoomPanel not found", output);
+            Assert.Contains("name inactive layer=UI tag=Untagged pos=(240, 120", output);
+            Assert.Contains("text=\"客厅\"", output);
+        }
+    }
+}
