@@ -72,9 +72,13 @@ public class MBaseEvent
     public GameObject CubeObj;
     public int CubeID;
 
+    /// <summary>The engine whose helpers show (NONE: none).</summary>
+    public static MEventType.EngineType visibleEngine;
+
+    /// <summary>Shows the helpers of one engine (hiding the others), or hides them.</summary>
     public void mVisibleCtr(MEventType.EngineType type, bool visible = false)
     {
-        throw new NotImplementedException("Structures, wall holes and measuring lines");
+        visibleEngine = visible ? type : MEventType.EngineType.NONE;
     }
 
     public bool mAttach(GameObject obj, MEventType.EventType type, Vector3 pos)
