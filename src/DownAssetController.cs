@@ -134,8 +134,6 @@ public class DownAssetController
             }
             yield return www;
 
-            // On a failed download the progress bar and follower stay and the wait cursor is not
-            // reset.
             if (www.isDone && null == www.error)
             {
                 pBar.SetActive(false);
@@ -147,6 +145,11 @@ public class DownAssetController
                     CoordinateTrans.mouseStyle = null;
                     MouseController.SetMouseCursor(null, EnumList.MouseStyle.None);
                 }
+            }
+            else
+            {
+                UnityEngine.Object.Destroy(pBar);
+                UnityEngine.Object.Destroy(dowming);
             }
         }
     }

@@ -5,6 +5,7 @@ using System.Security.Cryptography;
 using System.Text;
 using LitJson;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// 公共数据
@@ -63,9 +64,30 @@ public class ModelInfo : MonoBehaviour
 
 public static class AxisConversion
 {
+    /// <summary>
+    /// Puts the model under a new root whose pivot is its reference point for the layer (top centre for
+    /// ceiling items, back centre for wall items, bottom centre for the others), with a box fitting it.
+    /// </summary>
     public static GameObject ResetCenterPosition(GameObject obj, string layer)
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        var renderers = obj.GetComponentsInChildren<Renderer>();
+        var bounds = renderers.Length == 0 ? new Bounds(obj.transform.position, Vector3.zero) : renderers[0].bounds;
+        foreach (var r in renderers)
+            bounds.Encapsulate(r.bounds);
+        var pivot = bounds.center;
+        if (layer == "2" || layer == "61")
+            pivot.y = bounds.max.y;
+        else if (layer == "3" || layer == "62")
+            pivot.z = bounds.min.z;
+        else
+            pivot.y = bounds.min.y;
+        var root = new GameObject(obj.name);
+        root.transform.position = pivot;
+        obj.transform.SetParent(root.transform, true);
+        var box = root.AddComponent<BoxCollider>();
+        box.center = bounds.center - pivot;
+        box.size = bounds.size;
+        return root;
     }
 }
 
@@ -74,9 +96,17 @@ public static class ReceiveMessage
     /// <summary>The size of the main canvas.</summary>
     public static Vector2 m_CanvasSizeDelta = new Vector2(1280, 720);
 
+    /// <summary>
+    /// Finishes a placed model: its layer follows its layer code (ceiling, wall or floor furniture) and a
+    /// click selects it.
+    /// </summary>
     public static void SetCompont(GameObject obj, string layer, bool restore)
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        string name = layer == "2" || layer == "61" ? "Jiaju_roof" : layer == "3" || layer == "62" ? "Jiaju_wall" : "Jiaju_floor";
+        foreach (var t in obj.GetComponentsInChildren<Transform>(true))
+            t.gameObject.layer = LayerMask.NameToLayer(name);
+        if (!obj.GetComponent<ObjectDrag>())
+            obj.AddComponent<ObjectDrag>();
     }
 }
 
@@ -85,14 +115,57 @@ public static class ReceiveMessage
 /// </summary>
 public static class Model
 {
+    /// <summary>Restores a saved model; the restore is told when it is done, whether it loaded or not.</summary>
     public static IEnumerator DownGood(GoodData good, Transform parent, bool restore)
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        yield return Load(int.Parse(good.goodID), obj =>
+        {
+            obj.transform.position = good.position;
+            obj.transform.eulerAngles = good.angle;
+            obj.transform.localScale = good.scale;
+        });
+        Alchemy.UFrame.IsWaitForProgressEvt?.Invoke(++RegainHouseMgr.count, RegainHouseMgr.toltal);
     }
 
+    /// <summary>Replaces a placed model by the goods, in the same place.</summary>
     public static void Repalce(GameObject old, int goodsId)
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        script.OverrideModelToolPlaneController.sType = script.OverrideModelToolPlaneController.ToolSelect.None;
+        SystemEvt.StartCoroutineAction(Load(goodsId, obj =>
+        {
+            obj.transform.position = old.transform.position;
+            obj.transform.rotation = old.transform.rotation;
+            ModelSelect.UnSelect();
+            DataMgr.AllModelInfoList.Remove(old);
+            UnityEngine.Object.Destroy(old);
+        }));
+    }
+
+    /// <summary>Loads the goods' model as the catalogue does, without the follower, and places it.</summary>
+    private static IEnumerator Load(int id, Action<GameObject> place)
+    {
+        var info = new WWW(script.common.IUrl.goods_info + id);
+        yield return info;
+        if (info.error != null)
+            yield break;
+        JsonData json = JsonMapper.ToObject(info.text);
+        if (json["code"].ToString() != "200" || json["data"]["may"].ToString() != "1")
+            yield break;
+        var www = new WWW(json["data"]["pc"].ToString());
+        yield return www;
+        if (www.error != null)
+            yield break;
+        var bundle = AssetBundle.LoadFromMemory(AESEncryption.AESDecrypt(www.bytes, CommData.key));
+        var obj = AxisConversion.ResetCenterPosition((GameObject)UnityEngine.Object.Instantiate(bundle.mainAsset), json["data"]["layer"].ToString());
+        bundle.Unload(false);
+        obj.transform.SetParent(ShareFunction.CreateModelParent());
+        var goods = new CurrentGoodInfo { size = obj.GetComponent<BoxCollider>().size, json = json["data"], type = json["data"]["type"].ToString() };
+        yield return DownAssetController.LoadImage(json["data"]["img"].ToString(), goods, obj);
+        obj.name = ShareFunction.GetGUID() + "&" + json["data"]["id"];
+        obj.tag = "model";
+        place(obj);
+        ReceiveMessage.SetCompont(obj, json["data"]["layer"].ToString(), true);
+        DataMgr.AllModelInfoList.Add(obj);
     }
 }
 
@@ -115,14 +188,46 @@ public static class FunctionInterFace
         UIEventTriggerListener.Get(toggle).onDown = go => JieGouMgr.CreateJieGou((JieGouMgr.JieGouType)index);
     }
 
+    /// <summary>Fills the catalogue's goods grid from a goods list address.</summary>
     public static IEnumerator RefreshSpeciesList(string url, int index)
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        var www = new WWW(url);
+        yield return www;
+        var grid = GameObject.Find("UIRoot/Canvas/Catalogue/Goods").transform;
+        foreach (Transform item in grid)
+            UnityEngine.Object.Destroy(item.gameObject);
+        if (www.error != null)
+            yield break;
+        JsonData json = JsonMapper.ToObject(www.text);
+        if (json["code"].ToString() != "200")
+            yield break;
+        for (int i = 0; i < json["data"].Count; i++)
+        {
+            JsonData row = json["data"][i];
+            var item = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/Item/GoodsItem"), grid);
+            item.name = row["goods_id"].ToString();
+            var manager = item.GetComponent<DownAssetManager>();
+            manager.type = row["type"].ToString();
+            manager.jsonData = row;
+            manager.commingType = EnumList.m_commType;
+            SystemEvt.StartCoroutineAction(Thumbnail(row["img"].ToString(), item.transform.Find("frame").GetComponent<RawImage>()));
+        }
     }
 
+    /// <summary>Fills the catalogue's goods grid with a category's goods (the current page; a keyword searches).</summary>
     public static IEnumerator RefreshSpeciesList(string categoryId, Transform parent, EnumList.OnGoodsClass goodsClass, string keyword)
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        return RefreshSpeciesList(string.IsNullOrEmpty(keyword)
+            ? string.Format(script.common.IUrl.GoodsByCate, categoryId, UICommSliderPanel.pageIndex)
+            : string.Format(script.common.IUrl.serach, keyword, categoryId), 0);
+    }
+
+    private static IEnumerator Thumbnail(string url, RawImage frame)
+    {
+        var www = new WWW(url);
+        yield return www;
+        if (www.error == null && frame)
+            frame.texture = www.texture;
     }
 }
 
@@ -147,7 +252,8 @@ namespace script
 
         public static Action<string, string> SelectType;
 
-        private static GameObject selectObj;
+        /// <summary>The object the tool bar acts on.</summary>
+        public static GameObject selectObj;
 
         public static void GetSelectObj(GameObject obj)
         {

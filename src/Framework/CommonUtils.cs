@@ -155,19 +155,35 @@ public static class CommonUtils
         throw new NotImplementedException("Structures, wall holes and measuring lines");
     }
 
+    /// <summary>The download progress bar of a goods (its first child fills 0 to 1).</summary>
     public static GameObject LoadProgressbar(int id, string goodsId, string layer)
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        var bar = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("Model/Progressbar"));
+        bar.name = "Progressbar" + goodsId;
+        bar.SetActive(false);
+        return bar;
     }
 
+    /// <summary>Adds a goods to the favourites and tells the answer.</summary>
     public static IEnumerator OnAddCollection(string url)
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        var www = new WWW(url);
+        yield return www;
+        if (www.error == null)
+            SetTips(true, JsonMapper.ToObject(www.text)["data"].ToString());
     }
 
+    private static GameObject productTool;
+
+    /// <summary>The tool bar of the selected model.</summary>
     public static GameObject SetProductTool()
     {
-        throw new NotImplementedException("Catalogue and furniture: browse, place, select, edit");
+        if (!productTool)
+        {
+            productTool = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("UI/UIProductTool"), SetCanvas());
+            productTool.name = "UIProductTool";
+        }
+        return productTool;
     }
 
     public static void UISave(string taonei, string build, string shi, string ting, string chu, string wei)

@@ -161,10 +161,6 @@ public class UICommSliderPanel : UIPanel
     public static int pageIndex = 1;
 }
 
-public class UIProductTool : MonoBehaviour
-{
-}
-
 public class UIProductData
 {
     public string title;

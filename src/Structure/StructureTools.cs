@@ -102,11 +102,6 @@ public class JieGouDrag : MonoBehaviour
 {
 }
 
-/// <summary>物体选择与拖动</summary>
-public class ObjectDrag : MonoBehaviour
-{
-}
-
 /// <summary>
 /// 八个拖拽点: the resize handles round the selected structure.
 /// </summary>
