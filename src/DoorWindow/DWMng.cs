@@ -1,7 +1,9 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using AnalyticGeometry2D;
 using LitJson;
+using script.common;
 using UnityEngine;
 
 /// <summary>
@@ -33,14 +35,91 @@ public static class DWMng
             DWinfo.UnSelecteDW();
     }
 
+    /// <summary>Makes a door or window of the goods; it follows the mouse along the walls while the button is held.</summary>
     public static void CreateDW(int goodsId, string type)
     {
-        throw new NotImplementedException("Doors and windows");
+        SystemEvt.StartCoroutineAction(Create(goodsId, type));
     }
 
-    public static IEnumerator FixDW(DWinfo dw, AnalyticGeometry2D.Point offset)
+    private static IEnumerator Create(int goodsId, string type)
     {
-        throw new NotImplementedException("Doors and windows");
+        var info = new WWW(IUrl.goods_info + goodsId);
+        yield return info;
+        if (info.error != null)
+            yield break;
+        JsonData json = JsonMapper.ToObject(info.text);
+        if (json["code"].ToString() != "200")
+            yield break;
+        var www = new WWW(json["data"]["pc"].ToString());
+        yield return www;
+        if (www.error != null)
+            yield break;
+        var bundle = AssetBundle.LoadFromMemory(AESEncryption.AESDecrypt(www.bytes, CommData.key));
+        var root = new GameObject("DW" + goodsId + "_" + ShareFunction.GetGUID());
+        root.transform.SetParent(HouseMng.Root());
+        var model = (GameObject)UnityEngine.Object.Instantiate(bundle.mainAsset, root.transform);
+        bundle.Unload(false);
+        var dw = model.AddComponent<DWinfo>();
+        dw.json = json["data"];
+        dw.Init(type, goodsId, float.Parse(json["data"]["height_from_ground"].ToString()), root.name);
+        // A click on the piece or its handles keeps the piece selected.
+        model.tag = dw.p0.tag = dw.p1.tag = "DH_UI";
+        dw.SetHeight(float.Parse(JsonMapper.ToObject(json["data"]["size"].ToString())["H"].ToString()) / 1000f);
+        yield return FixDW(dw, new Point(0, 0));
+    }
+
+    /// <summary>
+    /// While the left button is held the piece follows the mouse (kept at the grab offset); near a wall it lies
+    /// on the wall's centre line, along it, and cuts its opening where it fits.
+    /// </summary>
+    public static IEnumerator FixDW(DWinfo dw, Point offset)
+    {
+        var start = Input.mousePosition;
+        while (Input.GetMouseButton(0) && dw)
+        {
+            drag |= Input.mousePosition != start;
+            RaycastHit hit;
+            if (Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, 1 << LyMgr.L_FloorLayer))
+                Attach(dw, new Point(hit.point.x + offset.x, hit.point.z + offset.y));
+            yield return null;
+        }
+        drag = false;
+        CameraCtr.freezeCam = false;
+    }
+
+    private static void Attach(DWinfo dw, Point p)
+    {
+        Transform root = dw.transform.parent;
+        DHEdge wall = null;
+        Vector2 foot = Vector2.zero;
+        float best = 0.3f;
+        foreach (DHEdge e in DrawHouseUnit.unique.allEdges.Values)
+        {
+            var a = new Vector2(e.p1.x, e.p1.y);
+            var d = new Vector2(e.p2.x, e.p2.y) - a;
+            float t = Mathf.Clamp01(Vector2.Dot(new Vector2(p.x, p.y) - a, d) / d.sqrMagnitude);
+            var f = a + d * t;
+            if (Vector2.Distance(f, new Vector2(p.x, p.y)) < best)
+            {
+                best = Vector2.Distance(f, new Vector2(p.x, p.y));
+                wall = e;
+                foot = f;
+            }
+        }
+        if (dw.wall != null && dw.wall != wall)
+            dw.CalcHole(dw.wall, null);
+        if (wall == null)
+        {
+            root.position = new Vector3(p.x, 0, p.y);
+            dw.wall = dw.curAttach = null;
+            return;
+        }
+        root.position = new Vector3(foot.x, 0, foot.y);
+        if (dw.wall != wall)
+            root.rotation = Quaternion.Euler(0, -wall.AngleToX(true), 0);
+        dw.wall = dw.curAttach = wall;
+        dw.SetWidth(wall);
+        dw.CalcHole(wall, wall);
     }
 
     public static void WallHole()
@@ -71,8 +150,21 @@ public class DWPointDrag : MonoBehaviour
 {
     public DWinfo dWinfo;
 
+    /// <summary>The lengths a kind may have: doors (4x) 0.6 to 3 m, windows (5x) 0.3 to 4 m.</summary>
     public static bool Check(string name, float length)
     {
-        throw new NotImplementedException("Doors and windows");
+        return name.StartsWith("5") ? length >= 0.3f && length <= 4f : length >= 0.6f && length <= 3f;
+    }
+
+    /// <summary>Dragging the handle along the wall sets the length, the centre staying where it is.</summary>
+    private void OnMouseDrag()
+    {
+        CameraCtr.freezeCam = true;
+        RaycastHit hit;
+        if (dWinfo.wall == null || !Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, 1 << LyMgr.L_FloorLayer))
+            return;
+        var dir = new Vector3(dWinfo.wall.p2.x - dWinfo.wall.p1.x, 0, dWinfo.wall.p2.y - dWinfo.wall.p1.y).normalized;
+        if (dWinfo.SetLength(2 * Mathf.Abs(Vector3.Dot(hit.point - dWinfo.transform.parent.position, dir))))
+            dWinfo.CalcHole(dWinfo.wall, dWinfo.wall);
     }
 }

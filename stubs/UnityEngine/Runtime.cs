@@ -536,7 +536,8 @@ namespace UnityEngine
         {
             var cam = Camera.main;
             GameObject hit = null;
-            if (cam != null)
+            // The pointer over a UI object is not over the scene behind it.
+            if (cam != null && EventSystems.EventSystem.s_pointerTarget == null)
             {
                 var ray = cam.ScreenPointToRay(Input.mousePosition);
                 if (Physics.Raycast(ray, out var info, float.PositiveInfinity, cam.cullingMask & ~(1 << 2)))
