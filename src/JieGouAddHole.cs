@@ -107,7 +107,7 @@ public class JieGouAddHole
         cube.name = "hole" + hash.Count;
         cube.AddComponent<BoxCollider>();
         cube.AddComponent<OpenGLOutLine>().m_type = true;
-        cube.AddComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE;
+        cube.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE;
         cube.GetComponent<OpenGLOutLine>().CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;
         cube.AddComponent<JieGouHoleMgr>();
         cube.layer = 21;

@@ -9,11 +9,14 @@ public class JieGouHoleMgr : MonoBehaviour
 {
     private void OnMouseDown()
     {
-        // This check has no effect, because the handler does nothing after it.
+        // A press in the plan makes this hole the one dragged and the one the delete button removes.
         if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.ViewType.TwoD)
         {
             return;
         }
+        JieGouAddHole.ctrType = JieGouAddHole.CtrType.MOUSE_DRAG;
+        JieGouAddHole.evt.CubeObj = gameObject;
+        ModelSelect.lastEelecObj = gameObject;
     }
 
     private void OnMouseDrag()

@@ -43,9 +43,17 @@ public static class DWMng
         throw new NotImplementedException("Doors and windows");
     }
 
+    /// <summary>Starts a wall hole that follows the mouse; a ground layer under the plan catches its ray.</summary>
     public static void WallHole()
     {
-        throw new NotImplementedException("Structures, wall holes and measuring lines");
+        if (!GameObject.Find("dimian"))
+        {
+            var dimian = new GameObject("dimian", typeof(BoxCollider));
+            dimian.layer = LayerMask.NameToLayer("DiMianLayer");
+            dimian.transform.position = new Vector3(0, -0.2f, 0);
+            dimian.transform.localScale = new Vector3(1000, 0.0001f, 1000);
+        }
+        JieGouAddHole.CreateHole();
     }
 
     public static List<Dictionary<string, string>> SaveHoleData()

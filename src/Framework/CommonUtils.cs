@@ -150,9 +150,10 @@ public static class CommonUtils
         throw new NotImplementedException("Edit surface regions and lay tiles");
     }
 
+    /// <summary>Closes the structure attribute panel.</summary>
     public static void CloseAttr(AttrNameType type)
     {
-        throw new NotImplementedException("Structures, wall holes and measuring lines");
+        SmallPanelState("ModelAttribute_Struc", false);
     }
 
     public static GameObject LoadProgressbar(int id, string goodsId, string layer)
