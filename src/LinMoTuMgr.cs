@@ -41,7 +41,7 @@ public class LinMoTuMgr
         // reuses them and never subscribes twice.
         if (!copyCAD)
         {   //  创建一个panel
-            copyCAD = GameObject.CreatePrimitive(PrimitiveType.Quad);
+            copyCAD = GameObject.CreatePrimitive(PrimitiveType.Plane);
             copyCAD.transform.position = new Vector3(pos.x, -0.1f, pos.z); // 这个坐标应该是相机摄取到的中心点位置
             copyCAD.transform.localScale = Vector3.one;
             copyCAD.transform.eulerAngles = new Vector3(0, 180, 0);

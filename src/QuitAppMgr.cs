@@ -31,7 +31,7 @@ public class QuitAppMgr
             if (RenderCtrl.rendCtrl != null &&EnumList.payProject== EnumList.PayProjec.MVR)
             {
                 SystemEvt.StartCoroutineAction(GameObject.Find("rendCtrl").GetComponent<RenderCtrl>().EndRend());
-                SystemEvt.updateEvt += VRCameraMgr.CloseVrSet;
+                VRCameraMgr.CloseVrSet();
                 EnumList.payProject = EnumList.PayProjec.NONE;
             }
             else

@@ -107,9 +107,17 @@ public class RenderCtrl : MonoBehaviour
 {
     public static RenderCtrl rendCtrl;
 
+    private void Awake()
+    {
+        rendCtrl = this;
+    }
+
+    /// <summary>Ends the render session.</summary>
     public IEnumerator EndRend()
     {
-        throw new NotImplementedException("Tracing image, VR and quitting");
+        rendCtrl = null;
+        Destroy(gameObject);
+        yield return null;
     }
 }
 

@@ -36,9 +36,12 @@ public static class ReplaceModel
 
 public static class VRPublicFunc
 {
+    /// <summary>Moves a model along x until its box no longer overlaps the other's.</summary>
     public static void CollisionMove(Transform moved, Transform other)
     {
-        throw new NotImplementedException("Tracing image, VR and quitting");
+        var box = other.GetComponent<BoxCollider>();
+        while (moved.GetComponent<BoxCollider>().bounds.Intersects(box.bounds))
+            moved.position += new Vector3(box.bounds.size.x, 0, 0);
     }
 }
 
@@ -51,5 +54,29 @@ namespace VRTK
     {
         public static GameObject target;
         public static string preTargetName = string.Empty;
+
+        public Transform headset;
+
+        /// <summary>
+        /// Pointing at a placed model opens its product panel. The controller is a device; here the mouse
+        /// stands for where it points.
+        /// </summary>
+        private void Update()
+        {
+            RaycastHit hit;
+            if (!Physics.Raycast(Camera.main.ScreenPointToRay(Input.mousePosition), out hit, float.PositiveInfinity, LyMgr.Mask_Furniture))
+                return;
+            GameObject model = hit.collider.gameObject;
+            if (!model.CompareTag("model") || model.name == preTargetName)
+                return;
+            target = model;
+            preTargetName = model.name;
+            Vector3 size = Vector3.Scale(model.GetComponent<BoxCollider>().size, model.transform.localScale) * 1000;
+            VRProductCanvas.instance.SetVrCanvasPos(model, headset, new VRProductValue
+            {
+                width = (int)size.x, depth = (int)size.z, hight = (int)size.y,
+                angle = (int)model.transform.eulerAngles.y, offground = (int)(model.transform.position.y * 1000)
+            });
+        }
     }
 }
