@@ -791,6 +791,7 @@ public class HouseDeco
 
                 MouseController.SetMouseCursor(null, EnumList.MouseStyle.None);
                 MouseController.FinishOperate();
+                clickType = Enums.LMClickType.None;
                 break;
             #endregion
 

@@ -118,6 +118,7 @@ public class SystemEvt : MonoBehaviour
 
     private void Start()
     {
+        CleanData += HouseDeco.Clear;
         CleanData += DataMgr.CleanScenes;
     }
 

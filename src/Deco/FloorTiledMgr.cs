@@ -10,9 +10,117 @@ namespace Alchemy
     /// </summary>
     public static class FloorTiledMgr
     {
+        private static readonly Color grout = new Color(0.85f, 0.85f, 0.85f, 1f);
+
+        /// <summary>
+        /// The repeat unit of each pattern as its name lays the tiles: rows from the top, split by '/'; a digit is one
+        /// cell holding that tile, a leading '+' shifts its row by half a cell.
+        /// </summary>
+        private static readonly Dictionary<string, string> layouts = new Dictionary<string, string>
+        {
+            { "JiaoCuoPu", "01/10" },
+            { "SanJiaoPu", "011/+011" },
+            { "SanLiuJiuPu", "0/+0" },
+            { "SanJiaoPu_2", "01/+10" },
+            { "JianGePu", "00/01" },
+            { "ZhiPu", "0" },
+            { "FengChePu", "001/101/100" },
+            { "XuanFengPu", "0/+0" },
+            { "DaZhuanQianXiaoZhuan", "000/001" },
+            { "DaZhuanQianXiaoZhuan_201", "001/002" },
+            { "DaZhuanQianXiaoZhuan_202", "01/02" },
+            { "DaZhuanQianXiaoZhuan_301", "000/102" },
+            { "DaZhuanQianXiaoZhuan_302", "0012" },
+            { "DaZhuanQianXiaoZhuan_303", "00/12" },
+            { "GongZiPu", "0/+0" },
+            { "CuoWeiPu", "01/+01" },
+            { "BianZhiPu", "0110/1001" },
+            { "LiTiPu", "012/120/201" },
+            { "SanWeiYiTi", "012/+012" },
+            { "DaZhuanQianXiaoZhuan_304", "0001/0100" },
+            { "XingGuangCuiCan", "010/111/010" },
+            { "FengChePu_2", "0111/1101" },
+            { "PingXingCuoWei21", "001/+001" },
+            { "JingZiPu21", "101/000/101" },
+            { "JinJinXiangYi", "0011/+1100" },
+            { "LiuBianPu", "0/+0" },
+            { "PingXingPu1", "0/1" },
+            { "TiZiPu3", "01/01/11" },
+            { "PingXingPu41111", "0/1/2/3" },
+            { "JiaoCuoPu282", "0011/1100" },
+            { "JiaoCuoPu3222", "012/201" },
+            { "YuGuPin", "012/+120/201" },
+            { "FengChePu31", "012/340/123" },
+            { "FengChePu32", "0123/4560/1234" },
+            { "FengChePu3", "001/110" },
+            { "FengChePu4", "0111/0001" },
+            { "FengChePu7", "01/11/10" },
+            { "FengChePu8", "01/23" },
+            { "MoFangPu211", "00/11" },
+            { "MoFangPu241", "01/01/10" },
+            { "MoFangPu246", "011/101/110" },
+            { "MoFangPu253", "0101/0011" },
+            { "MoFangPu3184", "012/021" },
+            { "MoFangPu38122", "0012/1200" },
+            { "MoFangPu3984", "012/210" },
+            { "ShuangPinGongZi1", "01/+01" },
+            { "ShuangPinGongZi2", "0011/+0011" },
+            { "HengShuPin1", "0/+1" },
+            { "TiZiPu2", "0/1/0/2" },
+            { "TiZiPu4", "012/000" },
+            { "TiZiPu5", "0102" },
+            { "TiZiPu7", "012/012/000" },
+            { "TiZiPu8", "0123/+0123" },
+            { "JiaoCuoPu211", "011/100" },
+            { "JiaoCuoPu222", "0011/0011/1100/1100" },
+            { "JiaoCuoPu242", "01/00/10/00" },
+            { "JiaoCuoPu281", "001/100" },
+            { "JingZiPu31", "010/212/010" },
+            { "HengShuPu25", "0123/2301" },
+            { "HengShuPu32", "001/+110" },
+            { "HengShuPu43", "0001/+1000" },
+            { "SanWeiYiTi2", "012/+201" },
+            { "PingXing71", "0/1/2/3/4/5/6" },
+            { "SanJiaoXingPuFa3", "010/+101" },
+            { "FengCheQianXiaoZhuan3448", "001/021/000" },
+            { "TiZiPuShuang", "01/+01/01" },
+            { "PingXingPu223", "0/0/1" },
+            { "PingXingPu3511", "00/11/22" },
+            { "PingXingPu221", "0/1/1" },
+            { "DaZhuanQianXiaoSanJiaoZhuan", "0012/0000" },
+            { "XingGuangCuiCan2", "010/121/010" },
+            { "MoFangJuXing1", "01/23/32/10" },
+            { "MoFangJuXing2", "01/12/20" },
+        };
+
+        /// <summary>
+        /// Lays the tiles out in cells of the first tile's size, each followed right and above by lineWidth pixels of
+        /// grout. A missing tile gives no texture.
+        /// </summary>
         private static Texture Compose(string pattern, GameObject target, ref Texture2D noBorderImage, int lineWidth, params Texture2D[] tiles)
         {
-            throw new NotImplementedException("Finishes: materials, tile patterns, lines, ceiling mode");
+            if (Array.IndexOf(tiles, null) >= 0)
+                return null;
+            string[] rows = layouts[pattern].Split('/');
+            int w = tiles[0].width, h = tiles[0].height, cw = w + lineWidth, ch = h + lineWidth;
+            var tex = new Texture2D(rows[0].TrimStart('+').Length * cw, rows.Length * ch);
+            var pixels = new Color[tex.width * tex.height];
+            for (int y = 0; y < tex.height; y++)
+            {
+                string row = rows[rows.Length - 1 - y / ch];
+                int shift = row[0] == '+' ? cw / 2 : 0;
+                row = row.TrimStart('+');
+                for (int x = 0; x < tex.width; x++)
+                {
+                    int sx = (x + shift) % tex.width, px = sx % cw, py = y % ch;
+                    Texture2D tile = tiles[row[sx / cw] - '0'];
+                    pixels[y * tex.width + x] = px >= w || py >= h ? grout : tile.GetPixel(px * tile.width / w, py * tile.height / h);
+                }
+            }
+            tex.SetPixels(pixels);
+            tex.Apply();
+            noBorderImage = tex;
+            return tex;
         }
 
         public static Texture JiaoCuoPu(Texture2D t0, Texture2D t1, GameObject target, ref Texture2D noBorderImage, int lineWidth)

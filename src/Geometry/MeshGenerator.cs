@@ -106,7 +106,7 @@ namespace Alchemy
 
         /// <summary>
         /// Tile UVs on the x/z plane: one tile is size, laid from the aligned corner of the mesh bounds, turned
-        /// by angle (degrees) and shifted by offset (in tiles).
+        /// by angle (degrees) and shifted by offset (metres).
         /// </summary>
         public static Vector2[] T_BuildUV(Mesh mesh, Vector2 size, Vector2 offset, float angle, Enums.AlignmentType align, bool flag = false)
         {
@@ -120,7 +120,7 @@ namespace Alchemy
             for (int i = 0; i < verts.Length; i++)
             {
                 Vector2 d = rot * new Vector3(verts[i].x - ax, verts[i].z - az, 0);
-                uv[i] = new Vector2(d.x / size.x + offset.x, d.y / size.y + offset.y);
+                uv[i] = new Vector2((d.x + offset.x) / size.x, (d.y + offset.y) / size.y);
             }
             return uv;
         }
@@ -138,14 +138,56 @@ namespace Alchemy
                 collider.sharedMesh = mesh;
         }
 
+        /// <summary>
+        /// Sweeps the profile along the path (closed when its ends meet), mitred at the corners: profile x runs to the
+        /// left of the path seen from up, profile y along up. Every face has its own vertices (flat; see SmoothMesh).
+        /// </summary>
         public static GameObject T_Lofting(Vector3[] path, Vector2[] profile, Material mat, Vector3 up, string name)
         {
-            throw new NotImplementedException("Finishes: materials, tile patterns, lines, ceiling mode");
+            bool closed = path.Length > 2 && path[0] == path[path.Length - 1];
+            int n = closed ? path.Length - 1 : path.Length;
+            up = up.normalized;
+            var rings = new List<Vector3[]>();
+            for (int i = 0; i <= (closed ? n : n - 1); i++)
+            {
+                int k = i % n;
+                Vector3 s0 = i > 0 || closed ? Vector3.Cross(path[k] - path[(k + n - 1) % n], up).normalized : Vector3.zero;
+                Vector3 s1 = i < n - 1 || closed ? Vector3.Cross(path[(k + 1) % n] - path[k], up).normalized : Vector3.zero;
+                Vector3 side = (s0 + s1).normalized;
+                side /= Mathf.Max(Vector3.Dot(side, s0), Vector3.Dot(side, s1));
+                rings.Add(profile.Select(p => path[k] + side * p.x + up * p.y).ToArray());
+            }
+            // A clockwise profile is wound one way, a counter-clockwise one the other, so the faces look outward.
+            bool cw = Poly2Mesh.Area(profile) < 0;
+            var verts = new List<Vector3>();
+            var tris = new List<int>();
+            for (int i = 0; i + 1 < rings.Count; i++)
+            {
+                for (int j = 0; j + 1 < profile.Length; j++)
+                {
+                    int s = verts.Count;
+                    verts.AddRange(new[] { rings[i][j], rings[i + 1][j], rings[i + 1][j + 1], rings[i][j + 1] });
+                    tris.AddRange(cw ? new[] { s, s + 3, s + 2, s, s + 2, s + 1 } : new[] { s, s + 1, s + 2, s, s + 2, s + 3 });
+                }
+            }
+            var mesh = new Mesh { name = name, vertices = verts.ToArray(), triangles = tris.ToArray() };
+            mesh.RecalculateNormals();
+            return Attach(new GameObject(name), mesh, mat, false);
         }
 
+        /// <summary>Blends the normals of the vertices at one place whose faces meet at less than angle degrees.</summary>
         public static IEnumerator SmoothMesh(Mesh mesh, int angle)
         {
-            throw new NotImplementedException("Finishes: materials, tile patterns, lines, ceiling mode");
+            var verts = mesh.vertices;
+            var normals = mesh.normals;
+            var smooth = new Vector3[verts.Length];
+            foreach (var same in Enumerable.Range(0, verts.Length).GroupBy(i => verts[i]))
+                foreach (int i in same)
+                    foreach (int j in same)
+                        if (Vector3.Angle(normals[i], normals[j]) < angle)
+                            smooth[i] += normals[j];
+            mesh.normals = smooth.Select(v => v.normalized).ToArray();
+            yield break;
         }
 
         private static List<Vector2> Plan(List<Point> ring)
@@ -256,7 +298,7 @@ public static class Poly2Mesh
         return EarClip(outline.Select(p => new Vector2(Vector3.Dot(p, u), Vector3.Dot(p, v))).ToList(), flatHoles, out _).ToArray();
     }
 
-    private static float Area(IList<Vector2> r)
+    internal static float Area(IList<Vector2> r)
     {
         float a = 0;
         for (int i = 0; i < r.Count; i++)
