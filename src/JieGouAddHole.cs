@@ -219,7 +219,23 @@ public class JieGouAddHole
 
     public static void BackHoleCube(Vector3 pos, Vector3 scale, Vector3 angle, int cubeID)
     {
-        Debug.Log("需要重新编写");
+        // A saved hole comes back where it was, as CreateHole makes it, without following the mouse.
+        GameObject cube = GameObject.Instantiate(Resources.Load<GameObject>("DoorWindow/hole"));
+        cube.tag = "JieGou";
+        cube.name = "hole" + hash.Count;
+        cube.AddComponent<BoxCollider>();
+        cube.AddComponent<OpenGLOutLine>().m_type = true;
+        cube.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE;
+        cube.GetComponent<OpenGLOutLine>().CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;
+        cube.AddComponent<JieGouHoleMgr>();
+        cube.layer = 21;
+        cube.transform.position = pos;
+        cube.transform.localScale = scale;
+        cube.transform.eulerAngles = angle;
+        holeList.Add(cube);
+        hash.Add(cube, cubeID);
+        evt.mBound(cube, MEventType.EventType.NUM_TWO);
+        DragRectMgr.VisibleCtr(false);
     }
 
     /// <summary>

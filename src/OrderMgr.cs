@@ -65,6 +65,7 @@ public class OrderMgr
         if (autoSO == AutoSaveOrder.open&& EnumList.mType != EnumList.ViewType.TwoD && DataMgr.AllModelInfoList.Count != 0)
         {
             autoSO = AutoSaveOrder.close;
+            SystemEvt.StartCoroutineAction(SaveOrder());
         }
     }
     /// <summary>
@@ -95,7 +96,7 @@ public class OrderMgr
         // Drives the upload enumerator by hand, one step per frame-end wait.
         while (UPorder.MoveNext())
         {
-            yield return Message_Deal.IEwaitForEndOfFrame;
+            yield return UPorder.Current;
         }
     }
     /// <summary>
@@ -131,7 +132,7 @@ public class OrderMgr
         cam1.orthographicSize = max / 2 + DHConfig.slOffset / 2 + 0.4f;
         cam1.depth = -2;
         Texture2D CADimage = ShareFunction.CaptureCamera(cam1, new Rect(0, 0, size.x, size.y));
-        Object.Destroy(cam1);
+        Object.Destroy(cam1.gameObject);
         CommonUtils.CADtex = CADimage;
         CadData = System.Convert.ToBase64String(CADimage.EncodeToJPG());
         HouseMng.SetRoomUIActive(flag);
@@ -209,19 +210,19 @@ public class OrderMgr
             {
                 data = data.Remove(data.Length - 1, 1);
             }
-            // Only this layer's items are stored per layer; the merged result from mSortGoodsData
-            // is used just for the upload.
-            string allllData = data;
-            data = mSortGoodsData(data);
-            if (FloorLayerGoodsData.ContainsKey("FloorLayer" + floorID))
-            {
-                FloorLayerGoodsData.Remove("FloorLayer" + floorID);
-                FloorLayerGoodsData.Add("FloorLayer" + floorID, allllData);
-            }
-            else
-            {
-                FloorLayerGoodsData.Add("FloorLayer" + floorID, allllData);
-            }
+        }
+        // Only this layer's items are stored per layer; the merged result from mSortGoodsData
+        // is used just for the upload.
+        string allllData = data;
+        data = mSortGoodsData(data);
+        if (FloorLayerGoodsData.ContainsKey("FloorLayer" + floorID))
+        {
+            FloorLayerGoodsData.Remove("FloorLayer" + floorID);
+            FloorLayerGoodsData.Add("FloorLayer" + floorID, allllData);
+        }
+        else
+        {
+            FloorLayerGoodsData.Add("FloorLayer" + floorID, allllData);
         }
         data = DWMng.SaveData(data);
         return data;
@@ -234,7 +235,10 @@ public class OrderMgr
     {
         // Nothing is sent without detail data or a plan name.
         if (order_detail == null || PlaneUIMgr.BaseInfo.planeName == null || PlaneUIMgr.BaseInfo.planeName.Length==0)
+        {
+            CommonUtils.SetTips(false, string.Empty, false);
             yield break;
+        }
         WWWForm form = new WWWForm();
         if (LoginSucces.tokens != null)
             form.AddField("token", LoginSucces.tokens);
@@ -292,7 +296,7 @@ public class OrderMgr
             }
             yield return false;
         }
-        if (itemData.MoveNext() || Design.MoveNext() || FSdata.MoveNext())
+        while (itemData.MoveNext() || Design.MoveNext() || FSdata.MoveNext())
         {
             yield return Message_Deal.IEwaitForEndOfFrame;
         }
@@ -325,6 +329,10 @@ public class OrderMgr
                 CommonUtils.SetTips(true, ((object)data["data"]).ToString(), true);
                 CommonUtils.SetTips(false, string.Empty, false);
             }
+        }
+        else
+        {
+            CommonUtils.SetTips(false, string.Empty, false);
         }
         // Requests are disposed on every path that reaches here, success or not.
         itemData.Dispose();
@@ -461,6 +469,8 @@ public class OrderMgr
         List<GoodsDataInfo> mList = new List<GoodsDataInfo>();
         for (int i = 0; i < allGoodsData.Length; i++)
         {
+            if (allGoodsData[i].Length == 0)
+                continue;
             string[] detailData = allGoodsData[i].Split('|');
             string mDetail = detailData[2].Replace("[", string.Empty);
             mDetail = mDetail.Replace("]", string.Empty);
@@ -485,6 +495,8 @@ public class OrderMgr
                 string[] allGoodsData1 = str1.Split(';');
                 for (int i = 0; i < allGoodsData1.Length; i++)
                 {
+                    if (allGoodsData1[i].Length == 0)
+                        continue;
                     string[] detailData = allGoodsData1[i].Split('|');
                     string mDetail = detailData[2].Replace("[", string.Empty);
                     mDetail = mDetail.Replace("]", string.Empty);

@@ -67,7 +67,6 @@ public class QuitAppMgr
     private static void Quit()
     {
         // Saves the scene before Application.Quit, which ends the app.
-        CommonUtils.UISave("78.5", "82.6", "2", "1", "1", "1");
-        Application.Quit();
+        CommonUtils.UISave("78.5", "82.6", "2", "1", "1", "1", Application.Quit);
     }
 }

@@ -145,12 +145,12 @@ public class RegainHouseMgr
                     DWMng.RestoreDW(datas);
                 }
 
+                GetJieGouData(orderDetail);
                 RegainModel(data["goods_info"]);
                 // Edit regions are awaited before materials start, and region restore itself waits
                 // for the openings to finish.
                 yield return RegainEditeRegion(floor);
                 RegainMats(mats);
-                GetJieGouData(orderDetail);
                 // Polls every frame until the progress counter is within 0.1 of the total; if a
                 // load never reports back, this loop never ends and the wait panel stays open.
                 while (toltal - count > 0.1f)
@@ -165,10 +165,13 @@ public class RegainHouseMgr
                 // 恢复阳台
                 DWMng.UI_Visible(true);
                 CommInter.OnCloseWindow(PanelName.UIWaitFor, true);
+                backmgr = BackMgr.close;
             }
             else
             {
                 Debug.LogError("code == 100");
+                CommInter.OnCloseWindow(PanelName.UIWaitFor, true);
+                backmgr = BackMgr.close;
             }
 
             www.Dispose();
@@ -313,7 +316,11 @@ public class RegainHouseMgr
             float z = float.Parse(pd["pz"].ToString());
             points.Add(new Vector2(x, z));
         }
+        RegainWalls(points);
+    }
 
+    private static void RegainWalls(List<Vector2> points)
+    {
         List<Edge> edges = new List<Edge>();
         for (int i = 0; i * 2 < points.Count; i++)
         {
@@ -454,6 +461,7 @@ public class RegainHouseMgr
                 if (DrawHouseUnit.unique.regions.Count != 0)
                 {
                     yield return OrderMgr.SaveOrder();
+                    floorLayerMgr = FloorLayerMgr.CLOSE;
                 }
                 else
                 {
@@ -471,16 +479,22 @@ public class RegainHouseMgr
         yield return new WaitUntil(() => floorLayerMgr == FloorLayerMgr.CLOSE);
         backmgr = BackMgr.open;
         OrderMgr.floorID = floorID;
+        // The floor shown is cleared; the floor asked for comes back from the saved data, or starts empty.
+        SystemEvt.CleanData();
+        modelList.Clear();
+        jiegouList.Clear();
+        yield return null;
 
         // floorID is 1-based, so floor n uses index n-1; the server snapshot at index 0 is used
         // when one exists, and locally held floor data is used otherwise.
-        if (backmgr == BackMgr.open && int.Parse(OrderMgr.floorID) - 1 < Floor_hpoint_List.Count)//楼层下恢复户型，暂时没什么用
+        if (backmgr == BackMgr.open && Floor_hpoint_List.Count != 0 && ReadJSON.ContainsKey(Floor_hpoint_List[0], "FloorLayer" + floorID))//楼层下恢复户型，暂时没什么用
         {
             Debug.Log("先暂时不清空,这里还没最终确定实现方式，下面功能也暂时不用");
             if (Floor_hpoint_List.Count == 0)
                 yield break;
             RegainWalls(Floor_hpoint_List[0]["FloorLayer" + floorID]);
             SystemEvt.StartCoroutineAction(GetTheFloorIDGoodsData());
+            RestoreModels(modelList);
         }
         else if (backmgr == BackMgr.open && Floor_hpoint_List.Count == 0 && OrderMgr.FloorLayerHouseData.Count != 0)
         {
@@ -493,7 +507,9 @@ public class RegainHouseMgr
 	        {
 		        SystemEvt.StartCoroutineAction(mBackGoods());
 	        }
+            DWMng.RestoreDW(DWMng.FloorInfos("FloorLayer" + floorID));
         }
+        backmgr = BackMgr.close;
     }
 
     /// <summary>
@@ -531,6 +547,14 @@ public class RegainHouseMgr
                 Vector2 p1 = new Vector2(x, z);
                 point.Add(p1);
             }
+            RegainWalls(point);
+            object rooms;
+            if (data.TryGetValue("roomInfo", out rooms))
+                HouseMng.Regain(JsonMapper.ToObject(JsonMapper.ToJson(rooms)));
+            object holes;
+            if (data.TryGetValue("wallHole", out holes))
+                foreach (JsonData hole in JsonMapper.ToObject(JsonMapper.ToJson(holes)))
+                    DWMng.RestoreDW(new List<DWMng.Info> { new DWMng.Info(hole) });
             //此处还没写状态机，暂时只恢复了墙体构件
             object roofType;
             if (data.TryGetValue("HouseType", out roofType))
@@ -570,6 +594,7 @@ public class RegainHouseMgr
                     good.goodType = bjInfo.Value.jiegouType;
                     jiegouList.Add(good);
                 }
+                LoadJieGou();
             }
         }
 
@@ -591,6 +616,8 @@ public class RegainHouseMgr
             string[] goodDatas = goodData.Split(';');
             for (int i = 0; i < goodDatas.Length; i++)
             {
+                if (goodDatas[i].Length == 0)
+                    continue;
                 string[] goodInfo = goodDatas[i].Split('|');
                 JsonData data = JsonMapper.ToObject(goodInfo[2]);
                 for (int j = 0; j < data.Count; j++)
@@ -616,6 +643,7 @@ public class RegainHouseMgr
             }
 
             CommonUtils.SetErrorLog("解析当前floorID层楼的产品数");
+            RestoreModels(modelList);
         }
 
         yield return true;
@@ -631,7 +659,7 @@ public class RegainHouseMgr
             JsonData jd = Floor_goods_List[i];
             for (int j = 0; j < jd.Count; j++)
             {
-                JsonData goodsDetail = jd[j]["goods_detail"];
+                JsonData goodsDetail = JsonMapper.ToObject(jd[j]["goods_detail"].ToString());
                 for (int k = 0; k < goodsDetail.Count; k++)
                 {
                     GoodData good = new GoodData();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using AnalyticGeometry2D;
 using LitJson;
 using script.common;
@@ -17,12 +18,38 @@ public static class DWMng
     /// <summary>Whether a piece is being dragged.</summary>
     public static bool drag;
 
-    /// <summary>A saved door, window or hole.</summary>
+    /// <summary>The door and window records of each floor saved since the start (the scene holds one floor).</summary>
+    private static readonly Dictionary<string, string> floorRecords = new Dictionary<string, string>();
+
+    /// <summary>A saved door or window (isDW: its goods, kind, length and floor) or wall hole, and its place.</summary>
     public class Info
     {
+        public bool isDW;
+        public int goodID, cubeID;
+        public string dwType, floorLayer;
+        public float length;
+        public Vector3 position, angle, scale;
+
         public Info(JsonData data)
         {
-            throw new NotImplementedException("Doors and windows");
+            isDW = ReadJSON.ContainsKey(data, "isDW");
+            position = new Vector3(Float(data, "px"), Float(data, "py"), Float(data, "pz"));
+            angle = new Vector3(Float(data, "rx"), Float(data, "ry"), Float(data, "rz"));
+            scale = new Vector3(Float(data, "sx"), Float(data, "sy"), Float(data, "sz"));
+            if (isDW)
+            {
+                goodID = int.Parse(data["goodID"].ToString());
+                dwType = data["type"].ToString();
+                length = Float(data, "length");
+                floorLayer = data["FloorLayer"].ToString();
+            }
+            else
+                cubeID = int.Parse(data["cubeID"].ToString());
+        }
+
+        private static float Float(JsonData data, string key)
+        {
+            return float.Parse(data[key].ToString());
         }
     }
 
@@ -41,7 +68,7 @@ public static class DWMng
         SystemEvt.StartCoroutineAction(Create(goodsId, type));
     }
 
-    private static IEnumerator Create(int goodsId, string type)
+    private static IEnumerator Create(int goodsId, string type, Info saved = null)
     {
         var info = new WWW(IUrl.goods_info + goodsId);
         yield return info;
@@ -65,7 +92,14 @@ public static class DWMng
         // A click on the piece or its handles keeps the piece selected.
         model.tag = dw.p0.tag = dw.p1.tag = "DH_UI";
         dw.SetHeight(float.Parse(JsonMapper.ToObject(json["data"]["size"].ToString())["H"].ToString()) / 1000f);
-        yield return FixDW(dw, new Point(0, 0));
+        if (saved == null)
+            yield return FixDW(dw, new Point(0, 0));
+        else
+        {
+            dw.SetLength(saved.length);
+            Attach(dw, new Point(saved.position.x, saved.position.z));
+            root.transform.eulerAngles = saved.angle;
+        }
     }
 
     /// <summary>
@@ -135,19 +169,80 @@ public static class DWMng
         JieGouAddHole.CreateHole();
     }
 
-    public static List<Dictionary<string, string>> SaveHoleData()
+    /// <summary>The wall holes of the floor, for the plan.</summary>
+    public static List<HoleOrderData> SaveHoleData()
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        return new List<HoleOrderData>(JieGouAddHole.DataSave().Values);
     }
 
+    /// <summary>
+    /// Adds the doors and windows of every saved floor to the goods string, one record per goods of a floor:
+    /// goods id|count|[{px,py,pz,rx,ry,rz,sx,sy,sz,length,type (the kind),goodID,isDW,FloorLayer},...].
+    /// </summary>
     public static string SaveData(string data)
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        string floor = "FloorLayer" + OrderMgr.floorID;
+        var records = new List<string>();
+        foreach (var goods in dwObjs.FindAll(d => d && d.wall != null).GroupBy(d => d.goodID))
+        {
+            var objs = goods.Select(d =>
+            {
+                Transform root = d.transform.parent;
+                return JsonMapper.ToJson(new Dictionary<string, string>
+                {
+                    { "px", root.position.x.ToString() }, { "py", root.position.y.ToString() }, { "pz", root.position.z.ToString() },
+                    { "rx", root.eulerAngles.x.ToString() }, { "ry", root.eulerAngles.y.ToString() }, { "rz", root.eulerAngles.z.ToString() },
+                    { "sx", root.localScale.x.ToString() }, { "sy", root.localScale.y.ToString() }, { "sz", root.localScale.z.ToString() },
+                    { "length", (d.HalfLentgh * 2).ToString() }, { "type", d.name0 }, { "goodID", d.goodID.ToString() },
+                    { "isDW", "1" }, { "FloorLayer", floor }
+                });
+            });
+            records.Add(goods.Key + "|" + goods.Count() + "|[" + string.Join(",", objs) + "]");
+        }
+        floorRecords[floor] = string.Join(";", records);
+        foreach (string floorData in floorRecords.Values)
+        {
+            if (floorData.Length != 0)
+                data = data.Length == 0 ? floorData : data + ";" + floorData;
+        }
+        return data;
     }
 
+    /// <summary>The doors and windows saved for the floor.</summary>
+    public static List<Info> FloorInfos(string floorLayer)
+    {
+        var infos = new List<Info>();
+        string data;
+        if (floorRecords.TryGetValue(floorLayer, out data) && data.Length != 0)
+        {
+            foreach (string record in data.Split(';'))
+                foreach (JsonData obj in JsonMapper.ToObject(record.Split('|')[2]))
+                    infos.Add(new Info(obj));
+        }
+        return infos;
+    }
+
+    /// <summary>
+    /// Puts saved holes back, and doors and windows of the current floor on their walls; each door or window
+    /// reports to the restore's progress, also when it can't be loaded or stands on another floor.
+    /// </summary>
     public static void RestoreDW(List<Info> infos)
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        foreach (Info info in infos)
+        {
+            if (info.isDW)
+                SystemEvt.StartCoroutineAction(Restore(info));
+            else
+                JieGouAddHole.BackHoleCube(info.position, info.scale, info.angle, info.cubeID);
+        }
+    }
+
+    private static IEnumerator Restore(Info info)
+    {
+        if (info.floorLayer == "FloorLayer" + OrderMgr.floorID)
+            yield return Create(info.goodID, info.dwType, info);
+        UFrame.IsWaitForProgressEvt?.Invoke(++RegainHouseMgr.count, RegainHouseMgr.toltal);
+        RegainHouseMgr.dwCount--;
     }
 }
 

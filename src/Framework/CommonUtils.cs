@@ -187,8 +187,21 @@ public static class CommonUtils
         return productTool;
     }
 
-    public static void UISave(string taonei, string build, string shi, string ting, string chu, string wei)
+    /// <summary>Takes the plan's areas and room counts into the order and saves it; done runs after the reply.</summary>
+    public static void UISave(string taonei, string build, string shi, string ting, string chu, string wei, Action done = null)
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        PlaneUIMgr.PlaneInfo.text_taonei = taonei;
+        PlaneUIMgr.PlaneInfo.text_build = build;
+        PlaneUIMgr.PlaneInfo.shi = shi;
+        PlaneUIMgr.PlaneInfo.ting = ting;
+        PlaneUIMgr.PlaneInfo.chu = chu;
+        PlaneUIMgr.PlaneInfo.wei = wei;
+        SystemEvt.StartCoroutineAction(Save(done));
+    }
+
+    private static IEnumerator Save(Action done)
+    {
+        yield return OrderMgr.SaveOrder();
+        done?.Invoke();
     }
 }

@@ -3,6 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
+using UnityEngine.UI;
+using script.loginRegister;
 
 namespace script.loginRegister
 {
@@ -31,10 +33,24 @@ public static class DataMgr
     public static Dictionary<string, List<OrderModelData>> OrderModelData = new Dictionary<string, List<OrderModelData>>();
     public static Dictionary<string, List<GoodsInfo>> sameIDList = new Dictionary<string, List<GoodsInfo>>();
 
-    /// <summary>Empties the scene before another order is loaded.</summary>
+    /// <summary>
+    /// Empties the scene before another order or floor is loaded: walls, rooms, regions, doors and windows, holes,
+    /// structures and models. The saved floors (OrderMgr.FloorLayer*) stay, so JieGouList starts anew.
+    /// </summary>
     public static void CleanScenes()
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        ModelSelect.UnSelect();
+        DWinfo.UnSelecteDW();
+        EditRegion.DeleteAll();
+        DrawHouseUnit.unique.Clear();
+        HouseMng.Clear();
+        DWMng.dwObjs.Clear();
+        JieGouAddHole.CleanData();
+        JieGouMgr.CleanData();
+        JieGouMgr.JieGouList = new Dictionary<string, JieGouOrderInfo>();
+        if (DownAssetController.Model)
+            UnityEngine.Object.Destroy(DownAssetController.Model);
+        AllModelInfoList.Clear();
     }
 }
 
@@ -73,30 +89,66 @@ public static class XuanRanPanel
 {
     public static bool isCreateRenderingPanel;
 
+    /// <summary>Takes the saved order into the render panel; the renderer isn't rebuilt, so no panel is created.</summary>
     public static void InitialRender()
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
     }
 }
 
 public static class RenderSet
 {
+    /// <summary>The render panel's plane; the renderer isn't rebuilt.</summary>
     public static void CreateRenderPlane()
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
     }
 }
 
-public static class RenderTexList
+/// <summary>
+/// 效果图列表: the order's pictures (the plan snapshot of the last save), each uploaded to the order; a click on
+/// a picture enlarges it until Escape.
+/// </summary>
+public class RenderTexList : MonoBehaviour
 {
+    public RawImage picture;
+    public Button upload;
+    public Text status;
+    public RawImage bigTexture;
+
+    private static RenderTexList list;
+
+    private void Start()
+    {
+        list = this;
+        upload.onClick.AddListener(() =>
+        {
+            if (CommonUtils.CADtex)
+                StartCoroutine(ShareFunction.UpRenderTextureToIXVOVIK("1", LoginSucces.OrderID, CommonUtils.CADtex, "0"));
+        });
+        UIEventTriggerListener.Get(picture.gameObject).onClick = go =>
+        {
+            bigTexture.texture = picture.texture;
+            bigTexture.gameObject.SetActive(true);
+            EnumList._viewTex = EnumList.ViewTex.YES;
+        };
+    }
+
+    private void Update()
+    {
+        picture.texture = CommonUtils.CADtex;
+    }
+
+    /// <summary>The picture at listIndex is on the service under imageId.</summary>
     public static void Done(string listIndex, string imageId)
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        if (list)
+            list.status.text = "已上传 " + imageId;
     }
 
     public static void CloseBigTexture()
     {
-        throw new NotImplementedException("Tracing image, VR and quitting");
+        if (list)
+            list.bigTexture.gameObject.SetActive(false);
+        EnumList._viewTex = EnumList.ViewTex.NO;
     }
 }
 
@@ -178,11 +230,30 @@ public class JieGouOrderInfo
     public string px, py, pz, rx, ry, rz, sx, sy, sz, goodID, jiegouType;
 }
 
+/// <summary>
+/// 楼层数据管理: deleting a floor drops its saved data, moves the floors above it one down, and shows floor 1.
+/// </summary>
 public static class FloorLayerDataMgr
 {
     public static IEnumerator mDelFloorLayer(string floorID, RegainHouseMgr.LayerType type)
     {
-        throw new NotImplementedException("Save designs as orders, reopen them, floors");
+        for (int i = int.Parse(floorID); i <= Message_Deal.floorMaxID; i++)
+        {
+            string key = "FloorLayer" + i, next = "FloorLayer" + (i + 1);
+            OrderMgr.FloorLayerHouseData.Remove(key);
+            OrderMgr.FloorLayerGoodsData.Remove(key);
+            object house;
+            if (OrderMgr.FloorLayerHouseData.TryGetValue(next, out house))
+            {
+                ((Dictionary<string, object>)house)["FloorLayer"] = i.ToString();
+                OrderMgr.FloorLayerHouseData.Add(key, house);
+            }
+            object goods;
+            if (OrderMgr.FloorLayerGoodsData.TryGetValue(next, out goods))
+                OrderMgr.FloorLayerGoodsData.Add(key, ((string)goods).Replace("\"" + next + "\"", "\"" + key + "\""));
+        }
+        Message_Deal.floorMaxID = Math.Max(1, Message_Deal.floorMaxID - 1);
+        yield return RegainHouseMgr.mGetFloorIDdata("1", type);
     }
 }
 

@@ -1,0 +1,102 @@
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace HouseDesign.Tests
+{
+    public class OrderTests
+    {
+        private const string Sofa = "ui UIRoot/Canvas/Catalogue/Categories/12\nwait\nuidown UIRoot/Canvas/Catalogue/Goods/1001\nup 0\nwait\nworld 4 3\nframes 2\nclick 0\nwait\nframes 2\n";
+        private const string Furnish = "world 4 2\nclick 0\ntype UIRoot/Canvas/UIRoomPanel/Name 客厅\nui UIRoot/Canvas/UIRoomPanel/Confirm\nworld 4 2\nclick 0\n"
+            + "uidown UIRoot/Canvas/UIHuxing/DoorWindow/door41\nwait\nworld 4 0\nup 0\nframes 2\n"
+            + "uidown UIRoot/Canvas/UIHuxing/Structure/zhuzi\nworld 1 1\nup 0\nframes 3\n" + Sofa
+            + "ui UIRoot/Canvas/ViewMode/3D\nframes 20\nui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/Catalogue/Categories/21\nwait\n"
+            + "ui UIRoot/Canvas/Catalogue/Goods/1455\nwait\nframes 5\nwait\nworld 1 2.5\nclick 0\nwait\nframes 3\n"
+            + "ui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nframes 5\n";
+        private const string Save = "type UIRoot/Canvas/Order/Name Plan A\nui UIRoot/Canvas/Order/Save\nframes 3\nwait\nframes 3\n";
+        private const string Scene = "dump UIRoot/Canvas/Order/OrderNo\ndump UIRoot/Canvas/ImportObj\ndump ROOT\ndump Model\ndump JieGouParent\ndump UIRoot/Canvas/UIWaitFor\n";
+        private const string Open = "frames 20\nwait\ntype UIRoot/Canvas/Order/OrderID {0}\nui UIRoot/Canvas/Order/Open\nframes 3\nwait\nframes 10\nwait\nframes 10\n";
+
+        /// <summary>The room names, walls, door, column, floors and sofa of the scene, without the ids made at run time.</summary>
+        private static string[] Parts(string output)
+        {
+            return output.Split('\n').Select(l => Regex.Replace(l.Trim(), "[0-9a-f]{32}", "id"))
+                .Where(l => Regex.IsMatch(l, "^(Room\\d_Floor|Room\\dwall\\d|DW3001_id |zhuzi\\d|id&1001|- Text text=\"客厅\")"))
+                .OrderBy(l => l).ToArray();
+        }
+
+        [Fact]
+        public void ASavedOrderReopensAsItWasSaved()
+        {
+            using (var service = new Service())
+            {
+                var saved = PlayerRun.Run(PlayerRun.House + "wait\n" + Furnish + Save + "dump UIRoot/Canvas/Tips\n" + Scene, service);
+                Assert.Contains("- Text text=\"保存成功\"", saved);
+                Assert.Contains("- Text text=\"订单 1 楼层 1/1\"", saved);
+                var reopened = PlayerRun.Run(string.Format(Open, 1) + Scene, service);
+                Assert.Equal(Parts(saved), Parts(reopened));
+                Assert.Equal(14, Parts(reopened).Length);
+                Assert.Contains("dump: UIRoot/Canvas/UIWaitFor not found", reopened);
+                Assert.DoesNotContain("Exception", saved + reopened);
+            }
+        }
+
+        [Fact]
+        public void ANewFloorStartsEmptyTheFirstComesBackAndADeletedFloorGoesAway()
+        {
+            using (var service = new Service())
+            {
+                var output = PlayerRun.Run(PlayerRun.House + "wait\n" + Sofa + "type UIRoot/Canvas/Order/Name Plan A\n"
+                    + "type UIRoot/Canvas/Order/Floor 2\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\ndump ROOT\n"
+                    + "ui UIRoot/Canvas/UIHuxing/Draw/DrawWall\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\n"
+                    + "world 0 0\nclick 0\nworld 3 0\nclick 0\nworld 3 3\nclick 0\nworld 0 3\nclick 0\nworld 0 0\nclick 0\nclick 1\nclick 1\n" + Sofa
+                    + "type UIRoot/Canvas/Order/Floor 1\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\nwait\n" + Scene
+                    + "type UIRoot/Canvas/Order/Floor 1\nui UIRoot/Canvas/Order/DelFloor\nframes 5\nwait\ndump UIRoot/Canvas/Order/OrderNo\ndump ROOT/Draft2D\n", service);
+                Assert.Contains("dump: ROOT not found", output);
+                Assert.Contains("- Text text=\"订单 1 楼层 1/2\"", output);
+                Assert.Equal(10, Parts(output.Substring(0, output.LastIndexOf("OrderNo"))).Count(l => l.StartsWith("Room")));
+                Assert.Single(Regex.Matches(output, "&1001 active"));
+                // The goods string holds both floors' sofas in one record: id|count|[{..},{..}].
+                string buyInfo = JsonDocument.Parse(File.ReadAllText(Path.Combine(service.Orders, "order-1.json"))).RootElement.GetProperty("buy_info").GetString();
+                Assert.Matches("^1001\\|2\\|\\[\\{[^{}]*\\},\\{[^{}]*\\}\\]$", buyInfo);
+                Assert.Contains("\"FloorLayer\":\"FloorLayer1\"", buyInfo);
+                Assert.Contains("\"FloorLayer\":\"FloorLayer2\"", buyInfo);
+                string deleted = output.Substring(output.LastIndexOf("OrderNo"));
+                Assert.Contains("- Text text=\"订单 1 楼层 1/1\"", deleted);
+                Assert.Contains("Wall1 active layer=WallLayer tag=WALL pos=(3, 0, 1.5)", deleted);
+            }
+        }
+
+        [Fact]
+        public void AnOrderTheServiceDoesNotHaveClosesTheWaitPanelAndKeepsNoOrder()
+        {
+            using (var service = new Service())
+            {
+                var output = PlayerRun.Run(string.Format(Open, 7) + Scene, service);
+                Assert.Contains("code == 100", output);
+                Assert.Contains("- Text text=\"订单  楼层 1/1\"", output);
+                Assert.Contains("dump: UIRoot/Canvas/UIWaitFor not found", output);
+            }
+        }
+
+        [Fact]
+        public void APictureIsUploadedEscapeClosesItsEnlargementThenSaveAndQuitSavesTheOrder()
+        {
+            using (var service = new Service())
+            {
+                var output = PlayerRun.Run(PlayerRun.House + "wait\n" + Save + "ui UIRoot/Canvas/Pictures/Upload\nwait\nframes 2\ndump UIRoot/Canvas/Pictures/Status\n"
+                    + "ui UIRoot/Canvas/Pictures/Picture\ndump UIRoot/Canvas/Pictures/BigTexture\nkey Escape\nframes 2\ndump UIRoot/Canvas/Pictures/BigTexture\n"
+                    + "dump UIRoot/Canvas/UICommonTips\nkey Escape\nframes 2\nui UIRoot/Canvas/UICommonTips/Func2\nframes 3\nwait\nframes 100\ndump ROOT\n", service);
+                Assert.Contains("- Text text=\"已上传 1\"", output);
+                Assert.Contains("BigTexture active layer=UI tag=Untagged pos=(0, 0, -900)\n  - RawImage texture=752x530", output);
+                Assert.Contains("BigTexture inactive", output);
+                Assert.Contains("dump: UIRoot/Canvas/UICommonTips not found", output);
+                Assert.Equal(2, Regex.Matches(output, "保存成功\n").Count);
+                Assert.DoesNotContain("ROOT active", output);
+                Assert.True(File.Exists(Path.Combine(service.Orders, "images", "1.jpg")));
+            }
+        }
+    }
+}
