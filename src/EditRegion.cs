@@ -34,13 +34,6 @@ public class EditRegion : RegionAlgorism.Region
         oTag = info.gameObject.tag;
 
         #region  转金贝 
-        // Walls take their up direction from their first edge. Every other surface keeps
-        // Vector3.forward, and Done uses that value to rotate the edited pieces back.
-        if (oTag == "WALL")
-        {
-            origUp = (info.polygon[1] - info.polygon[0]);
-        }
-
         Material orogMat = info.GetComponent<MeshRenderer>().material;
         List<Vector3> localPolygon = new List<Vector3>(this.polygonInfo.polygon);
         for (int i = 0; i < localPolygon.Count; i++)
@@ -84,6 +77,7 @@ public class EditRegion : RegionAlgorism.Region
             }
             outPoly.Add(new AnalyticGeometry2D.Point(localPolygon[i].x, localPolygon[i].z));
         }
+        flatRot = oTag == "WALL" ? inva * inv : inv;
         #endregion
 
 
@@ -125,6 +119,7 @@ public class EditRegion : RegionAlgorism.Region
     private readonly GameObject keyObj;   //当前编辑的墙id
     private readonly Vector3 origCenter;
     private readonly Vector3 origNormal;
+    private readonly Quaternion flatRot;  //把面转平的旋转
     public readonly string key;           //当前编辑的墙名
 
     private readonly int oLayer;
@@ -143,12 +138,6 @@ public class EditRegion : RegionAlgorism.Region
 
     public HashSet<GameObject> planeObjs = new HashSet<GameObject>();
     private HashSet<GameObject> lineObjs = new HashSet<GameObject>(); //记录所有edge的对象
-
-    /// <summary>
-    /// This is the default for non-wall surfaces. Done rotates forward onto this vector when it
-    /// maps the edit back into the world.
-    /// </summary>
-    private readonly Vector3 origUp = Vector3.forward;
 
 
 
@@ -346,7 +335,7 @@ public class EditRegion : RegionAlgorism.Region
         // 记录最原始的三要素，平面中心位置，平面方向向量，与平面上一点向上向量
         this.Active = false;
 
-        drawType = DrawType.None;
+        CancelDraw();
 
         MessageInterface<MessageDef.IsPavingMethodMode>.Dispatch(new MessageDef.IsPavingMethodMode() { arg_type = Enums.PavingMethodType.none });
         MessageInterface<MessageDef.IsPavingMethodMode>.msgHandler -= new MessageInterface<MessageDef.IsPavingMethodMode>.MessageHandle(Tile.SetActive);
@@ -358,25 +347,11 @@ public class EditRegion : RegionAlgorism.Region
             GameObject.Destroy(obj);
         }
         lineObjs.Clear();
-        // 正向转换
-        if (Vector3.Angle(origNormal, Vector3.down) < 80)
+        foreach (GameObject planeObj in planeObjs)
         {
-            foreach (GameObject planeObj in planeObjs)
-            {
-                planeObj.layer = oLayer;
+            planeObj.layer = oLayer;
+            if (planeObj.GetComponent<ObjectMeta>() == null)
                 planeObj.AddComponent<ObjectMeta>();
-                MeshGenerator.T_Reverse(planeObj);
-            }
-        }
-        // 翻转面对齐操作
-        else
-        {
-            foreach (GameObject planeObj in planeObjs)
-            {
-                planeObj.layer = oLayer;
-                if (planeObj.GetComponent<ObjectMeta>() == null)
-                    planeObj.AddComponent<ObjectMeta>();
-            }
         }
 
 
@@ -392,22 +367,8 @@ public class EditRegion : RegionAlgorism.Region
         // The 0.005 offset along the normal lifts the pieces off the original surface to avoid
         // z-fighting.
         parent.position = this.origCenter + polygonInfo.transform.position + origNormal.normalized * 0.005f; //加偏移值避免Z-fight;
-        // This is the inverse of the constructor's flattening. First forward is turned onto
-        // origUp, then the rotated up axis is aligned with the normal. The exact-opposite case
-        // gets a half turn about Y, because FromToRotation is undefined for it.
-        Quaternion rot = Quaternion.FromToRotation(Vector3.forward, origUp);
-
-        Vector3 nEditUp = rot * Vector3.up;
-        if (nEditUp.normalized == -origNormal.normalized)
-        {
-            rot = new Quaternion(0, 1, 0, 0) * rot;
-        }
-        else
-        {
-            rot = Quaternion.FromToRotation(nEditUp, origNormal) * rot;
-        }
-
-        parent.localRotation = rot;
+        // The inverse of the constructor's flattening; pieces then face along the normal.
+        parent.localRotation = Quaternion.Inverse(flatRot);
         CommonUtils.OnInputAllDestroy();
 
         MessageInterface<MessageDef.OnEditorInput>.msgHandler -= OnInputMsg;

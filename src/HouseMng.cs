@@ -275,12 +275,12 @@ public class HouseMng
 
                 string topName = "roof" + i;
                 // The ceiling is a thin 0.01 extrusion raised to wallHeight. PolygonInfo holds its
-                // outline at that height, with a downward normal so it faces into the room.
+                // outline in local space, with a downward normal so it faces into the room.
                 var topFloor = MeshGenerator.T_Extrude(ps, null, 0.01f, DHConfig.roofMat, topName);
                 List<Vector3> polyP = new List<Vector3>(item.Value[i].Count);
                 for (int j = 0; j < item.Value[i].Count; j++)
                 {
-                    polyP.Add(new Vector3(item.Value[i][j].p1.x, DHConfig.wallHeight, item.Value[i][j].p1.y));
+                    polyP.Add(new Vector3(item.Value[i][j].p1.x, 0, item.Value[i][j].p1.y));
                 }
                 PolygonInfo points = topFloor.AddComponent<PolygonInfo>();
                 points.polygon = polyP;

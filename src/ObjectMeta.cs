@@ -136,9 +136,8 @@ public class ObjectMeta : MonoBehaviour
                 {
                     EditRegion.curEditRg.createdObjs.Remove(name);
                 }
-                // A deleted tile also leaves the region's created list, the tile count and the
-                // snap targets. Otherwise later drags would snap to a tile that no longer exists.
-                Tile.num--;
+                // A deleted tile also leaves the region's created list and the snap targets.
+                // Otherwise later drags would snap to a tile that no longer exists.
                 Tile.DeleteAttachPoint(gameObject);
                 break;
             case "Ceil_DingJiaoXian":

@@ -222,8 +222,8 @@ public class Tile
     {
         if (objsPos != null && objsPos.Length != 1)
         {
-            // Copy first, then destroy the original. Its OnDestroy lowers num and removes its snap
-            // point; the template copy is destroyed at the end.
+            // Copy first, then destroy the original. Its OnDestroy removes its snap point; the
+            // template copy is destroyed at the end.
             GameObject obj = GameObject.Instantiate(tileSeltObj) as GameObject;
             GameObject.DestroyImmediate(tileSeltObj);
 
@@ -280,7 +280,7 @@ public class Tile
             }
 
             // The tag is cleared before destroying the template so its OnDestroy skips the tile
-            // cleanup (count, snap points), which its copies should not get.
+            // cleanup (snap points), which its copies should not get.
             obj.tag = "Untagged";
             GameObject.DestroyImmediate(obj);
 

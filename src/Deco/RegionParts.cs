@@ -35,9 +35,44 @@ public class PolyTreeNode
         this.poly = poly;
     }
 
+    /// <summary>
+    /// Rebuilds the tree from the region's faces: a face lies in the smallest face of another part that
+    /// holds it (else under the root), and the outlines of the parts inside a face are its holes.
+    /// </summary>
     public void ReLoadAllPoly(RegionAlgorism.Region region)
     {
-        throw new NotImplementedException("Edit surface regions and lay tiles");
+        Clear();
+        var link = new Dictionary<Point, Point>();
+        foreach (var e in region.allEdges.Values)
+            link[Root(link, e.p1)] = Root(link, e.p2);
+        var nodes = region.regions.ConvertAll(r => new PolyTreeNode(r));
+        foreach (var node in nodes)
+            (Inside(nodes, node.poly, link) ?? this).childs.Add(node);
+        foreach (var outline in region.outlineRegions)
+        {
+            var parent = Inside(nodes, outline, link);
+            if (parent != null)
+                parent.holesHash.Add(parent.holesHash.Count, outline);
+        }
+    }
+
+    private static PolyTreeNode Inside(List<PolyTreeNode> nodes, List<Point> ring, Dictionary<Point, Point> link)
+    {
+        PolyTreeNode best = null;
+        foreach (var n in nodes)
+            if (Root(link, n.poly[0]) != Root(link, ring[0]) && Polygon.Contains(n.poly, ring[0])
+                && (best == null || Mathf.Abs(Polygon.Area(n.poly)) < Mathf.Abs(Polygon.Area(best.poly))))
+                best = n;
+        return best;
+    }
+
+    /// <summary>The point standing for p's connected part.</summary>
+    private static Point Root(Dictionary<Point, Point> link, Point p)
+    {
+        Point q;
+        while (link.TryGetValue(p, out q) && q != p)
+            p = q;
+        return p;
     }
 
     public void Clear()

@@ -145,9 +145,11 @@ public static class CommonUtils
             SystemEvt.CleanData();
     }
 
+    /// <summary>Destroys the floating input boxes on the canvas.</summary>
     public static void OnInputAllDestroy()
     {
-        throw new NotImplementedException("Edit surface regions and lay tiles");
+        foreach (var input in SetCanvas().GetComponentsInChildren<DrawInput>(true))
+            UnityEngine.Object.Destroy(input.gameObject);
     }
 
     /// <summary>Closes the structure attribute panel.</summary>
