@@ -98,9 +98,22 @@ public class JieGouAddHole
             SystemEvt.mNull += InitMgr;
         }
 
-        GameObject cube = GameObject.Instantiate(Resources.Load<GameObject>("DoorWindow/hole"));
+        GameObject cube = NewHole();
         // Frees the assets Resources.Load just pulled in that nothing references.
         Resources.UnloadUnusedAssets();
+        evt.distance = 0.1f;
+        evt.CubeObj = cube;
+
+        holeList.Add(cube);
+
+        // Keep the handle so the drop code can stop this coroutine when the drop lands on UI.
+        coro = SystemEvt.StartCoroutineCorouDelgate(UpdatePosition(cube));
+    }
+
+    /// <summary>A hole box from its view, with its collider, outline and drag handler.</summary>
+    private static GameObject NewHole()
+    {
+        GameObject cube = GameObject.Instantiate(Resources.Load<GameObject>("DoorWindow/hole"));
         cube.tag = "JieGou";
         // The name suffix is the count of saved holes, so names can repeat after a deletion or
         // after a failed drop.
@@ -111,13 +124,7 @@ public class JieGouAddHole
         cube.GetComponent<OpenGLOutLine>().CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;
         cube.AddComponent<JieGouHoleMgr>();
         cube.layer = 21;
-        evt.distance = 0.1f;
-        evt.CubeObj = cube;
-
-        holeList.Add(cube);
-
-        // Keep the handle so the drop code can stop this coroutine when the drop lands on UI.
-        coro = SystemEvt.StartCoroutineCorouDelgate(UpdatePosition(cube));
+        return cube;
     }
 
     private static IEnumerator UpdatePosition(GameObject obj)
@@ -220,15 +227,7 @@ public class JieGouAddHole
     public static void BackHoleCube(Vector3 pos, Vector3 scale, Vector3 angle, int cubeID)
     {
         // A saved hole comes back where it was, as CreateHole makes it, without following the mouse.
-        GameObject cube = GameObject.Instantiate(Resources.Load<GameObject>("DoorWindow/hole"));
-        cube.tag = "JieGou";
-        cube.name = "hole" + hash.Count;
-        cube.AddComponent<BoxCollider>();
-        cube.AddComponent<OpenGLOutLine>().m_type = true;
-        cube.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE;
-        cube.GetComponent<OpenGLOutLine>().CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;
-        cube.AddComponent<JieGouHoleMgr>();
-        cube.layer = 21;
+        GameObject cube = NewHole();
         cube.transform.position = pos;
         cube.transform.localScale = scale;
         cube.transform.eulerAngles = angle;

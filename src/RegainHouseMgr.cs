@@ -553,8 +553,12 @@ public class RegainHouseMgr
                 HouseMng.Regain(JsonMapper.ToObject(JsonMapper.ToJson(rooms)));
             object holes;
             if (data.TryGetValue("wallHole", out holes))
+            {
+                List<DWMng.Info> infos = new List<DWMng.Info>();
                 foreach (JsonData hole in JsonMapper.ToObject(JsonMapper.ToJson(holes)))
-                    DWMng.RestoreDW(new List<DWMng.Info> { new DWMng.Info(hole) });
+                    infos.Add(new DWMng.Info(hole));
+                DWMng.RestoreDW(infos);
+            }
             //此处还没写状态机，暂时只恢复了墙体构件
             object roofType;
             if (data.TryGetValue("HouseType", out roofType))

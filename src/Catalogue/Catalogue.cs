@@ -141,8 +141,11 @@ public static class Model
         }));
     }
 
-    /// <summary>Loads the goods' model as the catalogue does, without the follower, and places it.</summary>
-    private static IEnumerator Load(int id, Action<GameObject> place)
+    /// <summary>
+    /// Gets the goods' data from the service and, for goods with a model (may 1), its model file (decrypted as the
+    /// service sends it); made gets the data and the model to instantiate. Nothing happens when a request fails.
+    /// </summary>
+    public static IEnumerator Download(int id, Action<JsonData, UnityEngine.Object> made)
     {
         var info = new WWW(script.common.IUrl.goods_info + id);
         yield return info;
@@ -156,15 +159,29 @@ public static class Model
         if (www.error != null)
             yield break;
         var bundle = AssetBundle.LoadFromMemory(AESEncryption.AESDecrypt(www.bytes, CommData.key));
-        var obj = AxisConversion.ResetCenterPosition((GameObject)UnityEngine.Object.Instantiate(bundle.mainAsset), json["data"]["layer"].ToString());
+        made(json["data"], bundle.mainAsset);
         bundle.Unload(false);
+    }
+
+    /// <summary>Loads the goods' model as the catalogue does, without the follower, and places it.</summary>
+    private static IEnumerator Load(int id, Action<GameObject> place)
+    {
+        JsonData data = null;
+        GameObject obj = null;
+        yield return Download(id, (d, model) =>
+        {
+            data = d;
+            obj = AxisConversion.ResetCenterPosition((GameObject)UnityEngine.Object.Instantiate(model), d["layer"].ToString());
+        });
+        if (obj == null)
+            yield break;
         obj.transform.SetParent(ShareFunction.CreateModelParent());
-        var goods = new CurrentGoodInfo { size = obj.GetComponent<BoxCollider>().size, json = json["data"], type = json["data"]["type"].ToString() };
-        yield return DownAssetController.LoadImage(json["data"]["img"].ToString(), goods, obj);
-        obj.name = ShareFunction.GetGUID() + "&" + json["data"]["id"];
+        var goods = new CurrentGoodInfo { size = obj.GetComponent<BoxCollider>().size, json = data, type = data["type"].ToString() };
+        yield return DownAssetController.LoadImage(data["img"].ToString(), goods, obj);
+        obj.name = ShareFunction.GetGUID() + "&" + data["id"];
         obj.tag = "model";
         place(obj);
-        ReceiveMessage.SetCompont(obj, json["data"]["layer"].ToString(), true);
+        ReceiveMessage.SetCompont(obj, data["layer"].ToString(), true);
         DataMgr.AllModelInfoList.Add(obj);
     }
 }

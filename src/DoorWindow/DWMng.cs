@@ -70,28 +70,23 @@ public static class DWMng
 
     private static IEnumerator Create(int goodsId, string type, Info saved = null)
     {
-        var info = new WWW(IUrl.goods_info + goodsId);
-        yield return info;
-        if (info.error != null)
+        GameObject root = null, model = null;
+        JsonData data = null;
+        yield return Model.Download(goodsId, (d, asset) =>
+        {
+            data = d;
+            root = new GameObject("DW" + goodsId + "_" + ShareFunction.GetGUID());
+            root.transform.SetParent(HouseMng.Root());
+            model = (GameObject)UnityEngine.Object.Instantiate(asset, root.transform);
+        });
+        if (model == null)
             yield break;
-        JsonData json = JsonMapper.ToObject(info.text);
-        if (json["code"].ToString() != "200")
-            yield break;
-        var www = new WWW(json["data"]["pc"].ToString());
-        yield return www;
-        if (www.error != null)
-            yield break;
-        var bundle = AssetBundle.LoadFromMemory(AESEncryption.AESDecrypt(www.bytes, CommData.key));
-        var root = new GameObject("DW" + goodsId + "_" + ShareFunction.GetGUID());
-        root.transform.SetParent(HouseMng.Root());
-        var model = (GameObject)UnityEngine.Object.Instantiate(bundle.mainAsset, root.transform);
-        bundle.Unload(false);
         var dw = model.AddComponent<DWinfo>();
-        dw.json = json["data"];
-        dw.Init(type, goodsId, float.Parse(json["data"]["height_from_ground"].ToString()), root.name);
+        dw.json = data;
+        dw.Init(type, goodsId, float.Parse(data["height_from_ground"].ToString()), root.name);
         // A click on the piece or its handles keeps the piece selected.
         model.tag = dw.p0.tag = dw.p1.tag = "DH_UI";
-        dw.SetHeight(float.Parse(JsonMapper.ToObject(json["data"]["size"].ToString())["H"].ToString()) / 1000f);
+        dw.SetHeight(float.Parse(JsonMapper.ToObject(data["size"].ToString())["H"].ToString()) / 1000f);
         if (saved == null)
             yield return FixDW(dw, new Point(0, 0));
         else
