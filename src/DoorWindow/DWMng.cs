@@ -19,7 +19,7 @@ public static class DWMng
     public static bool drag;
 
     /// <summary>The door and window records of each floor saved since the start (the scene holds one floor).</summary>
-    private static readonly Dictionary<string, string> floorRecords = new Dictionary<string, string>();
+    public static readonly Dictionary<string, object> floorRecords = new Dictionary<string, object>();
 
     /// <summary>A saved door or window (isDW: its goods, kind, length and floor) or wall hole, and its place.</summary>
     public class Info
@@ -207,10 +207,10 @@ public static class DWMng
     public static List<Info> FloorInfos(string floorLayer)
     {
         var infos = new List<Info>();
-        string data;
-        if (floorRecords.TryGetValue(floorLayer, out data) && data.Length != 0)
+        object data;
+        if (floorRecords.TryGetValue(floorLayer, out data) && ((string)data).Length != 0)
         {
-            foreach (string record in data.Split(';'))
+            foreach (string record in ((string)data).Split(';'))
                 foreach (JsonData obj in JsonMapper.ToObject(record.Split('|')[2]))
                     infos.Add(new Info(obj));
         }

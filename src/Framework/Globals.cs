@@ -231,26 +231,34 @@ public class JieGouOrderInfo
 }
 
 /// <summary>
-/// 楼层数据管理: deleting a floor drops its saved data, moves the floors above it one down, and shows floor 1.
+/// 楼层数据管理: deleting a floor drops its saved data (with its doors and windows), moves the floors above it one down,
+/// and shows floor 1.
 /// </summary>
 public static class FloorLayerDataMgr
 {
     public static IEnumerator mDelFloorLayer(string floorID, RegainHouseMgr.LayerType type)
     {
+        // Another floor shown is kept first, so it moves down with the others.
+        if (floorID != OrderMgr.floorID && DrawHouseUnit.unique.regions.Count != 0)
+            yield return OrderMgr.SaveOrder();
         for (int i = int.Parse(floorID); i <= Message_Deal.floorMaxID; i++)
         {
             string key = "FloorLayer" + i, next = "FloorLayer" + (i + 1);
             OrderMgr.FloorLayerHouseData.Remove(key);
-            OrderMgr.FloorLayerGoodsData.Remove(key);
             object house;
             if (OrderMgr.FloorLayerHouseData.TryGetValue(next, out house))
             {
                 ((Dictionary<string, object>)house)["FloorLayer"] = i.ToString();
                 OrderMgr.FloorLayerHouseData.Add(key, house);
             }
-            object goods;
-            if (OrderMgr.FloorLayerGoodsData.TryGetValue(next, out goods))
-                OrderMgr.FloorLayerGoodsData.Add(key, ((string)goods).Replace("\"" + next + "\"", "\"" + key + "\""));
+            // The goods and the doors and windows of a floor are tagged with it.
+            foreach (var floors in new[] { OrderMgr.FloorLayerGoodsData, DWMng.floorRecords })
+            {
+                floors.Remove(key);
+                object goods;
+                if (floors.TryGetValue(next, out goods))
+                    floors.Add(key, ((string)goods).Replace("\"" + next + "\"", "\"" + key + "\""));
+            }
         }
         Message_Deal.floorMaxID = Math.Max(1, Message_Deal.floorMaxID - 1);
         yield return RegainHouseMgr.mGetFloorIDdata("1", type);

@@ -70,6 +70,21 @@ namespace HouseDesign.Tests
         }
 
         [Fact]
+        public void TheDoorsOfADeletedFloorDoNotComeBackOnTheFloorThatTakesItsNumber()
+        {
+            using (var service = new Service())
+            {
+                var output = PlayerRun.Run(PlayerRun.House + "wait\nuidown UIRoot/Canvas/UIHuxing/DoorWindow/door41\nwait\nworld 4 0\nup 0\nframes 2\n"
+                    + "type UIRoot/Canvas/Order/Floor 2\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\n"
+                    + "ui UIRoot/Canvas/UIHuxing/Draw/DrawWall\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\n"
+                    + "world 0 0\nclick 0\nworld 3 0\nclick 0\nworld 3 3\nclick 0\nworld 0 3\nclick 0\nworld 0 0\nclick 0\nclick 1\nclick 1\n"
+                    + "type UIRoot/Canvas/Order/Floor 1\nui UIRoot/Canvas/Order/DelFloor\nframes 5\nwait\nframes 5\ndump ROOT\n", service);
+                Assert.Contains("Wall1 active layer=WallLayer tag=WALL pos=(3, 0, 1.5)", output);
+                Assert.DoesNotContain("DW3001_", output);
+            }
+        }
+
+        [Fact]
         public void AnOrderTheServiceDoesNotHaveClosesTheWaitPanelAndKeepsNoOrder()
         {
             using (var service = new Service())
