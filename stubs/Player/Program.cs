@@ -200,6 +200,7 @@ namespace Player
 
         private static void Handle(Action action)
         {
+            UnityEngine.Scene.BeforeEvents();
             try
             {
                 action();

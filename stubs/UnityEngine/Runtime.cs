@@ -486,14 +486,18 @@ namespace UnityEngine
             return !mb.m_destroyed && mb.m_awoken && mb.enabled && mb.gameObject.activeInHierarchy;
         }
 
-        /// <summary>One frame of the player loop.</summary>
-        internal static void Frame()
+        /// <summary>
+        /// The Player sends its UI events between frames; as in the event system's Update, the behaviours made
+        /// before them have started.
+        /// </summary>
+        internal static void BeforeEvents()
         {
-            Time.BeginFrame();
-            GL.BeginFrame();
-            MouseEvents();
-            var snapshot = s_behaviours.ToArray();
-            foreach (var mb in snapshot)
+            StartAll(s_behaviours.ToArray());
+        }
+
+        private static void StartAll(MonoBehaviour[] behaviours)
+        {
+            foreach (var mb in behaviours)
             {
                 if (Live(mb) && !mb.m_started)
                 {
@@ -501,6 +505,18 @@ namespace UnityEngine
                     Invoke(mb, "Start");
                 }
             }
+        }
+
+        /// <summary>One frame of the player loop.</summary>
+        internal static void Frame()
+        {
+            Time.BeginFrame();
+            // What the Player's events destroyed is gone before this frame, as after the frame that sent them.
+            ProcessDestroyQueue();
+            GL.BeginFrame();
+            MouseEvents();
+            var snapshot = s_behaviours.ToArray();
+            StartAll(snapshot);
             foreach (var mb in snapshot)
                 if (mb.m_started && Live(mb))
                     Invoke(mb, "Update");
