@@ -65,11 +65,14 @@ namespace HouseDesign.Tests
             return Path.Combine(dir.FullName, "stubs", project, "bin", config, "net10.0", project + ".dll");
         }
 
+        /// <summary>Without a service given, the run gets one of its own: no run calls the program's fixed host.</summary>
         public static string Run(string script, Service service = null)
         {
+            if (service == null)
+                using (var own = new Service())
+                    return Run(script, own);
             var info = new ProcessStartInfo("dotnet", Build("Player")) { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
-            if (service != null)
-                info.Environment["DESIGNHUB_ROOT"] = service.Address;
+            info.Environment["DESIGNHUB_ROOT"] = service.Address;
             using (var process = Process.Start(info))
             {
                 process.StandardInput.Write(script);
