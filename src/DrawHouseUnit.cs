@@ -160,7 +160,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
     #region 交互逻辑
     private void CancelDraw()
     {
-        drawType = Enums.DrawType.None;
+        drawType = EnumList.mType == EnumList.ViewType.TwoD ? Enums.DrawType.Edit : Enums.DrawType.None;
         clickTimes = EnumList.ClickTimes.zero;
         fstHitPoint = null;
         secHitPoint = null;

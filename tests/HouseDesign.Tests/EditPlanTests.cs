@@ -17,7 +17,7 @@ namespace HouseDesign.Tests
         public void DraggingACornerOntoAnotherMergesThemAndKeepsTheirWalls()
         {
             var output = PlayerRun.Run("frames 20\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\nworld 0 0\nclick 0\nworld 4 0\nclick 0\nworld 4 3\nclick 0\nworld 0 3\nclick 0\n"
-                + "click 1\nclick 1\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nworld 0 3\ndown 0\nworld 0 0\nup 0\nframes 2\ndump ROOT/Draft2D\ndump UIRoot/Canvas/ImportObj\n");
+                + "click 1\nclick 1\nworld 0 3\ndown 0\nworld 0 0\nup 0\nframes 2\ndump ROOT/Draft2D\ndump UIRoot/Canvas/ImportObj\n");
             Assert.Contains("Wall2 active", output);
             Assert.DoesNotContain("Point0", output);
             Assert.Contains("Point3 active layer=WallLayer tag=WALL pos=(0, 2.905, 0)", output);
@@ -38,10 +38,11 @@ namespace HouseDesign.Tests
         public void ARoomIsNamedAndItsNameCanBeHidden()
         {
             var output = PlayerRun.Run(PlayerRun.House + "world 4 2\nclick 0\ntype UIRoot/Canvas/UIRoomPanel/Name 客厅\nui UIRoot/Canvas/UIRoomPanel/Confirm\n"
-                + "world 4 2\nclick 0\ndump UIRoot/Canvas/UIRoomPanel\nui UIRoot/Canvas/Display/RoomName\ndump UIRoot/Canvas/ImportObj\n");
+                + "world 4 2\nclick 0\ndump UIRoot/Canvas/UIRoomPanel\nui UIRoot/Canvas/Display/RoomName\nui UIRoot/Canvas/Display/TopFurniture\ndump UIRoot/Canvas/ImportObj\ndump Main Camera\n");
             Assert.Contains("dump: UIRoot/Canvas/UIRoomPanel not found", output);
             Assert.Contains("name inactive layer=UI tag=Untagged pos=(240, 120", output);
             Assert.Contains("text=\"客厅\"", output);
+            Assert.Contains("cullingMask=" + (LyMgr.Mask_2D | 1 << LyMgr.L_Jiaju_roof), output);
         }
     }
 }
