@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// 临摹图标尺: the real length of the ruler sets the tracing image's scale; the image can be deleted.
+/// 临摹图标尺: shows the ruler when asked; the real length of the ruler sets the tracing image's scale; the image can be deleted.
 /// </summary>
 public class UILinMoTu : MonoBehaviour
 {
@@ -11,6 +11,7 @@ public class UILinMoTu : MonoBehaviour
 
     private void Start()
     {
+        MessageInterface<MessageDef.OnRulerScale>.msgHandler += arg => LinMoTuMgr.ScaleSetActive(arg.m_ison);
         length.onEndEdit.AddListener(text => LinMoTuMgr.SetScale(int.Parse(text)));
         delete.onClick.AddListener(() =>
         {
