@@ -218,6 +218,7 @@ public static class FunctionInterFace
         JsonData json = JsonMapper.ToObject(www.text);
         if (json["code"].ToString() != "200")
             yield break;
+        UICommSliderPanel.totalPage = int.Parse(json["total_page"].ToString());
         for (int i = 0; i < json["data"].Count; i++)
         {
             JsonData row = json["data"][i];
@@ -287,7 +288,8 @@ namespace script
 namespace GameTool
 {
     /// <summary>
-    /// 操作工具: the object the move tool acts on (no gizmo is shown here, so it is never entered).
+    /// 操作工具: the move tool on the selected model: pressing on it and dragging moves it over the floor (x and z
+    /// follow the pointer, y stays); enterTool holds from the press to the release.
     /// </summary>
     public static class GameToolCtr
     {
@@ -308,12 +310,23 @@ namespace GameTool
         {
             target = t;
             gameTool = GameToolState.CLOSE;
+            enterTool = false;
         }
 
         public static void FirstSort()
         {
             if (!target)
                 target = null;
+            Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
+            RaycastHit hit;
+            float enter;
+            if (Input.GetMouseButtonDown(0) && target && target.CompareTag("model") && !ShareFunction.CheckGuiRaycastObjects()
+                && target.GetComponent<Collider>().Raycast(ray, out hit, Mathf.Infinity))
+                enterTool = true;
+            if (!Input.GetMouseButton(0))
+                enterTool = false;
+            if (enterTool && new Plane(Vector3.up, Vector3.zero).Raycast(ray, out enter))
+                target.position = new Vector3(ray.GetPoint(enter).x, target.position.y, ray.GetPoint(enter).z);
         }
     }
 }

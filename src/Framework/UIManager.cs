@@ -159,6 +159,7 @@ public class UIBtnHover : MonoBehaviour
 public class UICommSliderPanel : UIPanel
 {
     public static int pageIndex = 1;
+    public static int totalPage = 1;
 }
 
 public class UIProductData

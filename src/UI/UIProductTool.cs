@@ -48,6 +48,7 @@ public class UIProductTool : MonoBehaviour
                 GameObject copy = Instantiate(obj, obj.transform.parent);
                 copy.name = ShareFunction.GetGUID() + obj.name.Substring(obj.name.IndexOf('&'));
                 copy.transform.position = obj.transform.position + new Vector3(0.5f, 0, 0.5f);
+                copy.GetComponent<OpenGLOutLine>().enabled = false;
                 DataMgr.AllModelInfoList.Add(copy);
                 break;
             case "Del":

@@ -1,3 +1,5 @@
+using System.Linq;
+using System.Text.RegularExpressions;
 using Xunit;
 
 namespace HouseDesign.Tests
@@ -19,6 +21,30 @@ namespace HouseDesign.Tests
             Assert.Contains("InputField text=\"2100\"", output);
             Assert.Matches("&1001 active layer=Jiaju_floor tag=model pos=\\(3, 0, 2\\) euler=\\(0, 90, 0\\)", output);
             Assert.EndsWith("Model active layer=Default tag=Untagged pos=(0, 0, 0)\nGL vertices: 0\n", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void ACategoryIsPagedWithinItsPagesAndAGoodsOfALaterPageFinishesAFloor()
+        {
+            const string Dump = "wait\ndump UIRoot/Canvas/Catalogue/Goods\n", Next = "ui UIRoot/Canvas/Catalogue/Next\nwait\n", Prev = "ui UIRoot/Canvas/Catalogue/Prev\nwait\n";
+            string output = PlayerRun.Run(PlayerRun.House + "wait\nui UIRoot/Canvas/Catalogue/Categories/26\n" + Dump + Next + Next + Next + Dump + Prev + Prev + Dump + Next + Dump
+                + "ui UIRoot/Canvas/ViewMode/3D\nframes 20\nui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/Catalogue/Goods/4754\nwait\nframes 5\nwait\nframes 5\nwait\n"
+                + "world 1 2\nclick 0\ndump ROOT/HouseFloor/Room1_Floor\n");
+            var pages = output.Split("GL vertices").Select(page => string.Join(" ", Regex.Matches(page, "\n  (\\d+) active").Select(m => m.Groups[1].Value)));
+            Assert.Equal("4253 4257 4264 4267 4270 4273 4276 4293|4764 5668|4253 4257 4264 4267 4270 4273 4276 4293|4297 4380 4381 4429 4662 4663 4754 4763||", string.Join("|", pages));
+            Assert.Contains("Room1_Floor active layer=FloorLayer tag=FLOOR pos=(0, 0, 0)\n  - MeshFilter vertices=4 triangles=2\n  - MeshRenderer materials=[Standard(Clone) (Instance) color=(0.902, 0.902, 0.902, 1) texture=65x65]", output);
+        }
+
+        [Fact]
+        public void ASelectedModelIsDraggedInThePlanAndIn3DAndItsCopyStartsUnselected()
+        {
+            const string Drag = "down 0\nworld {0}\nup 0\nframes 3\ndump Main Camera\ndump Model\n";
+            string output = PlayerRun.Run(PlayerRun.House + Sofas + "uidown UIRoot/Canvas/Catalogue/Goods/1001\nup 0\nwait\nworld 4 2\nframes 2\nclick 0\nwait\nframes 2\n"
+                + "click 0\nframes 3\ndump Main Camera\n" + string.Format(Drag, "5 3") + "ui UIRoot/Canvas/ViewMode/3D\nframes 60\nworld 5 3\nclick 0\n" + string.Format(Drag, "4 1")
+                + "ui UIRoot/Canvas/UIProductTool/Copy\nworld 1 1\nclick 0\nframes 3\ndump Model\n");
+            Assert.Matches(@"MainCamera (pos=\S+ \S+ \S+) .*\n(.*\n)*.*MainCamera \1 (.*\n)*.*&1001 .* pos=\(5, 0, 3\)(.*\n)*.*&1001 .* pos=\(4, 0, 1\)", output);
+            Assert.EndsWith("GL vertices: 0\n", output);
             Assert.DoesNotContain("Exception", output);
         }
 
