@@ -32,7 +32,7 @@ public class DWinfo : MonoBehaviour
 
 
     GameObject plane1;
-    SkinnedMeshRenderer meshRenderer;
+    Renderer meshRenderer;
     Color32 oriCol;
     public static DWinfo selected;
     public float HalfLentgh { get; private set; }
@@ -111,6 +111,28 @@ public class DWinfo : MonoBehaviour
             }
             return false;
         }
+    }
+
+    /// <summary>
+    /// A wall hole's opening (this, under the hole): the hole's width wide and its height high from the floor up,
+    /// cut into the wall e as a door's is (the hole turns red where it can't be); the wall it leaves closes.
+    /// </summary>
+    public void SetHole(DHEdge e)
+    {
+        if (meshRenderer == null)
+        {
+            meshRenderer = transform.parent.GetComponent<Renderer>();
+            oriCol = (Color32)meshRenderer.materials[1].color;
+        }
+        // On the floor, so that doors and holes keep apart as doors do.
+        transform.position = Vector3.Scale(transform.parent.position, new Vector3(1, 0, 1));
+        HalfLentgh = transform.parent.localScale.x / 2;
+        Height = transform.parent.localScale.y;
+        if (wall != null && wall != e)
+            CalcHole(wall, null);
+        wall = e;
+        if (e != null)
+            CalcHole(e, e);
     }
 
     /// <summary>

@@ -171,9 +171,10 @@ public class JieGouAddHole
         // Yielding a bool just waits one frame; it does not wait for the button release.
         yield return Input.GetMouseButtonUp(0);
 
-        // Dropping onto UI destroys the hole. The code below still runs after this branch.
+        // Dropping onto UI destroys the hole and closes its wall. The code below still runs after this branch.
         if (ShareFunction.CheckGuiRaycastObjects())
         {
+            obj.GetComponentInChildren<DWinfo>().SetHole(null);
             SystemEvt.StopCoroutineCorouDelgate(coro);
             GameObject.Destroy(obj);
         }
@@ -226,13 +227,15 @@ public class JieGouAddHole
 
     public static void BackHoleCube(Vector3 pos, Vector3 scale, Vector3 angle, int cubeID)
     {
-        // A saved hole comes back where it was, as CreateHole makes it, without following the mouse.
+        // A saved hole comes back where it was, as CreateHole makes it, without following the mouse, and opens
+        // its wall again.
         GameObject cube = NewHole();
         cube.transform.position = pos;
         cube.transform.localScale = scale;
         cube.transform.eulerAngles = angle;
         holeList.Add(cube);
         hash.Add(cube, cubeID);
+        evt.mAttach(cube, MEventType.EventType.MOUSE_UP, pos);
         evt.mBound(cube, MEventType.EventType.NUM_TWO);
         DragRectMgr.VisibleCtr(false);
     }
@@ -379,7 +382,7 @@ public class JieGouAddHole
     }
 
     /// <summary>
-    /// 从List remove掉
+    /// 从List remove掉; the hole's wall closes.
     /// </summary>
     private static void RomeListElm()
     {
@@ -391,6 +394,7 @@ public class JieGouAddHole
         {
             if (item == evt.CubeObj)
             {
+                item.GetComponentInChildren<DWinfo>(true).SetHole(null);
                 hash.Remove(item);
                 break;
             }

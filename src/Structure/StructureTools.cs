@@ -137,7 +137,8 @@ public class MBaseEvent
 
     /// <summary>
     /// Puts obj on the centre line of the first wall whose axis passes within distance of its side at pos,
-    /// turned along that wall (local x), and keeps that wall's id; false when no wall is that near.
+    /// turned along that wall (local x), keeps that wall's id and opens the wall there; false when no wall is
+    /// that near (the wall obj stood on closes).
     /// </summary>
     public bool mAttach(GameObject obj, MEventType.EventType type, Vector3 pos)
     {
@@ -152,9 +153,11 @@ public class MBaseEvent
                 obj.transform.rotation = Quaternion.LookRotation(Vector3.Cross(along, Vector3.up));
                 CubeID = wall.GetHashCode();
                 wallWidth = wall.width;
+                obj.GetComponentInChildren<DWinfo>().SetHole(wall);
                 return true;
             }
         }
+        obj.GetComponentInChildren<DWinfo>().SetHole(null);
         return false;
     }
 

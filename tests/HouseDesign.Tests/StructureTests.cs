@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using Xunit;
@@ -18,13 +19,16 @@ namespace HouseDesign.Tests
         }
 
         [Fact]
-        public void AHoleIsDraggedAlongItsWallAndDeletedWithItsButton()
+        public void AHoleOpensItsWallTheOpeningFollowsItsDragAndItsButtonDeletesItAndClosesTheWall()
         {
-            var output = PlayerRun.Run(PlayerRun.House + "uidown UIRoot/Canvas/UIHuxing/Structure/hole\nworld 5.98 2\nup 0\nframes 3\ndump hole0\n"
-                + "world 6 2\ndown 0\nworld 6.05 3\nup 0\ndump hole0\nworld 4 2\nui UIRoot/Canvas/UIDelButton(Clone)\nframes 2\ndump hole0\n");
-            Assert.Contains("hole0 active layer=JieGou tag=JieGou pos=(6, 2.9, 2) scale=(0.9, 2.05, 0.12) euler=(0, 270, 0)", output);
-            Assert.Contains("hole0 active layer=JieGou tag=JieGou pos=(6, 2.9, 3)", output);
-            Assert.Contains("dump: hole0 not found", output);
+            const string Walls = "dump ROOT/House3D/House0/Room0/walls/Room0wall3\ndump ROOT/House3D/House0/Room1/walls/Room1wall1\n";
+            var output = PlayerRun.Run(PlayerRun.House + "uidown UIRoot/Canvas/UIHuxing/Structure/hole\nworld 2.05 1.2\nup 0\nframes 3\ndump hole0\n" + Walls
+                + "world 2 1.2\ndown 0\nworld 2.05 2.5\nup 0\ndump hole0\n" + Walls + "world 4 2\nui UIRoot/Canvas/UIDelButton(Clone)\nframes 2\ndump hole0\n" + Walls);
+            Assert.Contains("hole0 active layer=JieGou tag=JieGou pos=(2, 2.9, 1.2) scale=(0.9, 2.05, 0.12) euler=(0, 270, 0)", output);
+            Assert.Contains("opening active layer=Default tag=Untagged pos=(2, 0, 2.5)", output);
+            Assert.Equal(4, Regex.Matches(output, "MeshFilter vertices=8 triangles=6").Count);
+            string deleted = output.Substring(output.IndexOf("dump: hole0 not found"));
+            Assert.Equal(2, Regex.Matches(deleted, "MeshFilter vertices=4 triangles=2").Count);
             Assert.DoesNotContain("Exception", output);
         }
     }
