@@ -35,7 +35,8 @@ public class ObjectDrag : MonoBehaviour
 
     private static void Del()
     {
-        if (ModelSelect.lastEelecObj && ModelSelect.lastEelecObj.CompareTag("JieGou"))
+        // A hole is left to QuickKeyCtr.DelKey, which deletes it as its delete button does.
+        if (ModelSelect.lastEelecObj && ModelSelect.lastEelecObj.CompareTag("JieGou") && !ModelSelect.lastEelecObj.GetComponent<JieGouHoleMgr>())
         {
             JieGouMgr.DelObj();
             ModelSelect.lastEelecObj = null;

@@ -14,7 +14,9 @@ namespace HouseDesign.Tests
             + "uidown UIRoot/Canvas/UIHuxing/Structure/zhuzi\nworld 1 1\nup 0\nframes 3\n" + Sofa
             + "ui UIRoot/Canvas/ViewMode/3D\nframes 20\nui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/Catalogue/Categories/21\nwait\n"
             + "ui UIRoot/Canvas/Catalogue/Goods/1455\nwait\nframes 5\nwait\nworld 1 2.5\nclick 0\nwait\nframes 3\n"
-            + "ui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nframes 5\n";
+            + "ui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nframes 5\n" + Hole + "world 2.05 1.2\nup 0\nframes 3\n"
+            + Hole + "world 5.98 2\nup 0\nframes 3\nworld 6 2\nclick 0\nkey Delete\nframes 2\n";
+        private const string Hole = "uidown UIRoot/Canvas/UIHuxing/Structure/hole\n";
         private const string Save = "type UIRoot/Canvas/Order/Name Plan A\nui UIRoot/Canvas/Order/Save\nframes 3\nwait\nframes 3\n";
         private const string Scene = "dump UIRoot/Canvas/Order/OrderNo\ndump UIRoot/Canvas/ImportObj\ndump ROOT\ndump Model\ndump JieGouParent\ndump UIRoot/Canvas/UIWaitFor\n";
         private const string Open = "frames 20\nwait\ntype UIRoot/Canvas/Order/OrderID {0}\nui UIRoot/Canvas/Order/Open\nframes 3\nwait\nframes 10\nwait\nframes 10\n";
@@ -38,6 +40,10 @@ namespace HouseDesign.Tests
                 var reopened = PlayerRun.Run(string.Format(Open, 1) + Scene, service);
                 Assert.Equal(Parts(saved), Parts(reopened));
                 Assert.Equal(14, Parts(reopened).Length);
+                // The hole deleted with the Delete key is not saved; the one kept opens its wall again.
+                string detail = JsonDocument.Parse(File.ReadAllText(Path.Combine(service.Orders, "order-1.json"))).RootElement.GetProperty("order_detail").GetString();
+                Assert.Equal("2", Assert.Single(JsonDocument.Parse(detail).RootElement.GetProperty("FloorLayer1").GetProperty("wallHole").EnumerateArray()).GetProperty("px").GetString());
+                Assert.Matches("Room0wall3 [^\n]*\n *- MeshFilter vertices=8 ", reopened);
                 Assert.Contains("dump: UIRoot/Canvas/UIWaitFor not found", reopened);
                 Assert.DoesNotContain("Exception", saved + reopened);
             }
