@@ -187,7 +187,7 @@ public class DHEdge : RegEdge
                 {
                     // SortedList throws on a duplicate key, so two openings at the same distance
                     // from the corner would fail here.
-                    dwInfosWaIcing.Add(Vector3.Distance(polygon[3], item.transform.parent.position), item);
+                    dwInfosWaIcing.Add(new Vector2(p2.x - item.transform.parent.position.x, p2.y - item.transform.parent.position.z).magnitude, item);
                 }
                 else
                 {

@@ -37,10 +37,10 @@ namespace HouseDesign.Tests
         }
 
         [Fact]
-        public void AWallWithADoorAndAWindowKeepsBothOpenings()
+        public void AWallWithTwoDoorsAndAWindowKeepsEveryOpening()
         {
-            var output = Run(Door + "world 5 0\nup 0\n" + Window + "world 3 0\nup 0\nframes 2\n" + Walls);
-            Assert.Contains("Room0wall0 inactive(parent) layer=WallLayer tag=WALL pos=(4, 1.45, 0.06)\n  - MeshFilter vertices=12 triangles=12", output);
+            var output = Run(Door + "world 5.3 0\nup 0\n" + Window + "world 4 0\nup 0\n" + Door + "world 2.7 0\nup 0\nframes 2\n" + Walls);
+            Assert.Contains("Room0wall0 inactive(parent) layer=WallLayer tag=WALL pos=(4, 1.45, 0.06)\n  - MeshFilter vertices=16 triangles=16", output);
         }
     }
 }
