@@ -106,9 +106,7 @@ public class PlaneEditor : MonoBehaviour
         if (selectedPlane && selectedPlane != this)
             selectedPlane.UnSelecte();
         selectedPlane = this;
-        var mats = GetComponent<MeshRenderer>().materials;
-        foreach (var m in mats)
-            m.color = m.color * new Color(0.7f, 0.8f, 1f, 1f);
+        GetComponent<MeshRenderer>().materials = Array.ConvertAll(origMats, m => new Material(m) { color = m.color * new Color(0.7f, 0.8f, 1f, 1f) });
     }
 
     public void UnSelecte()

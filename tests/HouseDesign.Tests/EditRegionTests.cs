@@ -17,7 +17,7 @@ namespace HouseDesign.Tests
         {
             string output;
             using (var service = new Service())
-                output = PlayerRun.Run(PlayerRun.House + Edit + "key R\nworld -0.5 -0.5\nclick 0\nworld 0.5 0.5\nclick 0\n"
+                output = PlayerRun.Run(PlayerRun.House + Edit + "key R\nworld -0.5 -0.5\nclick 0\nworld 0.5 0.5\nclick 0\nclick 1\nworld 0 0\nclick 0\nclick 0\n"
                     + "ui UIRoot/Canvas/Catalogue/Categories/21\nwait\nui UIRoot/Canvas/Catalogue/Goods/1455\n" + Load + "world 0 0\nclick 0\n" + Done, service);
             Assert.Contains("EditRegion_Room1_Floor active layer=Default tag=Untagged pos=(1, 0.005, 2)\n  Room1_Floor_ER_Plane_0 active layer=FloorLayer tag=EditRegion_PL pos=(1, -0.005, 2)\n"
                 + "    - MeshFilter vertices=8 triangles=8\n    - MeshRenderer materials=[Standard(Clone)(Clone) (Instance) color=(0.824, 0.824, 0.824, 1)]\n", output);
