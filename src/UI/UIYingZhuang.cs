@@ -29,6 +29,7 @@ public class UIYingZhuang : MonoBehaviour
                 Ceiling.Initialize();
             else
                 Ceiling.UnInitialize();
+            yingZhuang.SetIsOnWithoutNotify(on);
         });
         foreach (Button button in patterns.GetComponentsInChildren<Button>(true))
         {

@@ -49,10 +49,11 @@ namespace HouseDesign.Tests
         {
             string output;
             using (var service = new Service())
-                output = PlayerRun.Run(PlayerRun.House + "wait\nui UIRoot/Canvas/YingZhuang/Ceiling\nui UIRoot/Canvas/ViewMode/2D/Pnl/dingmian\nframes 20\n"
-                    + Pick("24", "2008") + "world 4 2\nclick 0\ndump ROOT/House3D/House0/Room0/roof0\nui UIRoot/Canvas/YingZhuang/Ceiling\n", service);
+                output = PlayerRun.Run(PlayerRun.House + "wait\nui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/YingZhuang/Ceiling\nui UIRoot/Canvas/ViewMode/2D/Pnl/dingmian\nframes 20\n"
+                    + Pick("24", "2008") + "world 4 2\nclick 0\ndump ROOT/House3D/House0/Room0/roof0\nui UIRoot/Canvas/YingZhuang/Ceiling\ndump UIRoot/Canvas/YingZhuang\n", service);
             Assert.Contains("roof0 active layer=RoofLayer tag=roof pos=(0, 0.9, 0)\n  - MeshFilter vertices=24 triangles=12\n  - MeshRenderer materials=[Standard(Clone) (Instance) color=(0.784, 0.784, 0.784, 1) texture=64x64]", output);
             Assert.Contains("退出吊顶模式", output);
+            Assert.Contains("  YingZhuang active layer=UI tag=Untagged pos=(-560, 100, -900)\n    - Toggle isOn=False\n", output);
             Assert.DoesNotContain("Exception", output);
         }
 
