@@ -956,16 +956,12 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>As in Unity, the renderer gets its own copy of its material on first use.</summary>
+        /// <summary>As in Unity, the renderer gets its own copy of its material on first use; an assigned material
+        /// stays shared until then.</summary>
         public Material material
         {
             get { return m_materials.Length > 0 ? Own(0) : null; }
-            set
-            {
-                sharedMaterial = value;
-                if (value != null)
-                    value.m_owner = this;
-            }
+            set { sharedMaterial = value; }
         }
 
         public Material[] materials
@@ -976,13 +972,7 @@ namespace UnityEngine
                     Own(i);
                 return (Material[])m_materials.Clone();
             }
-            set
-            {
-                sharedMaterials = value;
-                foreach (var m in m_materials)
-                    if (m != null)
-                        m.m_owner = this;
-            }
+            set { sharedMaterials = value; }
         }
 
         internal virtual Mesh RenderedMesh

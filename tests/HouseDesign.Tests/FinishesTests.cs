@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Alchemy;
 using UnityEngine;
 using Xunit;
@@ -27,6 +28,16 @@ namespace HouseDesign.Tests
             Assert.Contains("Room1_Floor active layer=FloorLayer tag=FLOOR pos=(0, 0, 0)\n  - MeshFilter vertices=4 triangles=2\n  - MeshRenderer materials=[Standard(Clone) (Instance) color=(0.902, 0.902, 0.902, 1) texture=64x64]", output);
             Assert.Matches("(?s)Standard\\(Clone\\)\\(Clone\\) color=\\(0.824, 0.824, 0.824, 1\\)\\].*texture=130x130\\].*texture=136x136\\]", output);
             Assert.EndsWith("  - MeshRenderer materials=[Standard(Clone)(Clone) (Instance) color=(0.824, 0.824, 0.824, 1)]\n  - PolygonInfo\n  - ObjectMeta\nGL vertices: 0\n", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
+        public void AFinishStaysOnItsOwnSurfaceWhenTheHouseIsRebuilt()
+        {
+            string output = PlayerRun.Run(PlayerRun.House + Deco + Pick("22", "2003") + "world 2 2.5\nclick 0\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nframes 5\n"
+                + "world 6 4\ndown 0\nworld 7 5\nup 0\nframes 5\nui UIRoot/Canvas/ViewMode/3D\nframes 20\ndump ROOT/House3D\n");
+            Assert.Single(Regex.Matches(output, "texture="));
+            Assert.Matches("Room0wall3 active layer=WallLayer tag=WALL pos=\\(2.06, 1.45, 2.0056\\)\n( .*\n){2} .*texture=64x64", output);
             Assert.DoesNotContain("Exception", output);
         }
 
