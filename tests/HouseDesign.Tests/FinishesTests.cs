@@ -1,3 +1,4 @@
+using System.Text.RegularExpressions;
 using Alchemy;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,16 @@ namespace HouseDesign.Tests
         }
 
         [Fact]
+        public void AFinishStaysOnItsOwnSurfaceWhenTheHouseIsRebuilt()
+        {
+            string output = PlayerRun.Run(PlayerRun.House + Deco + Pick("22", "2003") + "world 2 2.5\nclick 0\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nframes 5\n"
+                + "world 6 4\ndown 0\nworld 7 5\nup 0\nframes 5\nui UIRoot/Canvas/ViewMode/3D\nframes 20\ndump ROOT/House3D\n");
+            Assert.Single(Regex.Matches(output, "texture="));
+            Assert.Matches("Room0wall3 active layer=WallLayer tag=WALL pos=\\(2.06, 1.45, 2.0056\\)\n( .*\n){2} .*texture=64x64", output);
+            Assert.DoesNotContain("Exception", output);
+        }
+
+        [Fact]
         public void LinesAreLoftedAlongRoomsAndSurfaces()
         {
             string output;
@@ -49,10 +60,11 @@ namespace HouseDesign.Tests
         {
             string output;
             using (var service = new Service())
-                output = PlayerRun.Run(PlayerRun.House + "wait\nui UIRoot/Canvas/YingZhuang/Ceiling\nui UIRoot/Canvas/ViewMode/2D/Pnl/dingmian\nframes 20\n"
-                    + Pick("24", "2008") + "world 4 2\nclick 0\ndump ROOT/House3D/House0/Room0/roof0\nui UIRoot/Canvas/YingZhuang/Ceiling\n", service);
+                output = PlayerRun.Run(PlayerRun.House + "wait\nui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/YingZhuang/Ceiling\nui UIRoot/Canvas/ViewMode/2D/Pnl/dingmian\nframes 20\n"
+                    + Pick("24", "2008") + "world 4 2\nclick 0\ndump ROOT/House3D/House0/Room0/roof0\nui UIRoot/Canvas/YingZhuang/Ceiling\ndump UIRoot/Canvas/YingZhuang\n", service);
             Assert.Contains("roof0 active layer=RoofLayer tag=roof pos=(0, 0.9, 0)\n  - MeshFilter vertices=24 triangles=12\n  - MeshRenderer materials=[Standard(Clone) (Instance) color=(0.784, 0.784, 0.784, 1) texture=64x64]", output);
             Assert.Contains("退出吊顶模式", output);
+            Assert.Contains("  YingZhuang active layer=UI tag=Untagged pos=(-560, 100, -900)\n    - Toggle isOn=False\n", output);
             Assert.DoesNotContain("Exception", output);
         }
 
