@@ -52,8 +52,8 @@ public class OrderMgr
     /// <param name="e"></param>
     static void SetDistanceTime(object source, System.Timers.ElapsedEventArgs e)
     { 
-        // Auto-save is armed only while a restore mode is set, and is re-evaluated on every tick.
-        if (RegainHouseMgr.backmgr != RegainHouseMgr.BackMgr.close)
+        // Auto-save is armed while the design is an order on the service, and is re-evaluated on every tick.
+        if (LoginSucces.Saved())
             autoSO = AutoSaveOrder.open;
         else
             autoSO = AutoSaveOrder.close;
@@ -61,7 +61,7 @@ public class OrderMgr
 
     public static void SaveAutoOrder()
     {
-        // Consumes the armed flag only when there is a model type and at least one placed model.
+        // Once armed, saves the order in a view other than the plan with at least one model placed.
         if (autoSO == AutoSaveOrder.open&& EnumList.mType != EnumList.ViewType.TwoD && DataMgr.AllModelInfoList.Count != 0)
         {
             autoSO = AutoSaveOrder.close;
@@ -93,7 +93,7 @@ public class OrderMgr
         string orderDesign = Alchemy.ClosetTools.AddCabinetJsonDataToServer();//结构件数据
         string orderFloor = LitJson.JsonMapper.ToJson(HouseDeco.SaveMatInfo());//地板墙纸数据
         IEnumerator UPorder = UpToService(Detail(), Goods(), orderDesign, orderFloor);
-        // Drives the upload enumerator by hand, one step per frame-end wait.
+        // Drives the upload enumerator by hand, passing on each of its waits.
         while (UPorder.MoveNext())
         {
             yield return UPorder.Current;

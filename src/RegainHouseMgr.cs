@@ -34,7 +34,6 @@ public class RegainHouseMgr
     public static BackMgr backmgr = BackMgr.close;
     public static List<GoodData> modelList = new List<GoodData>();
     public static List<GoodData> jiegouList = new List<GoodData>();
-    public static List<JsonData> Floor_hpoint_List = new List<JsonData>();
     public static List<JsonData> Floor_goods_List = new List<JsonData>();
     
     public static float toltal = 0;
@@ -45,14 +44,13 @@ public class RegainHouseMgr
     private static MatchEvaluator sg;
 
     /// <summary>
-    /// Entry point for restoring a saved order; empties all four shared lists first so goods and
+    /// Entry point for restoring a saved order; empties all three shared lists first so goods and
     /// layouts from an earlier restore are not mixed in, then runs the restore as a coroutine.
     /// </summary>
     public static void RegainHouseData(int orderID, bool changeID)
     {
         modelList.Clear();
         jiegouList.Clear();
-        Floor_hpoint_List.Clear();
         Floor_goods_List.Clear();
         SystemEvt.StartCoroutineAction(StartRegain(orderID, changeID));
     }
@@ -100,9 +98,13 @@ public class RegainHouseMgr
                 // floor.
                 JsonData orderDetail = JsonMapper.ToObject(ConvertToUTF8(data["order_detail"].ToString()));
                 Message_Deal.floorMaxID = orderDetail.Count;
-                // The whole order detail is kept at index 0 so later floor switches can rebuild
-                // walls from FloorLayerN without going back to the server.
-                Floor_hpoint_List.Add(orderDetail);
+                // Every floor of the order is kept where a save in this start keeps it (its goods and doors
+                // and windows: RegainModel), so a floor switch rebuilds it as any other and a later save keeps it.
+                OrderMgr.FloorLayerHouseData.Clear();
+                OrderMgr.FloorLayerGoodsData.Clear();
+                DWMng.floorRecords.Clear();
+                foreach (KeyValuePair<string, JsonData> layer in orderDetail)
+                    OrderMgr.FloorLayerHouseData.Add(layer.Key, HouseData(layer.Value));
                 JsonData floor = orderDetail["FloorLayer" + OrderMgr.floorID];
 
                 JsonData mats = null;
@@ -228,6 +230,11 @@ public class RegainHouseMgr
                 JsonData goodsDetail = JsonMapper.ToObject(jd[i]["goods_detail"].ToString());
                 for (int k = 0; k < goodsDetail.Count; k++)
                 {
+                    // Each placement is also kept with its floor's goods or doors and windows.
+                    Dictionary<string, object> floors = ReadJSON.ContainsKey(goodsDetail[k], "isDW") ? DWMng.floorRecords : OrderMgr.FloorLayerGoodsData;
+                    string layer = goodsDetail[k]["FloorLayer"].ToString();
+                    object held;
+                    floors[layer] = (floors.TryGetValue(layer, out held) ? held + ";" : string.Empty) + jd[i]["goods_id"].ToString() + "|1|[" + goodsDetail[k].ToJson() + "]";
                     // Entries tagged isDW are openings and go to DWMng; all others are models.
                     if (ReadJSON.ContainsKey(goodsDetail[k], "isDW"))
                     {
@@ -456,8 +463,7 @@ public class RegainHouseMgr
             case LayerType.BUILD:
                 //当前层楼数据不为空才保存，不然保存后 没数据保存。
                 Debug.Log("保存的这里");
-                // A floor is only saved when it has rooms; otherwise the flag is set to CLOSE
-                // here, because nothing else would close it.
+                // A floor is only saved when it has rooms; the flag is set back to CLOSE either way.
                 if (DrawHouseUnit.unique.regions.Count != 0)
                 {
                     yield return OrderMgr.SaveOrder();
@@ -485,18 +491,8 @@ public class RegainHouseMgr
         jiegouList.Clear();
         yield return null;
 
-        // floorID is 1-based, so floor n uses index n-1; the server snapshot at index 0 is used
-        // when one exists, and locally held floor data is used otherwise.
-        if (backmgr == BackMgr.open && Floor_hpoint_List.Count != 0 && ReadJSON.ContainsKey(Floor_hpoint_List[0], "FloorLayer" + floorID))//楼层下恢复户型，暂时没什么用
-        {
-            Debug.Log("先暂时不清空,这里还没最终确定实现方式，下面功能也暂时不用");
-            if (Floor_hpoint_List.Count == 0)
-                yield break;
-            RegainWalls(Floor_hpoint_List[0]["FloorLayer" + floorID]);
-            SystemEvt.StartCoroutineAction(GetTheFloorIDGoodsData());
-            RestoreModels(modelList);
-        }
-        else if (backmgr == BackMgr.open && Floor_hpoint_List.Count == 0 && OrderMgr.FloorLayerHouseData.Count != 0)
+        // The floors saved in this start or read from a reopened order.
+        if (backmgr == BackMgr.open && OrderMgr.FloorLayerHouseData.Count != 0)
         {
 	        if (int.Parse(OrderMgr.floorID) - 1 < OrderMgr.FloorLayerHouseData.Count)
 	        {
@@ -559,7 +555,6 @@ public class RegainHouseMgr
                     infos.Add(new DWMng.Info(hole));
                 DWMng.RestoreDW(infos);
             }
-            //此处还没写状态机，暂时只恢复了墙体构件
             object roofType;
             if (data.TryGetValue("HouseType", out roofType))
             {
@@ -606,7 +601,40 @@ public class RegainHouseMgr
     }
 
     /// <summary>
-    /// 恢复产品数据,目前以做出 恢复存储于FloorLayerGoodsData的数据恢复，直接查看单个order数据没恢复。
+    /// A floor of a reopened order in the form OrderMgr.Detail keeps a floor saved in this start.
+    /// </summary>
+    private static Dictionary<string, object> HouseData(JsonData floor)
+    {
+        Dictionary<string, object> data = (Dictionary<string, object>)Plain(floor);
+        Dictionary<string, PointInfo> points = new Dictionary<string, PointInfo>();
+        foreach (KeyValuePair<string, JsonData> p in floor["point"])
+            points.Add(p.Key, new PointInfo(p.Value["px"].ToString(), p.Value["pz"].ToString()));
+        data["point"] = points;
+        if (ReadJSON.ContainsKey(floor, "BuJian"))
+            data["BuJian"] = JsonMapper.ToObject<Dictionary<string, JieGouOrderInfo>>(floor["BuJian"].ToJson());
+        return data;
+    }
+
+    /// <summary>Saved data as the dictionaries, lists and strings it was written from (JsonMapper.ToJson can't write a JsonData held in them).</summary>
+    private static object Plain(JsonData json)
+    {
+        if (json.IsObject)
+        {
+            Dictionary<string, object> data = new Dictionary<string, object>();
+            foreach (KeyValuePair<string, JsonData> part in json)
+                data.Add(part.Key, Plain(part.Value));
+            return data;
+        }
+        if (!json.IsArray)
+            return json.ToString();
+        List<object> list = new List<object>();
+        foreach (JsonData item in json)
+            list.Add(Plain(item));
+        return list;
+    }
+
+    /// <summary>
+    /// 恢复产品数据: 当前楼层存储于FloorLayerGoodsData的产品（本次保存的楼层或打开的订单的楼层）
     /// </summary>
     static IEnumerator mBackGoods()
     {
@@ -651,43 +679,5 @@ public class RegainHouseMgr
         }
 
         yield return true;
-    }
-
-    /// <summary>
-    /// 无本地数据，只有云端数据，恢复当前floorid层楼数据
-    /// </summary>
-    static IEnumerator GetTheFloorIDGoodsData()
-    {
-        for (int i = 0; i < Floor_goods_List.Count; i++)
-        {
-            JsonData jd = Floor_goods_List[i];
-            for (int j = 0; j < jd.Count; j++)
-            {
-                JsonData goodsDetail = JsonMapper.ToObject(jd[j]["goods_detail"].ToString());
-                for (int k = 0; k < goodsDetail.Count; k++)
-                {
-                    GoodData good = new GoodData();
-                    good.goodID = jd[j]["goods_id"].ToString();
-                    good.position = new Vector3(GetJsonValue(goodsDetail, k, "px"),
-                        GetJsonValue(goodsDetail, k, "py"), GetJsonValue(goodsDetail, k, "pz"));
-                    good.angle = new Vector3(GetJsonValue(goodsDetail, k, "rx"), GetJsonValue(goodsDetail, k, "ry"),
-                        GetJsonValue(goodsDetail, k, "rz"));
-                    good.scale = new Vector3(GetJsonValue(goodsDetail, k, "sx"), GetJsonValue(goodsDetail, k, "sy"),
-                        GetJsonValue(goodsDetail, k, "sz"));
-                    good.goodType = goodsDetail[k]["type"].ToString();
-
-                    // The ToJson text check skips entries that have no FloorLayer key before that
-                    // key is indexed.
-                    if (goodsDetail[k].ToJson().Contains("FloorLayer") && goodsDetail[k]["type"].ToString() == "1" &&
-                        goodsDetail[k]["FloorLayer"].ToString() == "FloorLayer" + OrderMgr.floorID)
-                    {
-                        modelList.Add(good);
-                    }
-                }
-            }
-        }
-
-        yield return true;
-        SystemEvt.StopCorouttineAction(GetTheFloorIDGoodsData());
     }
 }

@@ -238,7 +238,9 @@ public static class FloorLayerDataMgr
 {
     public static IEnumerator mDelFloorLayer(string floorID, RegainHouseMgr.LayerType type)
     {
-        // Another floor shown is kept first, so it moves down with the others.
+        // A number that isn't a floor deletes nothing. Another floor shown is kept first, so it moves down with the others.
+        if (int.Parse(floorID) < 1 || int.Parse(floorID) > Message_Deal.floorMaxID)
+            yield break;
         if (floorID != OrderMgr.floorID && DrawHouseUnit.unique.regions.Count != 0)
             yield return OrderMgr.SaveOrder();
         for (int i = int.Parse(floorID); i <= Message_Deal.floorMaxID; i++)

@@ -8,8 +8,10 @@ namespace HouseDesign.Tests
 {
     public class OrderTests
     {
-        private const string Sofa = "ui UIRoot/Canvas/Catalogue/Categories/12\nwait\nuidown UIRoot/Canvas/Catalogue/Goods/1001\nup 0\nwait\nworld 4 3\nframes 2\nclick 0\nwait\nframes 2\n";
-        private const string Furnish = "world 4 2\nclick 0\ntype UIRoot/Canvas/UIRoomPanel/Name 客厅\nui UIRoot/Canvas/UIRoomPanel/Confirm\nworld 4 2\nclick 0\n"
+        private static readonly string Sofa = Place("12", "1001", "4 3");
+        private const string Room3 = "ui UIRoot/Canvas/UIHuxing/Draw/DrawWall\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\n"
+            + "world 0 0\nclick 0\nworld 3 0\nclick 0\nworld 3 3\nclick 0\nworld 0 3\nclick 0\nworld 0 0\nclick 0\nclick 1\nclick 1\n";
+        private static readonly string Furnish = "world 4 2\nclick 0\ntype UIRoot/Canvas/UIRoomPanel/Name 客厅\nui UIRoot/Canvas/UIRoomPanel/Confirm\nworld 4 2\nclick 0\n"
             + "uidown UIRoot/Canvas/UIHuxing/DoorWindow/door41\nwait\nworld 4 0\nup 0\nframes 2\n"
             + "uidown UIRoot/Canvas/UIHuxing/Structure/zhuzi\nworld 1 1\nup 0\nframes 3\n" + Sofa
             + "ui UIRoot/Canvas/ViewMode/3D\nframes 20\nui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/Catalogue/Categories/21\nwait\n"
@@ -18,6 +20,16 @@ namespace HouseDesign.Tests
         private const string Save = "type UIRoot/Canvas/Order/Name Plan A\nui UIRoot/Canvas/Order/Save\nframes 3\nwait\nframes 3\n";
         private const string Scene = "dump UIRoot/Canvas/Order/OrderNo\ndump UIRoot/Canvas/ImportObj\ndump ROOT\ndump Model\ndump JieGouParent\ndump UIRoot/Canvas/UIWaitFor\n";
         private const string Open = "frames 20\nwait\ntype UIRoot/Canvas/Order/OrderID {0}\nui UIRoot/Canvas/Order/Open\nframes 3\nwait\nframes 10\nwait\nframes 10\n";
+
+        private static string Place(string category, string goods, string at)
+        {
+            return "ui UIRoot/Canvas/Catalogue/Categories/" + category + "\nwait\nuidown UIRoot/Canvas/Catalogue/Goods/" + goods + "\nup 0\nwait\nworld " + at + "\nframes 2\nclick 0\nwait\nframes 2\n";
+        }
+
+        private static string Floor(int floor)
+        {
+            return "type UIRoot/Canvas/Order/Floor " + floor + "\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\nwait\n";
+        }
 
         /// <summary>The room names, walls, door, column, floors and sofa of the scene, without the ids made at run time.</summary>
         private static string[] Parts(string output)
@@ -28,16 +40,22 @@ namespace HouseDesign.Tests
         }
 
         [Fact]
-        public void ASavedOrderReopensAsItWasSaved()
+        public void ASavedOrderReopensAsItWasSavedAndItsFloorsComeBackAsLastShown()
         {
             using (var service = new Service())
             {
-                var saved = PlayerRun.Run(PlayerRun.House + "wait\n" + Furnish + Save + "dump UIRoot/Canvas/Tips\n" + Scene, service);
+                var saved = PlayerRun.Run(PlayerRun.House + "wait\n" + Furnish + Save + "dump UIRoot/Canvas/Tips\n" + Floor(2) + Room3
+                    + "uidown UIRoot/Canvas/UIHuxing/DoorWindow/window51\nwait\nworld 1.5 0\nup 0\nframes 2\n" + Place("12", "1002", "1 1") + Floor(1) + Scene, service);
                 Assert.Contains("- Text text=\"保存成功\"", saved);
-                Assert.Contains("- Text text=\"订单 1 楼层 1/1\"", saved);
-                var reopened = PlayerRun.Run(string.Format(Open, 1) + Scene, service);
-                Assert.Equal(Parts(saved), Parts(reopened));
-                Assert.Equal(14, Parts(reopened).Length);
+                Assert.Contains("- Text text=\"订单 1 楼层 1/2\"", saved);
+                var reopened = PlayerRun.Run(string.Format(Open, 1) + Scene + Floor(2) + "dump UIRoot/Canvas/Order/OrderNo\ndump ROOT\ndump Model\n"
+                    + Place("14", "1005", "2 2") + Floor(1) + Scene + Floor(2) + "dump UIRoot/Canvas/Order/OrderNo\ndump Model\n", service);
+                var floors = Regex.Split(reopened, "楼层 [12]/2");
+                Assert.Equal(Parts(saved), Parts(floors[1]));
+                Assert.Equal(Parts(saved), Parts(floors[3]));
+                Assert.Equal(14, Parts(saved).Length);
+                Assert.Matches("(?s)Wall1 active layer=WallLayer tag=WALL pos=\\(3, 0, 1.5\\).*DW3101_.*&1002 active", floors[2]);
+                Assert.Matches("(?s)&1002 active.*&1005 active", floors[4]);
                 Assert.Contains("dump: UIRoot/Canvas/UIWaitFor not found", reopened);
                 Assert.DoesNotContain("Exception", saved + reopened);
             }
@@ -50,12 +68,13 @@ namespace HouseDesign.Tests
             {
                 var output = PlayerRun.Run(PlayerRun.House + "wait\n" + Sofa + "type UIRoot/Canvas/Order/Name Plan A\n"
                     + "type UIRoot/Canvas/Order/Floor 2\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\ndump ROOT\n"
-                    + "ui UIRoot/Canvas/UIHuxing/Draw/DrawWall\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\n"
-                    + "world 0 0\nclick 0\nworld 3 0\nclick 0\nworld 3 3\nclick 0\nworld 0 3\nclick 0\nworld 0 0\nclick 0\nclick 1\nclick 1\n" + Sofa
+                    + Room3 + Sofa
                     + "type UIRoot/Canvas/Order/Floor 1\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\nwait\n" + Scene
+                    + "type UIRoot/Canvas/Order/Floor 5\nui UIRoot/Canvas/Order/DelFloor\nframes 70\nwait\ndump UIRoot/Canvas/Order/OrderNo\n"
                     + "type UIRoot/Canvas/Order/Floor 1\nui UIRoot/Canvas/Order/DelFloor\nframes 5\nwait\ndump UIRoot/Canvas/Order/OrderNo\ndump ROOT/Draft2D\n", service);
                 Assert.Contains("dump: ROOT not found", output);
-                Assert.Contains("- Text text=\"订单 1 楼层 1/2\"", output);
+                // Floor 5 isn't there: deleting it leaves the two floors.
+                Assert.Equal(2, Regex.Matches(output, "- Text text=\"订单 1 楼层 1/2\"").Count);
                 Assert.Equal(10, Parts(output.Substring(0, output.LastIndexOf("OrderNo"))).Count(l => l.StartsWith("Room")));
                 Assert.Single(Regex.Matches(output, "&1001 active"));
                 // The goods string holds both floors' sofas in one record: id|count|[{..},{..}].
@@ -75,12 +94,21 @@ namespace HouseDesign.Tests
             using (var service = new Service())
             {
                 var output = PlayerRun.Run(PlayerRun.House + "wait\nuidown UIRoot/Canvas/UIHuxing/DoorWindow/door41\nwait\nworld 4 0\nup 0\nframes 2\n"
-                    + "type UIRoot/Canvas/Order/Floor 2\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\n"
-                    + "ui UIRoot/Canvas/UIHuxing/Draw/DrawWall\nui UIRoot/Canvas/UIHuxing/Draw/DrawWall\n"
-                    + "world 0 0\nclick 0\nworld 3 0\nclick 0\nworld 3 3\nclick 0\nworld 0 3\nclick 0\nworld 0 0\nclick 0\nclick 1\nclick 1\n"
+                    + "type UIRoot/Canvas/Order/Floor 2\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\n" + Room3
                     + "type UIRoot/Canvas/Order/Floor 1\nui UIRoot/Canvas/Order/DelFloor\nframes 5\nwait\nframes 5\ndump ROOT\n", service);
                 Assert.Contains("Wall1 active layer=WallLayer tag=WALL pos=(3, 0, 1.5)", output);
                 Assert.DoesNotContain("DW3001_", output);
+            }
+        }
+
+        [Fact]
+        public void AnOrderIsSavedAgainAfterAMinuteWhileModelsArePlacedIn3D()
+        {
+            using (var service = new Service())
+            {
+                PlayerRun.Run(PlayerRun.House + "wait\n" + Sofa + Save + "ui UIRoot/Canvas/ViewMode/3D\nframes 20\n" + Place("12", "1002", "4 1"), service, "frames 2\nwait\nframes 3\n");
+                string buyInfo = JsonDocument.Parse(File.ReadAllText(Path.Combine(service.Orders, "order-1.json"))).RootElement.GetProperty("buy_info").GetString();
+                Assert.Contains("1002|1|", buyInfo);
             }
         }
 

@@ -65,21 +65,30 @@ namespace HouseDesign.Tests
             return Path.Combine(dir.FullName, "stubs", project, "bin", config, "net10.0", project + ".dll");
         }
 
-        /// <summary>Without a service given, the run gets one of its own: no run calls the program's fixed host.</summary>
-        public static string Run(string script, Service service = null)
+        /// <summary>
+        /// Without a service given, the run gets one of its own: no run calls the program's fixed host. The late commands
+        /// are sent once the program has run for over a minute of real time (the auto-save's timer).
+        /// </summary>
+        public static string Run(string script, Service service = null, string late = null)
         {
             if (service == null)
                 using (var own = new Service())
-                    return Run(script, own);
+                    return Run(script, own, late);
             var info = new ProcessStartInfo("dotnet", Build("Player")) { RedirectStandardInput = true, RedirectStandardOutput = true, UseShellExecute = false };
             info.Environment["DESIGNHUB_ROOT"] = service.Address;
             using (var process = Process.Start(info))
             {
+                var output = process.StandardOutput.ReadToEndAsync();
                 process.StandardInput.Write(script);
+                if (late != null)
+                {
+                    process.StandardInput.Flush();
+                    Thread.Sleep(process.StartTime.AddSeconds(66) - DateTime.Now);
+                    process.StandardInput.Write(late);
+                }
                 process.StandardInput.Close();
-                string output = process.StandardOutput.ReadToEnd();
                 process.WaitForExit();
-                return output;
+                return output.Result;
             }
         }
     }
