@@ -21,7 +21,7 @@ public class JieGouHoleMgr : MonoBehaviour
 
     private void OnMouseDrag()
     {
-        // Ignores drags over UI or while another open mode is active.
+        // Ignores drags over UI or out of the plan.
         if (EventSystem.current.IsPointerOverGameObject() || EnumList.mType != EnumList.ViewType.TwoD)
         {
             return;

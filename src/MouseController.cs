@@ -54,8 +54,7 @@ public class MouseController
     {
         if (Input.GetMouseButtonUp(1) && ! ShareFunction.CheckGuiRaycastObjects())
         {
-            // A right-click release outside the UI clears the pending placement only while a model
-            // type is active.
+            // A right-click release outside the UI clears the pending placement only out of the plan.
             if (EnumList.mType != EnumList.ViewType.TwoD)
             {
                 CoordinateTrans.mouseStyle = null;

@@ -36,8 +36,7 @@ public class QuitAppMgr
             }
             else
             {                
-                // When no panel view is set, Escape closes the enlarged texture rather than asking
-                // to quit.
+                // While the enlarged texture is shown, Escape closes it rather than asking to quit.
                 if (EnumList._viewTex == EnumList.ViewTex.YES)
                 {
                     RenderTexList.CloseBigTexture();
