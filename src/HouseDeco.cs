@@ -741,7 +741,8 @@ public class HouseDeco
                     0.0f,
                     0.0f,
                     0.0f
-                    );
+                    )
+                { texturIds = new List<string>(Ids) };
 
                 // The line's name is built from the room index, so placing a skirting line again
                 // in the same room replaces the old object rather than adding a second one.
@@ -1718,7 +1719,8 @@ public class HouseDeco
                 0.0f,
                 0.0f,
                 0.0f
-                );
+                )
+            { texturIds = new List<string>(Ids) };
 
             // The line is named after the clicked collider, so adding a line to the same surface
             // again replaces the previous one.

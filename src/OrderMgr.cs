@@ -152,6 +152,7 @@ public class OrderMgr
             {"point", GetPointData() },
             {"roomInfo", HouseMng.SaveData() },
             {"EditeRegion", EditRegion.GetSaveData() },
+            {"Mat_Info", HouseDeco.SaveMatInfo() },
             {"wallHole", DWMng.SaveHoleData() },
             {"FloorLayer",floorID},
             {"BuJian",JieGouMgr.JieGouList}

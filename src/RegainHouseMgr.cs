@@ -595,6 +595,11 @@ public class RegainHouseMgr
                 }
                 LoadJieGou();
             }
+
+            // Cut regions, then finishes, come back as a reopened order's do.
+            JsonData floor = JsonMapper.ToObject(JsonMapper.ToJson(data));
+            yield return RegainEditeRegion(floor);
+            RegainMats(ReadJSON.ContainsKey(floor, "Mat_Info") ? floor["Mat_Info"] : null);
         }
 
         yield return true;

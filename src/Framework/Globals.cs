@@ -34,14 +34,15 @@ public static class DataMgr
     public static Dictionary<string, List<GoodsInfo>> sameIDList = new Dictionary<string, List<GoodsInfo>>();
 
     /// <summary>
-    /// Empties the scene before another order or floor is loaded: walls, rooms, regions, doors and windows, holes,
-    /// structures and models. The saved floors (OrderMgr.FloorLayer*) stay, so JieGouList starts anew.
+    /// Empties the scene before another order or floor is loaded: walls, rooms, regions, finishes, doors and windows,
+    /// holes, structures and models. The saved floors (OrderMgr.FloorLayer*) stay, so JieGouList starts anew.
     /// </summary>
     public static void CleanScenes()
     {
         ModelSelect.UnSelect();
         DWinfo.UnSelecteDW();
         EditRegion.DeleteAll();
+        Alchemy.MatData.yzInfo.Clear();
         DrawHouseUnit.unique.Clear();
         HouseMng.Clear();
         DWMng.dwObjs.Clear();

@@ -48,10 +48,12 @@ namespace HouseDesign.Tests
             using (var service = new Service())
                 output = PlayerRun.Run(PlayerRun.House + Deco + Pick("45", "6001") + "world 4 2\nclick 0\ndump ROOT/HouseFloor/Room0_Floor/KickingLine_0\n"
                     + Pick("46", "6002") + "world 2 2.5\nclick 0\ndump UIRoot/Canvas/UILineSection/Name\n"
-                    + Pick("47", "6003") + "world 4 2\nclick 0\nworld 5 3\nclick 0\ndump CeilingLine_00\n", service);
+                    + Pick("47", "6003") + "world 4 2\nclick 0\nworld 5 3\nclick 0\ndump CeilingLine_00\n"
+                    + "type UIRoot/Canvas/Order/Name A\nui UIRoot/Canvas/Order/Save\nframes 3\nwait\n", service);
             Assert.Contains("KickingLine_0 active layer=FloorLayer tag=YZ_KickingLine pos=(0, 0, 0)\n  - MeshFilter vertices=64 triangles=32", output);
             Assert.Contains("Text text=\"DecoratingLine_Room0wall3\"", output);
             Assert.Contains("CeilingLine_00 active layer=RoofLayer tag=Ceil_DingJiaoXian pos=(0, 0, 0)\n  - MeshFilter vertices=80 triangles=40", output);
+            // A save keeps the lines with the finishes.
             Assert.DoesNotContain("Exception", output);
         }
 

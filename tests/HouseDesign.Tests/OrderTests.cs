@@ -16,6 +16,8 @@ namespace HouseDesign.Tests
             + "uidown UIRoot/Canvas/UIHuxing/Structure/zhuzi\nworld 1 1\nup 0\nframes 3\n" + Sofa
             + "ui UIRoot/Canvas/ViewMode/3D\nframes 20\nui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/Catalogue/Categories/21\nwait\n"
             + "ui UIRoot/Canvas/Catalogue/Goods/1455\nwait\nframes 5\nwait\nworld 1 2.5\nclick 0\nwait\nframes 3\n"
+            + "ui UIRoot/Canvas/YingZhuang/Patterns/JiaoCuoPu\nwait\nframes 5\nwait\nframes 5\nwait\nworld 4 2\nclick 0\nworld 1 2.5\nclick 0\nui UIRoot/Canvas/UICommTips/Edit\nframes 30\n"
+            + "key R\nworld -0.5 -0.5\nclick 0\nworld 0.5 0.5\nclick 0\nclick 1\nui UIRoot/Canvas/EditorButton\nframes 20\n"
             + "ui UIRoot/Canvas/YingZhuang/YingZhuang\nui UIRoot/Canvas/ViewMode/2D/Pnl/pingmian\nframes 5\n" + Hole + "world 2.05 1.2\nup 0\nframes 3\n"
             + Hole + "world 5.98 2\nup 0\nframes 3\nworld 6 2\nclick 0\nkey Delete\nframes 2\n";
         private const string Hole = "uidown UIRoot/Canvas/UIHuxing/Structure/hole\n";
@@ -30,14 +32,14 @@ namespace HouseDesign.Tests
 
         private static string Floor(int floor)
         {
-            return "type UIRoot/Canvas/Order/Floor " + floor + "\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\nwait\n";
+            return "type UIRoot/Canvas/Order/Floor " + floor + "\nui UIRoot/Canvas/Order/ShowFloor\nframes 3\nwait\nframes 70\nwait\nframes 5\nwait\nframes 5\nwait\n";
         }
 
-        /// <summary>The room names, walls, door, column, floors and sofa of the scene, without the ids made at run time.</summary>
+        /// <summary>The room names, walls, door, column, floors, cut pieces, patterned finish and sofa of the scene, without the ids made at run time.</summary>
         private static string[] Parts(string output)
         {
             return output.Split('\n').Select(l => Regex.Replace(l.Trim(), "[0-9a-f]{32}", "id"))
-                .Where(l => Regex.IsMatch(l, "^(Room\\d_Floor|Room\\dwall\\d|DW3001_id |zhuzi\\d|id&1001|- Text text=\"客厅\")"))
+                .Where(l => Regex.IsMatch(l, "^(Room\\d_Floor|Room\\dwall\\d|DW3001_id |zhuzi\\d|id&1001|- Text text=\"客厅\"|.*texture=130x130)"))
                 .OrderBy(l => l).ToArray();
         }
 
@@ -47,7 +49,8 @@ namespace HouseDesign.Tests
             using (var service = new Service())
             {
                 var saved = PlayerRun.Run(PlayerRun.House + "wait\n" + Furnish + Save + "dump UIRoot/Canvas/Tips\n" + Floor(2) + Room3
-                    + "uidown UIRoot/Canvas/UIHuxing/DoorWindow/window51\nwait\nworld 1.5 0\nup 0\nframes 2\n" + Place("12", "1002", "1 1") + Floor(1) + Scene, service);
+                    + "uidown UIRoot/Canvas/UIHuxing/DoorWindow/window51\nwait\nworld 1.5 0\nup 0\nframes 2\n" + Place("12", "1002", "1 1") + Floor(1) + Scene
+                    + "ui UIRoot/Canvas/Order/Save\nframes 3\nwait\n", service);
                 Assert.Contains("- Text text=\"保存成功\"", saved);
                 Assert.Contains("- Text text=\"订单 1 楼层 1/2\"", saved);
                 var reopened = PlayerRun.Run(string.Format(Open, 1) + Scene + Floor(2) + "dump UIRoot/Canvas/Order/OrderNo\ndump ROOT\ndump Model\n"
@@ -55,12 +58,16 @@ namespace HouseDesign.Tests
                 var floors = Regex.Split(reopened, "楼层 [12]/2");
                 Assert.Equal(Parts(saved), Parts(floors[1]));
                 Assert.Equal(Parts(saved), Parts(floors[3]));
-                Assert.Equal(14, Parts(saved).Length);
+                Assert.Equal(17, Parts(saved).Length);
+                // Floor 1's pattern doesn't show on floor 2's Room0_Floor.
+                Assert.DoesNotContain("texture=130x130", floors[2]);
                 Assert.Matches("(?s)Wall1 active layer=WallLayer tag=WALL pos=\\(3, 0, 1.5\\).*DW3101_.*&1002 active", floors[2]);
                 Assert.Matches("(?s)&1002 active.*&1005 active", floors[4]);
                 // The hole deleted with the Delete key is not saved; the one kept opens its wall again.
                 string detail = JsonDocument.Parse(File.ReadAllText(Path.Combine(service.Orders, "order-1.json"))).RootElement.GetProperty("order_detail").GetString();
                 Assert.Equal("2", Assert.Single(JsonDocument.Parse(detail).RootElement.GetProperty("FloorLayer1").GetProperty("wallHole").EnumerateArray()).GetProperty("px").GetString());
+                // Back on floor 1 after the floor switches, the pattern keeps its 0.6 m tiles.
+                Assert.Contains("\"stitchingIDs\":[\"4253\",\"4257\"],\"otherInfo\":[\"0\",\"0.6\",\"0.6\"", detail);
                 Assert.Matches("Room0wall3 [^\n]*\n *- MeshFilter vertices=8 ", reopened);
                 Assert.Contains("dump: UIRoot/Canvas/UIWaitFor not found", reopened);
                 Assert.DoesNotContain("Exception", saved + reopened);
