@@ -93,6 +93,8 @@ public class RegainHouseMgr
                 }
 
                 LoginSucces.uid = data["user_id"].ToString();
+                // The order keeps its name, so a save of the reopened order reaches the service.
+                PlaneUIMgr.BaseInfo.planeName = data["name"].ToString();
                 // The order detail arrives as a string with escaped characters, so it is decoded
                 // before parsing; its top-level entry count becomes floorMaxID, one entry per
                 // floor.

@@ -443,6 +443,7 @@ class OrderStore
         {
             ["id"] = Json.Str(order, "id"),
             ["user_id"] = Json.Str(order, "user_id"),
+            ["name"] = Json.Str(order, "name"),
             ["order_detail"] = Json.Str(order, "order_detail").Replace("#", "\\u0023"),
             ["floor_info"] = floors,
             ["goods_info"] = goodsInfo,

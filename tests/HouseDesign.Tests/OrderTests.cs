@@ -64,11 +64,14 @@ namespace HouseDesign.Tests
                 Assert.Matches("(?s)Wall1 active layer=WallLayer tag=WALL pos=\\(3, 0, 1.5\\).*DW3101_.*&1002 active", floors[2]);
                 Assert.Matches("(?s)&1002 active.*&1005 active", floors[4]);
                 // The hole deleted with the Delete key is not saved; the one kept opens its wall again.
-                string detail = JsonDocument.Parse(File.ReadAllText(Path.Combine(service.Orders, "order-1.json"))).RootElement.GetProperty("order_detail").GetString();
+                var order = JsonDocument.Parse(File.ReadAllText(Path.Combine(service.Orders, "order-1.json"))).RootElement;
+                string detail = order.GetProperty("order_detail").GetString();
                 Assert.Equal("2", Assert.Single(JsonDocument.Parse(detail).RootElement.GetProperty("FloorLayer1").GetProperty("wallHole").EnumerateArray()).GetProperty("px").GetString());
                 // Back on floor 1 after the floor switches, the pattern keeps its 0.6 m tiles.
                 Assert.Contains("\"stitchingIDs\":[\"4253\",\"4257\"],\"otherInfo\":[\"0\",\"0.6\",\"0.6\"", detail);
                 Assert.Matches("Room0wall3 [^\n]*\n *- MeshFilter vertices=8 ", reopened);
+                // The reopened order keeps its name, so its saves reach the service: the bed placed after reopening is kept.
+                Assert.Contains("1005|1|", order.GetProperty("buy_info").GetString());
                 Assert.Contains("dump: UIRoot/Canvas/UIWaitFor not found", reopened);
                 Assert.DoesNotContain("Exception", saved + reopened);
             }
