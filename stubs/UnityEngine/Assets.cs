@@ -15,41 +15,14 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public class ScriptableObject : Object
-    {
-        public static T CreateInstance<T>() where T : ScriptableObject, new()
-        {
-            return new T();
-        }
-    }
-
     public sealed class TextAsset : Object
     {
         private readonly byte[] m_bytes;
-
-        public TextAsset(string text) : this(Encoding.UTF8.GetBytes(text ?? ""))
-        {
-        }
 
         internal TextAsset(byte[] bytes)
         {
             m_bytes = bytes;
         }
-
-        public string text
-        {
-            get { return Encoding.UTF8.GetString(m_bytes); }
-        }
-
-        public byte[] bytes
-        {
-            get { return (byte[])m_bytes.Clone(); }
-        }
-    }
-
-    public sealed class ResourceRequest : AsyncOperation
-    {
-        public Object asset { get; internal set; }
     }
 
     public static class Resources
@@ -103,23 +76,9 @@ namespace UnityEngine
             return (T)Load(path, typeof(T));
         }
 
-        public static ResourceRequest LoadAsync(string path)
-        {
-            return new ResourceRequest { asset = Load(path) };
-        }
-
-        public static ResourceRequest LoadAsync<T>(string path) where T : Object
-        {
-            return new ResourceRequest { asset = Load<T>(path) };
-        }
-
         public static AsyncOperation UnloadUnusedAssets()
         {
             return new AsyncOperation();
-        }
-
-        public static void UnloadAsset(Object assetToUnload)
-        {
         }
     }
 
@@ -409,34 +368,9 @@ namespace UnityEngine
             return new AssetBundleCreateRequest { assetBundle = LoadFromMemory(binary) };
         }
 
-        public Object LoadAsset(string name)
-        {
-            return m_main;
-        }
-
-        public T LoadAsset<T>(string name) where T : Object
-        {
-            return m_main as T;
-        }
-
         public AssetBundleRequest LoadAssetAsync<T>(string name) where T : Object
         {
             return new AssetBundleRequest { asset = m_main as T };
-        }
-
-        public AssetBundleRequest LoadAssetAsync(string name)
-        {
-            return new AssetBundleRequest { asset = m_main };
-        }
-
-        public Object[] LoadAllAssets()
-        {
-            return m_main == null ? new Object[0] : new[] { m_main };
-        }
-
-        public string[] GetAllAssetNames()
-        {
-            return m_main == null ? new string[0] : new[] { m_main.name };
         }
 
         public void Unload(bool unloadAllLoadedObjects)
@@ -455,11 +389,6 @@ namespace UnityEngine
     public sealed class AssetBundleRequest : AsyncOperation
     {
         public Object asset { get; internal set; }
-
-        public Object[] allAssets
-        {
-            get { return asset == null ? new Object[0] : new[] { asset }; }
-        }
     }
 
     public sealed class WWWForm
@@ -469,11 +398,6 @@ namespace UnityEngine
         public void AddField(string fieldName, string value)
         {
             m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
-        }
-
-        public void AddField(string fieldName, int i)
-        {
-            AddField(fieldName, i.ToString());
         }
 
         public Dictionary<string, string> headers
@@ -512,10 +436,6 @@ namespace UnityEngine
         }
 
         public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
-        {
-        }
-
-        public WWW(string url, byte[] postData) : this(url, postData, null)
         {
         }
 
@@ -588,11 +508,6 @@ namespace UnityEngine
             get { return m_done ? m_bytes : new byte[0]; }
         }
 
-        public int bytesDownloaded
-        {
-            get { return (int)m_received; }
-        }
-
         public string text
         {
             get { return m_done ? Encoding.UTF8.GetString(m_bytes) : ""; }
@@ -626,26 +541,6 @@ namespace UnityEngine
                 }
                 return m_texture;
             }
-        }
-
-        public AssetBundle assetBundle
-        {
-            get { return m_done ? AssetBundle.LoadFromMemory(m_bytes) : null; }
-        }
-
-        public void LoadImageIntoTexture(Texture2D tex)
-        {
-            tex.LoadImage(bytes);
-        }
-
-        public static string EscapeURL(string s)
-        {
-            return WebUtility.UrlEncode(s);
-        }
-
-        public static string UnEscapeURL(string s)
-        {
-            return WebUtility.UrlDecode(s);
         }
 
         public void Dispose()

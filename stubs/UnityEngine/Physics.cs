@@ -13,22 +13,6 @@ namespace UnityEngine
         public float distance { get; set; }
         public Collider collider { get; set; }
         public int triangleIndex { get; set; }
-
-        public Transform transform
-        {
-            get { return collider != null ? collider.transform : null; }
-        }
-
-        public Rigidbody rigidbody
-        {
-            get { return null; }
-        }
-    }
-
-    public sealed class Rigidbody : Component
-    {
-        public bool isKinematic { get; set; }
-        public bool useGravity { get; set; }
     }
 
     public class Collider : Component
@@ -42,11 +26,6 @@ namespace UnityEngine
         }
 
         public bool isTrigger { get; set; }
-
-        public Rigidbody attachedRigidbody
-        {
-            get { return null; }
-        }
 
         public virtual Bounds bounds
         {
@@ -138,37 +117,9 @@ namespace UnityEngine
         }
     }
 
-    public sealed class SphereCollider : Collider
-    {
-        public Vector3 center { get; set; }
-        public float radius { get; set; } = 0.5f;
-
-        internal override bool Intersect(Ray ray, out RaycastHit hit)
-        {
-            hit = default(RaycastHit);
-            var c = transform.TransformPoint(center);
-            var s = transform.lossyScale;
-            float r = radius * Mathf.Max(Mathf.Abs(s.x), Mathf.Max(Mathf.Abs(s.y), Mathf.Abs(s.z)));
-            var oc = ray.origin - c;
-            float b = Vector3.Dot(oc, ray.direction);
-            float disc = b * b - (oc.sqrMagnitude - r * r);
-            if (disc < 0)
-                return false;
-            float t = -b - Mathf.Sqrt(disc);
-            if (t < 0)
-                return false;
-            hit.point = ray.GetPoint(t);
-            hit.distance = t;
-            hit.normal = (hit.point - c).normalized;
-            hit.collider = this;
-            return true;
-        }
-    }
-
     public sealed class MeshCollider : Collider
     {
         public Mesh sharedMesh { get; set; }
-        public bool convex { get; set; }
 
         internal override void OnAttached()
         {
@@ -216,9 +167,7 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 4;
         public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
 
         public static bool queriesHitBackfaces { get; set; }
 
@@ -275,11 +224,6 @@ namespace UnityEngine
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return RaycastAll(new Ray(origin, direction), maxDistance, layerMask);
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             var hits = RaycastAll(ray, maxDistance, layerMask);
@@ -287,19 +231,9 @@ namespace UnityEngine
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(ray, out _, maxDistance, layerMask);
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        {
-            return Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
         }
     }
 
@@ -309,11 +243,6 @@ namespace UnityEngine
         private static string[] s_names;
 
         public int value { get; set; }
-
-        public static implicit operator int(LayerMask mask)
-        {
-            return mask.value;
-        }
 
         public static implicit operator LayerMask(int intVal)
         {
@@ -354,18 +283,6 @@ namespace UnityEngine
         public static string LayerToName(int layer)
         {
             return layer >= 0 && layer < 32 ? Names[layer] ?? "" : "";
-        }
-
-        public static int GetMask(params string[] layerNames)
-        {
-            int mask = 0;
-            foreach (var n in layerNames)
-            {
-                int layer = NameToLayer(n);
-                if (layer >= 0)
-                    mask |= 1 << layer;
-            }
-            return mask;
         }
     }
 }

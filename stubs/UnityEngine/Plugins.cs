@@ -9,18 +9,6 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease
-    {
-        Unset,
-        Linear,
-        InSine,
-        OutSine,
-        InOutSine,
-        OutQuad,
-        InQuad,
-        InOutQuad
-    }
-
     /// <summary>A tween reaches its end value after its duration in game time, then runs OnComplete.</summary>
     public class Tween
     {
@@ -85,29 +73,9 @@ namespace DG.Tweening
             s_active.Remove(this);
         }
 
-        internal static int KillTarget(object target)
-        {
-            int n = 0;
-            foreach (var t in s_active.ToArray())
-            {
-                if (t.m_target == target)
-                {
-                    t.Kill();
-                    n++;
-                }
-            }
-            return n;
-        }
-
         internal Tween Complete(TweenCallback action)
         {
             m_onComplete = action;
-            return this;
-        }
-
-        internal Tween Delay(float delay)
-        {
-            m_delay = delay;
             return this;
         }
     }
@@ -126,17 +94,6 @@ namespace DG.Tweening
             t.Complete(action);
             return t;
         }
-
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            return t;
-        }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.Delay(delay);
-            return t;
-        }
     }
 
     public static class ShortcutExtensions
@@ -152,12 +109,6 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            float start = target.alpha;
-            return new Tweener(target, duration, t => target.alpha = Mathf.Lerp(start, endValue, t));
-        }
-
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             float start = target.localPosition.y;
@@ -167,29 +118,6 @@ namespace DG.Tweening
                 p.y = Mathf.Lerp(start, endValue, t);
                 target.localPosition = p;
             });
-        }
-
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            var start = target.localPosition;
-            return new Tweener(target, duration, t => target.localPosition = Vector3.Lerp(start, endValue, t));
-        }
-
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            var start = target.position;
-            return new Tweener(target, duration, t => target.position = Vector3.Lerp(start, endValue, t));
-        }
-
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
-        {
-            var start = target.localScale;
-            return new Tweener(target, duration, t => target.localScale = Vector3.Lerp(start, endValue, t));
-        }
-
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            return Tween.KillTarget(target);
         }
     }
 }
@@ -224,14 +152,9 @@ namespace VRTK
 
 namespace UnityEngine.PostProcessing
 {
-    public class PostProcessingProfile : ScriptableObject
-    {
-    }
-
     /// <summary>The post-processing stack on a camera; nothing is drawn here.</summary>
     public class PostProcessingBehaviour : MonoBehaviour
     {
-        public PostProcessingProfile profile;
     }
 }
 

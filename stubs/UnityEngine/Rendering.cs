@@ -12,23 +12,8 @@ namespace UnityEngine.Rendering
     {
         Zero = 0,
         One = 1,
-        DstColor = 2,
-        SrcColor = 3,
-        OneMinusDstColor = 4,
         SrcAlpha = 5,
-        OneMinusSrcColor = 6,
-        DstAlpha = 7,
-        OneMinusDstAlpha = 8,
-        SrcAlphaSaturate = 9,
         OneMinusSrcAlpha = 10
-    }
-
-    public enum ShadowCastingMode
-    {
-        Off,
-        On,
-        TwoSided,
-        ShadowsOnly
     }
 }
 
@@ -43,11 +28,6 @@ namespace UnityEngine
             if (!s_shaders.TryGetValue(name, out var shader))
                 s_shaders[name] = shader = new Shader { name = name };
             return shader;
-        }
-
-        public static int PropertyToID(string name)
-        {
-            return name.GetHashCode();
         }
     }
 
@@ -115,29 +95,6 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public string[] shaderKeywords
-        {
-            get { return m_keywords.ToArray(); }
-            set { m_keywords = new HashSet<string>(value ?? new string[0]); }
-        }
-
-        public bool HasProperty(string name)
-        {
-            return true;
-        }
-
         public void SetColor(string name, Color value)
         {
             m_colors[name] = value;
@@ -153,29 +110,9 @@ namespace UnityEngine
             m_floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            return m_floats.TryGetValue(name, out var f) ? f : 0f;
-        }
-
         public void SetInt(string name, int value)
         {
             m_floats[name] = value;
-        }
-
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
-        }
-
-        public void SetVector(string name, Vector4 value)
-        {
-            m_colors[name] = value;
-        }
-
-        public Vector4 GetVector(string name)
-        {
-            return GetColor(name);
         }
 
         public void SetTexture(string name, Texture value)
@@ -188,26 +125,6 @@ namespace UnityEngine
             return m_textures.TryGetValue(name, out var t) && !IsNull(t) ? t : null;
         }
 
-        public void SetTextureScale(string name, Vector2 value)
-        {
-            m_scales[name] = value;
-        }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            return m_scales.TryGetValue(name, out var v) ? v : Vector2.one;
-        }
-
-        public void SetTextureOffset(string name, Vector2 value)
-        {
-            m_offsets[name] = value;
-        }
-
-        public Vector2 GetTextureOffset(string name)
-        {
-            return m_offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
-        }
-
         public void EnableKeyword(string keyword)
         {
             m_keywords.Add(keyword);
@@ -218,52 +135,25 @@ namespace UnityEngine
             m_keywords.Remove(keyword);
         }
 
-        public bool IsKeywordEnabled(string keyword)
-        {
-            return m_keywords.Contains(keyword);
-        }
-
-        public void SetOverrideTag(string tag, string val)
-        {
-        }
-
         public bool SetPass(int pass)
         {
             return true;
-        }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            CopyFrom(mat);
         }
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
         RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        DXT1 = 10,
-        DXT5 = 12,
-        BGRA32 = 14
     }
 
     public enum FilterMode
     {
-        Point,
         Bilinear,
-        Trilinear
     }
 
     public enum TextureWrapMode
     {
         Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
     }
 
     public class Texture : Object
@@ -273,7 +163,6 @@ namespace UnityEngine
         public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
         public TextureWrapMode wrapMode { get; set; }
         public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
     }
 
     /// <summary>A texture with real RGBA pixels, rows bottom to top as in Unity.</summary>
@@ -291,21 +180,7 @@ namespace UnityEngine
             Allocate(width, height);
         }
 
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain)
-        {
-        }
-
         public TextureFormat format { get; private set; }
-
-        public int mipmapCount
-        {
-            get { return 1; }
-        }
-
-        public bool isReadable
-        {
-            get { return true; }
-        }
 
         private void Allocate(int w, int h)
         {
@@ -323,33 +198,11 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Texture2D whiteTexture
-        {
-            get { return Solid(Color.white); }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get { return Solid(Color.black); }
-        }
-
-        private static Texture2D Solid(Color c)
-        {
-            var t = new Texture2D(4, 4);
-            t.SetPixels32(Enumerable.Repeat((Color32)c, 16).ToArray());
-            return t;
-        }
-
         public Color GetPixel(int x, int y)
         {
             x = Mathf.Clamp(x, 0, width - 1);
             y = Mathf.Clamp(y, 0, height - 1);
             return m_pixels[y * width + x];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * width), (int)(v * height));
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -361,15 +214,6 @@ namespace UnityEngine
         public Color[] GetPixels()
         {
             return m_pixels.Select(p => (Color)p).ToArray();
-        }
-
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return result;
         }
 
         public void SetPixels(Color[] colors)
@@ -384,32 +228,8 @@ namespace UnityEngine
                     SetPixel(x + i, y + j, colors[j * blockWidth + i]);
         }
 
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])m_pixels.Clone();
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
-        }
-
         public void Apply()
         {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
         }
 
         /// <summary>Rendered pixels are not drawn here: what is read is blank.</summary>
@@ -418,11 +238,6 @@ namespace UnityEngine
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++)
                     SetPixel(destX + x, destY + y, new Color(0, 0, 0, 0));
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            ReadPixels(source, destX, destY);
         }
 
         public bool LoadImage(byte[] data)
@@ -494,18 +309,6 @@ namespace UnityEngine
                 return stream.ToArray();
             }
         }
-
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
-        {
-            return tex.LoadImage(data);
-        }
-    }
-
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0,
-        Depth = 1,
-        Default = 7
     }
 
     public sealed class RenderTexture : Texture
@@ -519,31 +322,7 @@ namespace UnityEngine
             this.depth = depth;
         }
 
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
-        {
-        }
-
         public int depth { get; set; }
-
-        public int antiAliasing { get; set; } = 1;
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-        }
     }
 
     public sealed class Sprite : Object
@@ -611,34 +390,10 @@ namespace UnityEngine
             set { m_normals = (Vector3[])(value ?? new Vector3[0]).Clone(); }
         }
 
-        public Vector4[] tangents
-        {
-            get { return (Vector4[])m_tangents.Clone(); }
-            set { m_tangents = (Vector4[])(value ?? new Vector4[0]).Clone(); }
-        }
-
         public Vector2[] uv
         {
             get { return (Vector2[])m_uv.Clone(); }
             set { m_uv = (Vector2[])(value ?? new Vector2[0]).Clone(); }
-        }
-
-        public Vector2[] uv2
-        {
-            get { return (Vector2[])m_uv2.Clone(); }
-            set { m_uv2 = (Vector2[])(value ?? new Vector2[0]).Clone(); }
-        }
-
-        public Color[] colors
-        {
-            get { return (Color[])m_colors.Clone(); }
-            set { m_colors = (Color[])(value ?? new Color[0]).Clone(); }
-        }
-
-        public Color32[] colors32
-        {
-            get { return m_colors.Select(c => (Color32)c).ToArray(); }
-            set { m_colors = (value ?? new Color32[0]).Select(c => (Color)c).ToArray(); }
         }
 
         public int[] triangles
@@ -651,83 +406,7 @@ namespace UnityEngine
             }
         }
 
-        public int subMeshCount
-        {
-            get { return m_submeshes.Count; }
-            set
-            {
-                while (m_submeshes.Count < value)
-                    m_submeshes.Add(new int[0]);
-                while (m_submeshes.Count > value && m_submeshes.Count > 1)
-                    m_submeshes.RemoveAt(m_submeshes.Count - 1);
-            }
-        }
-
         public Bounds bounds { get; set; }
-
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            subMeshCount = Math.Max(subMeshCount, submesh + 1);
-            m_submeshes[submesh] = (int[])triangles.Clone();
-            RecalculateBounds();
-        }
-
-        public void SetTriangles(List<int> triangles, int submesh)
-        {
-            SetTriangles(triangles.ToArray(), submesh);
-        }
-
-        public int[] GetTriangles(int submesh)
-        {
-            return (int[])m_submeshes[submesh].Clone();
-        }
-
-        public void SetVertices(List<Vector3> inVertices)
-        {
-            vertices = inVertices.ToArray();
-        }
-
-        public void SetUVs(int channel, List<Vector2> uvs)
-        {
-            if (channel == 0)
-                uv = uvs.ToArray();
-            else
-                uv2 = uvs.ToArray();
-        }
-
-        public void SetNormals(List<Vector3> inNormals)
-        {
-            normals = inNormals.ToArray();
-        }
-
-        public void Clear()
-        {
-            Clear(true);
-        }
-
-        public void Clear(bool keepVertexLayout)
-        {
-            m_vertices = new Vector3[0];
-            m_normals = new Vector3[0];
-            m_tangents = new Vector4[0];
-            m_uv = new Vector2[0];
-            m_uv2 = new Vector2[0];
-            m_colors = new Color[0];
-            m_submeshes = new List<int[]> { new int[0] };
-            bounds = new Bounds();
-        }
-
-        public void MarkDynamic()
-        {
-        }
-
-        public void UploadMeshData(bool markNoLongerReadable)
-        {
-        }
-
-        public void Optimize()
-        {
-        }
 
         public void RecalculateBounds()
         {
@@ -916,17 +595,6 @@ namespace UnityEngine
             set { m_enabled = value; }
         }
 
-        public bool isVisible
-        {
-            get { return m_enabled && gameObject.activeInHierarchy; }
-        }
-
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
-
-        public bool receiveShadows { get; set; } = true;
-
-        public int sortingOrder { get; set; }
-
         public Material sharedMaterial
         {
             get { return m_materials.Length > 0 ? m_materials[0] : null; }
@@ -997,45 +665,20 @@ namespace UnityEngine
     public sealed class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
-
-        public Bounds localBounds
-        {
-            get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); }
-        }
 
         internal override Mesh RenderedMesh
         {
             get { return sharedMesh; }
-        }
-
-        public void BakeMesh(Mesh mesh)
-        {
-            if (sharedMesh == null)
-                return;
-            mesh.vertices = sharedMesh.vertices;
-            mesh.triangles = sharedMesh.triangles;
-            mesh.uv = sharedMesh.uv;
         }
     }
 
     /// <summary>Immediate-mode drawing: nothing is drawn, the vertices of each frame are counted.</summary>
     public static class GL
     {
-        public const int TRIANGLES = 4;
-        public const int TRIANGLE_STRIP = 5;
         public const int QUADS = 7;
         public const int LINES = 1;
-        public const int LINE_STRIP = 2;
         private static int s_count;
         internal static int LastFrameVertices;
-
-        public static Matrix4x4 modelview { get; set; } = Matrix4x4.identity;
-
-        public static bool wireframe { get; set; }
-
-        public static bool invertCulling { get; set; }
 
         internal static void BeginFrame()
         {
@@ -1069,22 +712,6 @@ namespace UnityEngine
         {
         }
 
-        public static void TexCoord(Vector3 v)
-        {
-        }
-
-        public static void TexCoord2(float x, float y)
-        {
-        }
-
-        public static void TexCoord3(float x, float y, float z)
-        {
-        }
-
-        public static void MultiTexCoord2(int unit, float x, float y)
-        {
-        }
-
         public static void PushMatrix()
         {
         }
@@ -1093,31 +720,7 @@ namespace UnityEngine
         {
         }
 
-        public static void LoadOrtho()
-        {
-        }
-
-        public static void LoadIdentity()
-        {
-        }
-
-        public static void LoadPixelMatrix()
-        {
-        }
-
-        public static void LoadProjectionMatrix(Matrix4x4 mat)
-        {
-        }
-
         public static void MultMatrix(Matrix4x4 m)
-        {
-        }
-
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
-        {
-        }
-
-        public static void Viewport(Rect pixelRect)
         {
         }
     }
@@ -1125,10 +728,8 @@ namespace UnityEngine
     public enum CameraClearFlags
     {
         Skybox = 1,
-        Color = 2,
         SolidColor = 2,
         Depth = 3,
-        Nothing = 4
     }
 
     /// <summary>A camera projects between world and screen; rendering only runs its callbacks.</summary>
@@ -1163,11 +764,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
-        }
-
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -1179,10 +775,6 @@ namespace UnityEngine
         public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
         public RenderTexture targetTexture { get; set; }
         public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
-        public bool useOcclusionCulling { get; set; }
-        public int eventMask { get; set; } = -1;
 
         public int pixelWidth
         {
@@ -1245,13 +837,6 @@ namespace UnityEngine
             return new Vector3((clip.x / w + 1f) * 0.5f * r.width + r.x, (clip.y / w + 1f) * 0.5f * r.height + r.y, -view.z);
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            var s = WorldToScreenPoint(position);
-            var r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
-        }
-
         private void ViewLine(Vector3 screen, out Vector3 near, out Vector3 far)
         {
             var r = pixelRect;
@@ -1272,24 +857,6 @@ namespace UnityEngine
             return cameraToWorldMatrix.MultiplyPoint3x4(near + (far - near) * t);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return ScreenToWorldPoint(new Vector3(position.x * r.width + r.x, position.y * r.height + r.y, position.z));
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return new Vector3(position.x * r.width + r.x, position.y * r.height + r.y, position.z);
-        }
-
         public Ray ScreenPointToRay(Vector3 position)
         {
             ViewLine(position, out var near, out var far);
@@ -1297,11 +864,6 @@ namespace UnityEngine
             var a = toWorld.MultiplyPoint3x4(near);
             var b = toWorld.MultiplyPoint3x4(far);
             return new Ray(a, b - a);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            return ScreenPointToRay(ViewportToScreenPoint(position));
         }
 
         /// <summary>Renders the camera once: pixels are not drawn, its OnPostRender callbacks run.</summary>

@@ -58,11 +58,6 @@ namespace UnityEngine
             s_roots.Remove(t);
         }
 
-        internal static int RootIndex(Transform t)
-        {
-            return s_roots.IndexOf(t);
-        }
-
         // ---------------------------------------------------------------- lifecycle
 
         private static MethodInfo Method(Type type, string name)
@@ -449,19 +444,9 @@ namespace UnityEngine
 
         // ---------------------------------------------------------------- invoke by name
 
-        internal static void Schedule(MonoBehaviour target, string method, float delay, float repeat)
-        {
-            s_invokes.Add(new Invocation { target = target, method = method, time = Time.time + delay, repeat = repeat });
-        }
-
         internal static void CancelInvoke(MonoBehaviour target, string method)
         {
             s_invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string method)
-        {
-            return s_invokes.Any(i => i.target == (object)target && i.method == method);
         }
 
         private static void RunInvokes()
@@ -606,25 +591,12 @@ namespace UnityEngine
 
     public static class Time
     {
-        private static readonly Stopwatch s_clock = Stopwatch.StartNew();
         private static float s_time = -1f / 30f;
 
         public static float deltaTime
         {
             get { return 1f / 30f * timeScale; }
         }
-
-        public static float unscaledDeltaTime
-        {
-            get { return 1f / 30f; }
-        }
-
-        public static float smoothDeltaTime
-        {
-            get { return deltaTime; }
-        }
-
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         public static float timeScale { get; set; } = 1f;
 
@@ -633,22 +605,7 @@ namespace UnityEngine
             get { return Math.Max(0f, s_time); }
         }
 
-        public static float unscaledTime
-        {
-            get { return time; }
-        }
-
-        public static float timeSinceLevelLoad
-        {
-            get { return time; }
-        }
-
         public static int frameCount { get; private set; }
-
-        public static float realtimeSinceStartup
-        {
-            get { return (float)s_clock.Elapsed.TotalSeconds; }
-        }
 
         internal static void BeginFrame()
         {
@@ -668,36 +625,11 @@ namespace UnityEngine
         {
             get { return 720; }
         }
-
-        public static float dpi
-        {
-            get { return 96f; }
-        }
-
-        public static bool fullScreen { get; set; }
-
-        public static void SetResolution(int width, int height, bool fullscreen)
-        {
-        }
-    }
-
-    public enum LogType
-    {
-        Error,
-        Assert,
-        Warning,
-        Log,
-        Exception
     }
 
     public static class Debug
     {
         private static readonly object s_lock = new object();
-
-        public static bool isDebugBuild
-        {
-            get { return true; }
-        }
 
         private static void Write(string text)
         {
@@ -710,154 +642,35 @@ namespace UnityEngine
             Write(message == null ? "Null" : message.ToString());
         }
 
-        public static void Log(object message, Object context)
-        {
-            Log(message);
-        }
-
-        public static void LogFormat(string format, params object[] args)
-        {
-            Log(string.Format(format, args));
-        }
-
-        public static void LogWarning(object message)
-        {
-            Write("Warning: " + message);
-        }
-
-        public static void LogWarning(object message, Object context)
-        {
-            LogWarning(message);
-        }
-
-        public static void LogWarningFormat(string format, params object[] args)
-        {
-            LogWarning(string.Format(format, args));
-        }
-
         public static void LogError(object message)
         {
             Write("Error: " + message);
-        }
-
-        public static void LogError(object message, Object context)
-        {
-            LogError(message);
-        }
-
-        public static void LogErrorFormat(string format, params object[] args)
-        {
-            LogError(string.Format(format, args));
         }
 
         public static void LogException(Exception exception)
         {
             Write("Exception: " + exception);
         }
-
-        public static void LogException(Exception exception, Object context)
-        {
-            LogException(exception);
-        }
-
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default(Color), float duration = 0f)
-        {
-        }
-
-        public static void DrawRay(Vector3 start, Vector3 dir, Color color = default(Color), float duration = 0f)
-        {
-        }
-    }
-
-    public enum RuntimePlatform
-    {
-        OSXEditor = 0,
-        OSXPlayer = 1,
-        WindowsPlayer = 2,
-        WindowsEditor = 7,
-        LinuxPlayer = 13,
-        LinuxEditor = 16
     }
 
     public static class Application
     {
         internal static bool s_quitRequested;
 
-        public static bool isPlaying
-        {
-            get { return true; }
-        }
-
-        public static bool isEditor
-        {
-            get { return false; }
-        }
-
-        public static RuntimePlatform platform
-        {
-            get { return RuntimePlatform.LinuxPlayer; }
-        }
-
-        public static string dataPath
-        {
-            get { return AppContext.BaseDirectory; }
-        }
-
-        public static string streamingAssetsPath
-        {
-            get { return System.IO.Path.Combine(AppContext.BaseDirectory, "StreamingAssets"); }
-        }
-
-        public static string persistentDataPath
-        {
-            get { return System.IO.Path.Combine(System.IO.Path.GetTempPath(), "HouseDesign"); }
-        }
-
-        public static string temporaryCachePath
-        {
-            get { return System.IO.Path.GetTempPath(); }
-        }
-
-        public static int targetFrameRate { get; set; } = 30;
-
-        public static bool runInBackground { get; set; }
-
-        public static string version
-        {
-            get { return "1.0"; }
-        }
-
         public static void Quit()
         {
             s_quitRequested = true;
-        }
-
-        public static void OpenURL(string url)
-        {
-            Debug.Log("OpenURL " + url);
         }
     }
 
     public enum CursorMode
     {
         Auto,
-        ForceSoftware
-    }
-
-    public enum CursorLockMode
-    {
-        None,
-        Locked,
-        Confined
     }
 
     public static class Cursor
     {
         internal static Texture2D s_texture;
-
-        public static bool visible { get; set; } = true;
-
-        public static CursorLockMode lockState { get; set; }
 
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
@@ -871,38 +684,6 @@ namespace UnityEngine
         {
             get { return "StandIn"; }
         }
-
-        public static string graphicsDeviceName
-        {
-            get { return "StandIn"; }
-        }
-
-        public static string deviceUniqueIdentifier
-        {
-            get { return "stand-in-device"; }
-        }
-
-        public static string operatingSystem
-        {
-            get { return Environment.OSVersion.ToString(); }
-        }
-    }
-
-    public enum TouchPhase
-    {
-        Began,
-        Moved,
-        Stationary,
-        Ended,
-        Canceled
-    }
-
-    public struct Touch
-    {
-        public int fingerId { get; set; }
-        public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     /// <summary>Input as the Player feeds it: mouse, buttons, keys and the axes derived from them.</summary>
@@ -918,46 +699,9 @@ namespace UnityEngine
             get { return s_mouse; }
         }
 
-        public static Vector2 mouseScrollDelta
-        {
-            get { return new Vector2(0, s_scroll); }
-        }
-
         public static int touchCount
         {
             get { return 0; }
-        }
-
-        public static Touch[] touches
-        {
-            get { return new Touch[0]; }
-        }
-
-        public static bool touchSupported
-        {
-            get { return false; }
-        }
-
-        public static bool multiTouchEnabled { get; set; }
-
-        public static Touch GetTouch(int index)
-        {
-            throw new ArgumentException("Index out of bounds.");
-        }
-
-        public static bool anyKey
-        {
-            get { return s_keys.Count > 0 || s_buttons.Any(b => b); }
-        }
-
-        public static bool anyKeyDown
-        {
-            get { return s_keysDown.Count > 0 || s_buttonsDown.Any(b => b); }
-        }
-
-        public static string inputString
-        {
-            get { return ""; }
         }
 
         public static bool GetMouseButton(int button)
@@ -1009,11 +753,6 @@ namespace UnityEngine
             }
         }
 
-        public static float GetAxisRaw(string axisName)
-        {
-            return GetAxis(axisName);
-        }
-
         internal static void SetMouse(Vector3 position)
         {
             s_mouse = position;
@@ -1056,137 +795,24 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        None = 0,
-        Backspace = 8,
-        Tab = 9,
-        Clear = 12,
-        Return = 13,
-        Pause = 19,
         Escape = 27,
         Space = 32,
-        Exclaim = 33,
-        DoubleQuote = 34,
-        Hash = 35,
-        Dollar = 36,
-        Ampersand = 38,
-        Quote = 39,
-        LeftParen = 40,
-        RightParen = 41,
-        Asterisk = 42,
-        Plus = 43,
-        Comma = 44,
-        Minus = 45,
-        Period = 46,
-        Slash = 47,
-        Alpha0 = 48,
-        Alpha1 = 49,
-        Alpha2 = 50,
-        Alpha3 = 51,
-        Alpha4 = 52,
-        Alpha5 = 53,
-        Alpha6 = 54,
-        Alpha7 = 55,
-        Alpha8 = 56,
-        Alpha9 = 57,
-        Colon = 58,
-        Semicolon = 59,
-        Less = 60,
-        Equals = 61,
-        Greater = 62,
-        Question = 63,
-        At = 64,
-        LeftBracket = 91,
-        Backslash = 92,
-        RightBracket = 93,
-        Caret = 94,
-        Underscore = 95,
-        BackQuote = 96,
         A = 97,
-        B = 98,
         C = 99,
         D = 100,
-        E = 101,
-        F = 102,
         G = 103,
-        H = 104,
-        I = 105,
-        J = 106,
-        K = 107,
         L = 108,
-        M = 109,
-        N = 110,
-        O = 111,
-        P = 112,
-        Q = 113,
         R = 114,
         S = 115,
-        T = 116,
-        U = 117,
-        V = 118,
         W = 119,
-        X = 120,
-        Y = 121,
-        Z = 122,
         Delete = 127,
-        Keypad0 = 256,
-        Keypad1 = 257,
-        Keypad2 = 258,
-        Keypad3 = 259,
-        Keypad4 = 260,
-        Keypad5 = 261,
-        Keypad6 = 262,
-        Keypad7 = 263,
-        Keypad8 = 264,
-        Keypad9 = 265,
-        KeypadPeriod = 266,
-        KeypadDivide = 267,
-        KeypadMultiply = 268,
-        KeypadMinus = 269,
-        KeypadPlus = 270,
         KeypadEnter = 271,
-        KeypadEquals = 272,
         UpArrow = 273,
         DownArrow = 274,
         RightArrow = 275,
         LeftArrow = 276,
-        Insert = 277,
-        Home = 278,
-        End = 279,
-        PageUp = 280,
-        PageDown = 281,
-        F1 = 282,
-        F2 = 283,
         F3 = 284,
-        F4 = 285,
-        F5 = 286,
-        F6 = 287,
-        F7 = 288,
-        F8 = 289,
-        F9 = 290,
-        F10 = 291,
-        F11 = 292,
-        F12 = 293,
-        Numlock = 300,
-        CapsLock = 301,
-        ScrollLock = 302,
-        RightShift = 303,
-        LeftShift = 304,
         RightControl = 305,
         LeftControl = 306,
-        RightAlt = 307,
-        LeftAlt = 308,
-        RightCommand = 309,
-        LeftCommand = 310,
-        LeftWindows = 311,
-        RightWindows = 312,
-        AltGr = 313,
-        Help = 315,
-        Print = 316,
-        SysReq = 317,
-        Break = 318,
-        Menu = 319,
-        Mouse0 = 323,
-        Mouse1 = 324,
-        Mouse2 = 325
     }
 }
