@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine): Resources, asset bundles and WWW. Assets are read from
-// Resources/<path>.json (a prefab or a material, in the JSON prefab format), .png/.jpg (Texture2D) and
-// .txt (TextAsset) beside the build; WWW does real HTTP through HttpClient while the frames go on.
+// Resources/<path>.json (a prefab or a material, in the JSON prefab format) and .png/.jpg (Texture2D) beside
+// the build; WWW does real HTTP through HttpClient while the frames go on.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -15,16 +15,6 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-    public sealed class TextAsset : Object
-    {
-        private readonly byte[] m_bytes;
-
-        internal TextAsset(byte[] bytes)
-        {
-            m_bytes = bytes;
-        }
-    }
-
     public static class Resources
     {
         private static readonly Dictionary<string, Object> s_cache = new Dictionary<string, Object>();
@@ -50,24 +40,21 @@ namespace UnityEngine
                 tex.LoadImage(File.ReadAllBytes(File.Exists(file + ".png") ? file + ".png" : file + ".jpg"));
                 asset = tex;
             }
-            else if (File.Exists(file + ".txt"))
-                asset = new TextAsset(File.ReadAllBytes(file + ".txt")) { name = Path.GetFileName(path) };
             if (asset != null)
                 s_cache[path] = asset;
             return asset;
         }
 
-        public static Object Load(string path, Type systemTypeInstance)
+        /// <summary>The asset if it is of the type; of a prefab, its root's component of the type.</summary>
+        internal static Object Load(string path, Type type)
         {
             var asset = Load(path);
             if (asset == null)
                 return null;
-            if (systemTypeInstance.IsInstanceOfType(asset))
+            if (type.IsInstanceOfType(asset))
                 return asset;
-            if (systemTypeInstance == typeof(Sprite) && asset is Texture2D tex)
-                return Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0.5f, 0.5f));
-            if (asset is GameObject go && typeof(Component).IsAssignableFrom(systemTypeInstance))
-                return go.GetComponent(systemTypeInstance);
+            if (asset is GameObject go && typeof(Component).IsAssignableFrom(type))
+                return go.GetComponent(type);
             return null;
         }
 
@@ -319,7 +306,7 @@ namespace UnityEngine
             if (type == typeof(Rect))
                 return new Rect(F(value, 0), F(value, 1), F(value, 2), F(value, 3));
             if (type == typeof(RectOffset))
-                return new RectOffset((int)F(value, 0), (int)F(value, 1), (int)F(value, 2), (int)F(value, 3));
+                return new RectOffset { left = (int)F(value, 0), right = (int)F(value, 1), top = (int)F(value, 2), bottom = (int)F(value, 3) };
             if (typeof(Object).IsAssignableFrom(type) && value.ValueKind == JsonValueKind.String)
                 return Resources.Load(value.GetString(), type);
             if (type.IsArray)
@@ -358,7 +345,7 @@ namespace UnityEngine
             }
             catch (Exception e)
             {
-                Debug.LogError("Failed to read data for the AssetBundle: " + e.Message);
+                Debug.LogError("AssetBundle: not a prefab: " + e.Message);
                 return null;
             }
         }
@@ -400,12 +387,8 @@ namespace UnityEngine
             m_fields.Add(new KeyValuePair<string, string>(fieldName, value ?? ""));
         }
 
-        public Dictionary<string, string> headers
-        {
-            get { return new Dictionary<string, string> { { "Content-Type", "application/x-www-form-urlencoded" } }; }
-        }
-
-        public byte[] data
+        /// <summary>The fields URL-encoded, as the request sends them.</summary>
+        internal byte[] data
         {
             get
             {
@@ -419,7 +402,7 @@ namespace UnityEngine
     {
         private static readonly HttpClient s_client = new HttpClient { Timeout = TimeSpan.FromSeconds(30) };
         private static int s_open;
-        private readonly Task m_task;
+        private readonly string m_url;
         private volatile bool m_done;
         private string m_error;
         private byte[] m_bytes = new byte[0];
@@ -431,19 +414,19 @@ namespace UnityEngine
             get { return s_open; }
         }
 
-        public WWW(string url) : this(url, (byte[])null, null)
+        public WWW(string url) : this(url, (byte[])null)
         {
         }
 
-        public WWW(string url, WWWForm form) : this(url, form.data, form.headers)
+        public WWW(string url, WWWForm form) : this(url, form.data)
         {
         }
 
-        public WWW(string url, byte[] postData, Dictionary<string, string> headers)
+        private WWW(string url, byte[] postData)
         {
-            this.url = url;
+            m_url = url;
             System.Threading.Interlocked.Increment(ref s_open);
-            m_task = Task.Run(() => Fetch(url, postData));
+            Task.Run(() => Fetch(url, postData));
         }
 
         private async Task Fetch(string address, byte[] postData)
@@ -486,14 +469,12 @@ namespace UnityEngine
             }
         }
 
-        public string url { get; private set; }
-
         public bool isDone
         {
             get { return m_done; }
         }
 
-        public override bool keepWaiting
+        internal override bool keepWaiting
         {
             get { return !m_done; }
         }
@@ -536,7 +517,7 @@ namespace UnityEngine
                     return new Texture2D(2, 2);
                 if (m_texture == null)
                 {
-                    m_texture = new Texture2D(2, 2) { name = url };
+                    m_texture = new Texture2D(2, 2) { name = m_url };
                     m_texture.LoadImage(m_bytes);
                 }
                 return m_texture;

@@ -2,37 +2,37 @@
 #nullable enable
 using System;
 using System.Globalization;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
     public enum Space
     {
-        World = 0,
-        Self = 1
+        World,
+        Self
     }
 
-    internal static class MathFormat
+    /// <summary>What the vector types share: how near two values must be for == and how a component prints.</summary>
+    internal static class Numbers
     {
-        public static readonly IFormatProvider Invariant = CultureInfo.InvariantCulture.NumberFormat;
+        /// <summary>Values nearer to each other than this are equal for ==; shorter vectors normalize to zero.</summary>
+        internal const float Near = 1e-5f;
 
-        // Formats like Unity's runtime did: a value that rounds to zero prints without a minus sign.
-        public static string F(float value, string? format, IFormatProvider? provider)
+        internal static bool Close(float squaredDistance)
         {
-            string s = value.ToString(string.IsNullOrEmpty(format) ? "F1" : format, provider ?? Invariant);
-            if (s.Length > 1 && s[0] == '-' && s.IndexOfAny(NonZeroDigits) < 0)
-            {
-                s = s.Substring(1);
-            }
-            return s;
+            return squaredDistance < Near * Near;
         }
 
-        private static readonly char[] NonZeroDigits = { '1', '2', '3', '4', '5', '6', '7', '8', '9', 'I', 'E', 'e', 'N' };
+        /// <summary>One decimal, invariant; a value that rounds to zero prints without a minus sign.</summary>
+        internal static string Print(float value)
+        {
+            string s = value.ToString("F1", CultureInfo.InvariantCulture);
+            return s == "-0.0" ? "0.0" : s;
+        }
     }
 
-    public struct Vector2 : IEquatable<Vector2>, IFormattable
+    public struct Vector2
     {
-        public const float kEpsilon = 1e-5f;
-
         public float x;
         public float y;
 
@@ -51,26 +51,12 @@ namespace UnityEngine
         {
             get
             {
-                Vector2 v = this;
-                v.Normalize();
-                return v;
+                float length = magnitude;
+                return length > Numbers.Near ? this / length : zero;
             }
         }
 
-        public void Normalize()
-        {
-            float mag = magnitude;
-            if (mag > kEpsilon)
-            {
-                this = this / mag;
-            }
-            else
-            {
-                this = zero;
-            }
-        }
-
-        public static float Dot(Vector2 lhs, Vector2 rhs) => lhs.x * rhs.x + lhs.y * rhs.y;
+        public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
 
         public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 
@@ -79,36 +65,18 @@ namespace UnityEngine
         public static Vector2 operator -(Vector2 a) => new Vector2(-a.x, -a.y);
         public static Vector2 operator *(Vector2 a, float d) => new Vector2(a.x * d, a.y * d);
         public static Vector2 operator /(Vector2 a, float d) => new Vector2(a.x / d, a.y / d);
-
-        public static bool operator ==(Vector2 lhs, Vector2 rhs)
-        {
-            float dx = lhs.x - rhs.x;
-            float dy = lhs.y - rhs.y;
-            return dx * dx + dy * dy < kEpsilon * kEpsilon;
-        }
-
-        public static bool operator !=(Vector2 lhs, Vector2 rhs) => !(lhs == rhs);
+        public static bool operator ==(Vector2 a, Vector2 b) => Numbers.Close((a - b).sqrMagnitude);
+        public static bool operator !=(Vector2 a, Vector2 b) => !(a == b);
 
         public static implicit operator Vector2(Vector3 v) => new Vector2(v.x, v.y);
         public static implicit operator Vector3(Vector2 v) => new Vector3(v.x, v.y, 0f);
 
-        public bool Equals(Vector2 other) => x.Equals(other.x) && y.Equals(other.y);
-        public override bool Equals(object? other) => other is Vector2 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2);
-
-        public override string ToString() => ToString(null, null);
-
-        public string ToString(string? format, IFormatProvider? formatProvider)
-        {
-            return "(" + MathFormat.F(x, format, formatProvider) + ", " + MathFormat.F(y, format, formatProvider) + ")";
-        }
+        public override string ToString() => "(" + Numbers.Print(x) + ", " + Numbers.Print(y) + ")";
     }
 
-    public struct Vector3 : IEquatable<Vector3>, IFormattable
+    /// <summary>Equals and GetHashCode are exact (points are grouped by them); == is near.</summary>
+    public struct Vector3 : IEquatable<Vector3>
     {
-        public const float kEpsilon = 1e-5f;
-        public const float kEpsilonNormalSqrt = 1e-15f;
-
         public float x;
         public float y;
         public float z;
@@ -120,27 +88,17 @@ namespace UnityEngine
             this.z = z;
         }
 
-        public float this[int index]
+        internal float this[int axis]
         {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return x;
-                    case 1: return y;
-                    case 2: return z;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
-            }
+            get { return axis == 0 ? x : axis == 1 ? y : z; }
             set
             {
-                switch (index)
-                {
-                    case 0: x = value; break;
-                    case 1: y = value; break;
-                    case 2: z = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid Vector3 index!");
-                }
+                if (axis == 0)
+                    x = value;
+                else if (axis == 1)
+                    y = value;
+                else
+                    z = value;
             }
         }
 
@@ -148,59 +106,37 @@ namespace UnityEngine
         public static Vector3 one => new Vector3(1f, 1f, 1f);
         public static Vector3 up => new Vector3(0f, 1f, 0f);
         public static Vector3 down => new Vector3(0f, -1f, 0f);
-        public static Vector3 left => new Vector3(-1f, 0f, 0f);
         public static Vector3 right => new Vector3(1f, 0f, 0f);
         public static Vector3 forward => new Vector3(0f, 0f, 1f);
-        public static Vector3 back => new Vector3(0f, 0f, -1f);
 
         public float sqrMagnitude => x * x + y * y + z * z;
-        public float magnitude => MathF.Sqrt(x * x + y * y + z * z);
-        public Vector3 normalized => Normalize(this);
+        internal float magnitude => MathF.Sqrt(x * x + y * y + z * z);
 
-        public static Vector3 Normalize(Vector3 value)
+        public Vector3 normalized
         {
-            float mag = value.magnitude;
-            if (mag > kEpsilon)
+            get
             {
-                return value / mag;
+                float length = magnitude;
+                return length > Numbers.Near ? this / length : zero;
             }
-            return zero;
         }
 
-        public static float Dot(Vector3 lhs, Vector3 rhs) => lhs.x * rhs.x + lhs.y * rhs.y + lhs.z * rhs.z;
+        public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 
-        public static Vector3 Cross(Vector3 lhs, Vector3 rhs)
-        {
-            return new Vector3(
-                lhs.y * rhs.z - lhs.z * rhs.y,
-                lhs.z * rhs.x - lhs.x * rhs.z,
-                lhs.x * rhs.y - lhs.y * rhs.x);
-        }
+        public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 
-        public static float Distance(Vector3 a, Vector3 b)
-        {
-            float dx = a.x - b.x;
-            float dy = a.y - b.y;
-            float dz = a.z - b.z;
-            return MathF.Sqrt(dx * dx + dy * dy + dz * dz);
-        }
+        public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 
+        /// <summary>In degrees, 0 to 180; 0 when either vector is (nearly) zero.</summary>
         public static float Angle(Vector3 from, Vector3 to)
         {
-            float denominator = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
-            if (denominator < kEpsilonNormalSqrt)
-            {
+            float lengths = MathF.Sqrt(from.sqrMagnitude * to.sqrMagnitude);
+            if (lengths < 1e-15f)
                 return 0f;
-            }
-            float dot = Mathf.Clamp(Dot(from, to) / denominator, -1f, 1f);
-            return (float)Math.Acos(dot) * Mathf.Rad2Deg;
+            return (float)Math.Acos(Mathf.Clamp(Dot(from, to) / lengths, -1f, 1f)) * Mathf.Rad2Deg;
         }
 
         public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
-
-        public static Vector3 Min(Vector3 a, Vector3 b) => new Vector3(MathF.Min(a.x, b.x), MathF.Min(a.y, b.y), MathF.Min(a.z, b.z));
-
-        public static Vector3 Max(Vector3 a, Vector3 b) => new Vector3(MathF.Max(a.x, b.x), MathF.Max(a.y, b.y), MathF.Max(a.z, b.z));
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
         public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -208,40 +144,23 @@ namespace UnityEngine
         public static Vector3 operator *(Vector3 a, float d) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator *(float d, Vector3 a) => new Vector3(a.x * d, a.y * d, a.z * d);
         public static Vector3 operator /(Vector3 a, float d) => new Vector3(a.x / d, a.y / d, a.z / d);
-
-        public static bool operator ==(Vector3 lhs, Vector3 rhs)
-        {
-            float dx = lhs.x - rhs.x;
-            float dy = lhs.y - rhs.y;
-            float dz = lhs.z - rhs.z;
-            return dx * dx + dy * dy + dz * dz < kEpsilon * kEpsilon;
-        }
-
-        public static bool operator !=(Vector3 lhs, Vector3 rhs) => !(lhs == rhs);
+        public static bool operator ==(Vector3 a, Vector3 b) => Numbers.Close((a - b).sqrMagnitude);
+        public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 
         public bool Equals(Vector3 other) => x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z);
-        public override bool Equals(object? other) => other is Vector3 v && Equals(v);
-        public override int GetHashCode() => x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2);
+        public override int GetHashCode() => HashCode.Combine(x, y, z);
 
-        public override string ToString() => ToString(null, null);
-
-        public string ToString(string? format, IFormatProvider? formatProvider)
-        {
-            return "(" + MathFormat.F(x, format, formatProvider) + ", " + MathFormat.F(y, format, formatProvider)
-                + ", " + MathFormat.F(z, format, formatProvider) + ")";
-        }
+        public override string ToString() => "(" + Numbers.Print(x) + ", " + Numbers.Print(y) + ", " + Numbers.Print(z) + ")";
     }
 
-    public struct Vector4 : IEquatable<Vector4>, IFormattable
+    public struct Vector4
     {
-        public const float kEpsilon = 1e-5f;
+        internal float x;
+        internal float y;
+        internal float z;
+        internal float w;
 
-        public float x;
-        public float y;
-        public float z;
-        public float w;
-
-        public Vector4(float x, float y, float z, float w)
+        internal Vector4(float x, float y, float z, float w)
         {
             this.x = x;
             this.y = y;
@@ -251,52 +170,17 @@ namespace UnityEngine
 
         public static Vector4 Lerp(Vector4 a, Vector4 b, float t)
         {
-            return LerpUnclamped(a, b, Mathf.Clamp01(t));
-        }
-
-        public static Vector4 LerpUnclamped(Vector4 a, Vector4 b, float t)
-        {
+            t = Mathf.Clamp01(t);
             return new Vector4(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t);
-        }
-
-        public static bool operator ==(Vector4 lhs, Vector4 rhs)
-        {
-            float dx = lhs.x - rhs.x;
-            float dy = lhs.y - rhs.y;
-            float dz = lhs.z - rhs.z;
-            float dw = lhs.w - rhs.w;
-            return dx * dx + dy * dy + dz * dz + dw * dw < kEpsilon * kEpsilon;
-        }
-
-        public static bool operator !=(Vector4 lhs, Vector4 rhs) => !(lhs == rhs);
-
-        public bool Equals(Vector4 other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object? other) => other is Vector4 v && Equals(v);
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString() => ToString(null, null);
-
-        public string ToString(string? format, IFormatProvider? formatProvider)
-        {
-            return "(" + MathFormat.F(x, format, formatProvider) + ", " + MathFormat.F(y, format, formatProvider)
-                + ", " + MathFormat.F(z, format, formatProvider) + ", " + MathFormat.F(w, format, formatProvider) + ")";
         }
     }
 
-    public struct Quaternion : IEquatable<Quaternion>, IFormattable
+    public struct Quaternion
     {
         public float x;
         public float y;
-        public float z;
-        public float w;
+        internal float z;
+        internal float w;
 
         public Quaternion(float x, float y, float z, float w)
         {
@@ -308,26 +192,25 @@ namespace UnityEngine
 
         public static Quaternion identity => new Quaternion(0f, 0f, 0f, 1f);
 
-        public Quaternion normalized => Normalize(this);
-
-        public static Quaternion Normalize(Quaternion q)
+        /// <summary>Unit length; the identity for a (nearly) zero quaternion.</summary>
+        internal Quaternion normalized
         {
-            float mag = MathF.Sqrt(Dot(q, q));
-            if (mag < Mathf.Epsilon)
+            get
             {
-                return identity;
+                float length = MathF.Sqrt(Dot(this, this));
+                return length < float.Epsilon ? identity : new Quaternion(x / length, y / length, z / length, w / length);
             }
-            return new Quaternion(q.x / mag, q.y / mag, q.z / mag, q.w / mag);
         }
 
-        public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
+        private static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
-        // Builds q = qY * qX * qZ (Z applied first, then X, then Y) from angles in radians.
-        private static Quaternion FromEulerRad(double ex, double ey, double ez)
+        /// <summary>Turns by z degrees about Z, then x about X, then y about Y.</summary>
+        public static Quaternion Euler(float x, float y, float z)
         {
-            double sx = Math.Sin(ex * 0.5), cx = Math.Cos(ex * 0.5);
-            double sy = Math.Sin(ey * 0.5), cy = Math.Cos(ey * 0.5);
-            double sz = Math.Sin(ez * 0.5), cz = Math.Cos(ez * 0.5);
+            const double toRadians = Math.PI / 180.0;
+            double sx = Math.Sin(x * toRadians * 0.5), cx = Math.Cos(x * toRadians * 0.5);
+            double sy = Math.Sin(y * toRadians * 0.5), cy = Math.Cos(y * toRadians * 0.5);
+            double sz = Math.Sin(z * toRadians * 0.5), cz = Math.Cos(z * toRadians * 0.5);
             double ax = cy * sx, ay = sy * cx, az = -sy * sx, aw = cy * cx;
             return new Quaternion(
                 (float)(ax * cz + ay * sz),
@@ -336,23 +219,16 @@ namespace UnityEngine
                 (float)(aw * cz - az * sz));
         }
 
-        public static Quaternion Euler(float x, float y, float z)
-        {
-            const double d2r = Math.PI / 180.0;
-            return FromEulerRad(x * d2r, y * d2r, z * d2r);
-        }
+        internal static Quaternion Euler(Vector3 angles) => Euler(angles.x, angles.y, angles.z);
 
-        public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
-
-        public Vector3 eulerAngles
+        /// <summary>The angles Euler takes back to this rotation, each in 0 to 360.</summary>
+        internal Vector3 eulerAngles
         {
             get
             {
                 double n = (double)x * x + (double)y * y + (double)z * z + (double)w * w;
                 if (n < 1e-30)
-                {
                     return Vector3.zero;
-                }
                 double s = 2.0 / n;
                 double qx = x, qy = y, qz = z, qw = w;
                 double m00 = 1.0 - s * (qy * qy + qz * qz);
@@ -364,43 +240,23 @@ namespace UnityEngine
                 double m22 = 1.0 - s * (qx * qx + qy * qy);
                 double cosX = Math.Sqrt(m10 * m10 + m11 * m11);
                 double ex = Math.Atan2(-m12, cosX);
-                double ey;
-                double ez;
-                if (cosX > 1e-5)
-                {
-                    ey = Math.Atan2(m02, m22);
-                    ez = Math.Atan2(m10, m11);
-                }
-                else
-                {
-                    ey = Math.Atan2(-m20, m00);
-                    ez = 0.0;
-                }
-                return new Vector3(WrapDegrees(ex), WrapDegrees(ey), WrapDegrees(ez));
-            }
-            set
-            {
-                this = Euler(value);
+                double ey = cosX > 1e-5 ? Math.Atan2(m02, m22) : Math.Atan2(-m20, m00);
+                double ez = cosX > 1e-5 ? Math.Atan2(m10, m11) : 0.0;
+                return new Vector3(Degrees(ex), Degrees(ey), Degrees(ez));
             }
         }
 
-        private static float WrapDegrees(double radians)
+        private static float Degrees(double radians)
         {
             double deg = radians * (180.0 / Math.PI) + 0.0;
             if (deg < 0.0)
-            {
                 deg += 360.0;
-            }
             float f = (float)deg;
-            if (f >= 360f)
-            {
-                f -= 360f;
-            }
-            return f;
+            return f >= 360f ? f - 360f : f;
         }
 
-        // Quaternion from an orthonormal basis given as the columns of a rotation matrix.
-        internal static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
+        /// <summary>The rotation whose matrix has these orthonormal columns.</summary>
+        private static Quaternion FromBasis(Vector3 c0, Vector3 c1, Vector3 c2)
         {
             double m00 = c0.x, m10 = c0.y, m20 = c0.z;
             double m01 = c1.x, m11 = c1.y, m21 = c1.z;
@@ -439,400 +295,239 @@ namespace UnityEngine
                 qy = (m12 + m21) / s;
                 qz = 0.25 * s;
             }
-            return Normalize(new Quaternion((float)qx, (float)qy, (float)qz, (float)qw));
+            return new Quaternion((float)qx, (float)qy, (float)qz, (float)qw).normalized;
         }
 
-        public static Quaternion LookRotation(Vector3 forward) => LookRotation(forward, Vector3.up);
-
-        public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
+        /// <summary>Z onto forward, Y as near to world up as that allows.</summary>
+        public static Quaternion LookRotation(Vector3 forward)
         {
             Vector3 zAxis = forward.normalized;
             if (zAxis.sqrMagnitude < 0.5f)
-            {
                 return identity;
-            }
-            Vector3 xAxis = Vector3.Cross(upwards, zAxis);
+            Vector3 xAxis = Vector3.Cross(Vector3.up, zAxis);
             if (xAxis.sqrMagnitude < 1e-12f)
-            {
-                // Up is parallel to forward (or zero): turn the Z axis onto forward the shortest way.
-                return FromToRotation(Vector3.forward, zAxis);
-            }
+                return FromToRotation(Vector3.forward, zAxis); // forward is vertical: the shortest turn of Z onto it
             xAxis = xAxis.normalized;
-            Vector3 yAxis = Vector3.Cross(zAxis, xAxis);
-            return FromBasis(xAxis, yAxis, zAxis);
+            return FromBasis(xAxis, Vector3.Cross(zAxis, xAxis), zAxis);
         }
 
+        /// <summary>The shortest turn from one direction to the other.</summary>
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {
             Vector3 from = fromDirection.normalized;
             Vector3 to = toDirection.normalized;
             if (from.sqrMagnitude < 0.5f || to.sqrMagnitude < 0.5f)
-            {
                 return identity;
-            }
             float d = Vector3.Dot(from, to);
             if (d >= 1f - 1e-6f)
-            {
                 return identity;
-            }
             if (d <= -1f + 1e-6f)
             {
-                // Anti-parallel: half turn about any axis perpendicular to 'from'.
+                // Opposite directions: half a turn about any axis across 'from'.
                 Vector3 axis = Vector3.Cross(Vector3.right, from);
                 if (axis.sqrMagnitude < 1e-6f)
-                {
                     axis = Vector3.Cross(Vector3.up, from);
-                }
                 axis = axis.normalized;
                 return new Quaternion(axis.x, axis.y, axis.z, 0f);
             }
             Vector3 c = Vector3.Cross(from, to);
-            return Normalize(new Quaternion(c.x, c.y, c.z, 1f + d));
+            return new Quaternion(c.x, c.y, c.z, 1f + d).normalized;
         }
 
         public static Quaternion Inverse(Quaternion rotation)
         {
             float n = Dot(rotation, rotation);
-            if (n < Mathf.Epsilon)
-            {
+            if (n < float.Epsilon)
                 return rotation;
-            }
             float inv = 1f / n;
             return new Quaternion(-rotation.x * inv, -rotation.y * inv, -rotation.z * inv, rotation.w * inv);
         }
 
-        public static Quaternion Lerp(Quaternion a, Quaternion b, float t) => LerpUnclamped(a, b, Mathf.Clamp01(t));
-
-        public static Quaternion LerpUnclamped(Quaternion a, Quaternion b, float t)
+        /// <summary>Blends the components (the nearer of b and -b), then normalizes.</summary>
+        public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
         {
+            t = Mathf.Clamp01(t);
             if (Dot(a, b) < 0f)
-            {
                 b = new Quaternion(-b.x, -b.y, -b.z, -b.w);
-            }
-            Quaternion r = new Quaternion(
-                a.x + (b.x - a.x) * t,
-                a.y + (b.y - a.y) * t,
-                a.z + (b.z - a.z) * t,
-                a.w + (b.w - a.w) * t);
-            return Normalize(r);
+            return new Quaternion(a.x + (b.x - a.x) * t, a.y + (b.y - a.y) * t, a.z + (b.z - a.z) * t, a.w + (b.w - a.w) * t).normalized;
         }
 
-        public static Quaternion operator *(Quaternion lhs, Quaternion rhs)
+        /// <summary>The rotation b, then a.</summary>
+        public static Quaternion operator *(Quaternion a, Quaternion b)
         {
             return new Quaternion(
-                lhs.w * rhs.x + lhs.x * rhs.w + lhs.y * rhs.z - lhs.z * rhs.y,
-                lhs.w * rhs.y + lhs.y * rhs.w + lhs.z * rhs.x - lhs.x * rhs.z,
-                lhs.w * rhs.z + lhs.z * rhs.w + lhs.x * rhs.y - lhs.y * rhs.x,
-                lhs.w * rhs.w - lhs.x * rhs.x - lhs.y * rhs.y - lhs.z * rhs.z);
+                a.w * b.x + a.x * b.w + a.y * b.z - a.z * b.y,
+                a.w * b.y + a.y * b.w + a.z * b.x - a.x * b.z,
+                a.w * b.z + a.z * b.w + a.x * b.y - a.y * b.x,
+                a.w * b.w - a.x * b.x - a.y * b.y - a.z * b.z);
         }
 
-        public static Vector3 operator *(Quaternion rotation, Vector3 point)
-        {
-            float x2 = rotation.x * 2f;
-            float y2 = rotation.y * 2f;
-            float z2 = rotation.z * 2f;
-            float xx = rotation.x * x2;
-            float yy = rotation.y * y2;
-            float zz = rotation.z * z2;
-            float xy = rotation.x * y2;
-            float xz = rotation.x * z2;
-            float yz = rotation.y * z2;
-            float wx = rotation.w * x2;
-            float wy = rotation.w * y2;
-            float wz = rotation.w * z2;
-            return new Vector3(
-                (1f - (yy + zz)) * point.x + (xy - wz) * point.y + (xz + wy) * point.z,
-                (xy + wz) * point.x + (1f - (xx + zz)) * point.y + (yz - wx) * point.z,
-                (xz - wy) * point.x + (yz + wx) * point.y + (1f - (xx + yy)) * point.z);
-        }
-
-        public bool Equals(Quaternion other)
-        {
-            return x.Equals(other.x) && y.Equals(other.y) && z.Equals(other.z) && w.Equals(other.w);
-        }
-
-        public override bool Equals(object? other) => other is Quaternion q && Equals(q);
-
-        public override int GetHashCode()
-        {
-            return x.GetHashCode() ^ (y.GetHashCode() << 2) ^ (z.GetHashCode() >> 2) ^ (w.GetHashCode() >> 1);
-        }
-
-        public override string ToString() => ToString(null, null);
-
-        public string ToString(string? format, IFormatProvider? formatProvider)
-        {
-            return "(" + MathFormat.F(x, format, formatProvider) + ", " + MathFormat.F(y, format, formatProvider)
-                + ", " + MathFormat.F(z, format, formatProvider) + ", " + MathFormat.F(w, format, formatProvider) + ")";
-        }
-    }
-
-    public struct Matrix4x4 : IEquatable<Matrix4x4>
-    {
-        // Field mNM is row N, column M. Linear index = row + column * 4 (column-major).
-        public float m00;
-        public float m10;
-        public float m20;
-        public float m30;
-        public float m01;
-        public float m11;
-        public float m21;
-        public float m31;
-        public float m02;
-        public float m12;
-        public float m22;
-        public float m32;
-        public float m03;
-        public float m13;
-        public float m23;
-        public float m33;
-
-        public float this[int row, int column]
-        {
-            get { return this[row + column * 4]; }
-            set { this[row + column * 4] = value; }
-        }
-
-        public float this[int index]
-        {
-            get
-            {
-                switch (index)
-                {
-                    case 0: return m00;
-                    case 1: return m10;
-                    case 2: return m20;
-                    case 3: return m30;
-                    case 4: return m01;
-                    case 5: return m11;
-                    case 6: return m21;
-                    case 7: return m31;
-                    case 8: return m02;
-                    case 9: return m12;
-                    case 10: return m22;
-                    case 11: return m32;
-                    case 12: return m03;
-                    case 13: return m13;
-                    case 14: return m23;
-                    case 15: return m33;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
-                }
-            }
-            set
-            {
-                switch (index)
-                {
-                    case 0: m00 = value; break;
-                    case 1: m10 = value; break;
-                    case 2: m20 = value; break;
-                    case 3: m30 = value; break;
-                    case 4: m01 = value; break;
-                    case 5: m11 = value; break;
-                    case 6: m21 = value; break;
-                    case 7: m31 = value; break;
-                    case 8: m02 = value; break;
-                    case 9: m12 = value; break;
-                    case 10: m22 = value; break;
-                    case 11: m32 = value; break;
-                    case 12: m03 = value; break;
-                    case 13: m13 = value; break;
-                    case 14: m23 = value; break;
-                    case 15: m33 = value; break;
-                    default: throw new IndexOutOfRangeException("Invalid matrix index!");
-                }
-            }
-        }
-
-        public static Matrix4x4 zero => new Matrix4x4();
-
-        public static Matrix4x4 identity
-        {
-            get
-            {
-                Matrix4x4 m = new Matrix4x4();
-                m.m00 = 1f;
-                m.m11 = 1f;
-                m.m22 = 1f;
-                m.m33 = 1f;
-                return m;
-            }
-        }
-
-        public Vector4 GetColumn(int index) => new Vector4(this[0, index], this[1, index], this[2, index], this[3, index]);
-
-        public Vector4 GetRow(int index) => new Vector4(this[index, 0], this[index, 1], this[index, 2], this[index, 3]);
-
-        public void SetRow(int index, Vector4 row)
-        {
-            this[index, 0] = row.x;
-            this[index, 1] = row.y;
-            this[index, 2] = row.z;
-            this[index, 3] = row.w;
-        }
-
-        public Matrix4x4 transpose
-        {
-            get
-            {
-                Matrix4x4 r = new Matrix4x4();
-                for (int row = 0; row < 4; row++)
-                {
-                    for (int col = 0; col < 4; col++)
-                    {
-                        r[row, col] = this[col, row];
-                    }
-                }
-                return r;
-            }
-        }
-
-        public Matrix4x4 inverse => Inverse(this);
-
-        // Gauss-Jordan elimination with partial pivoting; a singular matrix gives Matrix4x4.zero.
-        public static Matrix4x4 Inverse(Matrix4x4 m)
-        {
-            double[,] a = new double[4, 8];
-            for (int r = 0; r < 4; r++)
-            {
-                for (int c = 0; c < 4; c++)
-                {
-                    a[r, c] = m[r, c];
-                    a[r, c + 4] = r == c ? 1.0 : 0.0;
-                }
-            }
-            for (int col = 0; col < 4; col++)
-            {
-                int pivot = col;
-                for (int r = col + 1; r < 4; r++)
-                {
-                    if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
-                    {
-                        pivot = r;
-                    }
-                }
-                if (Math.Abs(a[pivot, col]) < 1e-30)
-                {
-                    return zero;
-                }
-                if (pivot != col)
-                {
-                    for (int c = 0; c < 8; c++)
-                    {
-                        (a[col, c], a[pivot, c]) = (a[pivot, c], a[col, c]);
-                    }
-                }
-                double inv = 1.0 / a[col, col];
-                for (int c = 0; c < 8; c++)
-                {
-                    a[col, c] *= inv;
-                }
-                for (int r = 0; r < 4; r++)
-                {
-                    if (r == col || a[r, col] == 0.0)
-                    {
-                        continue;
-                    }
-                    double f = a[r, col];
-                    for (int c = 0; c < 8; c++)
-                    {
-                        a[r, c] -= f * a[col, c];
-                    }
-                }
-            }
-            Matrix4x4 result = new Matrix4x4();
-            for (int r = 0; r < 4; r++)
-            {
-                for (int c = 0; c < 4; c++)
-                {
-                    result[r, c] = (float)a[r, c + 4];
-                }
-            }
-            return result;
-        }
-
-        public static Matrix4x4 operator *(Matrix4x4 lhs, Matrix4x4 rhs)
-        {
-            Matrix4x4 r = new Matrix4x4();
-            for (int row = 0; row < 4; row++)
-            {
-                for (int col = 0; col < 4; col++)
-                {
-                    r[row, col] = lhs[row, 0] * rhs[0, col] + lhs[row, 1] * rhs[1, col]
-                        + lhs[row, 2] * rhs[2, col] + lhs[row, 3] * rhs[3, col];
-                }
-            }
-            return r;
-        }
-
-        public static Vector4 operator *(Matrix4x4 lhs, Vector4 v)
-        {
-            return new Vector4(
-                lhs.m00 * v.x + lhs.m01 * v.y + lhs.m02 * v.z + lhs.m03 * v.w,
-                lhs.m10 * v.x + lhs.m11 * v.y + lhs.m12 * v.z + lhs.m13 * v.w,
-                lhs.m20 * v.x + lhs.m21 * v.y + lhs.m22 * v.z + lhs.m23 * v.w,
-                lhs.m30 * v.x + lhs.m31 * v.y + lhs.m32 * v.z + lhs.m33 * v.w);
-        }
-
-        public Vector3 MultiplyPoint3x4(Vector3 point)
-        {
-            return new Vector3(
-                m00 * point.x + m01 * point.y + m02 * point.z + m03,
-                m10 * point.x + m11 * point.y + m12 * point.z + m13,
-                m20 * point.x + m21 * point.y + m22 * point.z + m23);
-        }
-
-        public Vector3 MultiplyVector(Vector3 vector)
-        {
-            return new Vector3(
-                m00 * vector.x + m01 * vector.y + m02 * vector.z,
-                m10 * vector.x + m11 * vector.y + m12 * vector.z,
-                m20 * vector.x + m21 * vector.y + m22 * vector.z);
-        }
-
-        public static Matrix4x4 Scale(Vector3 vector)
-        {
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = vector.x;
-            m.m11 = vector.y;
-            m.m22 = vector.z;
-            m.m33 = 1f;
-            return m;
-        }
-
-        public static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        /// <summary>The point turned by the rotation (through its rotation matrix).</summary>
+        public static Vector3 operator *(Quaternion q, Vector3 p)
         {
             float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
             float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2;
             float xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
             float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = (1f - (yy + zz)) * s.x;
-            m.m10 = (xy + wz) * s.x;
-            m.m20 = (xz - wy) * s.x;
-            m.m01 = (xy - wz) * s.y;
-            m.m11 = (1f - (xx + zz)) * s.y;
-            m.m21 = (yz + wx) * s.y;
-            m.m02 = (xz + wy) * s.z;
-            m.m12 = (yz - wx) * s.z;
-            m.m22 = (1f - (xx + yy)) * s.z;
-            m.m03 = pos.x;
-            m.m13 = pos.y;
-            m.m23 = pos.z;
-            m.m33 = 1f;
-            return m;
+            return new Vector3(
+                (1f - (yy + zz)) * p.x + (xy - wz) * p.y + (xz + wy) * p.z,
+                (xy + wz) * p.x + (1f - (xx + zz)) * p.y + (yz - wx) * p.z,
+                (xz - wy) * p.x + (yz + wx) * p.y + (1f - (xx + yy)) * p.z);
+        }
+    }
+
+    /// <summary>mRC is row R, column C; the fields are kept column by column.</summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct Matrix4x4
+    {
+        internal float m00, m10, m20, m30;
+        internal float m01, m11, m21, m31;
+        internal float m02, m12, m22;
+        public float m32;
+        internal float m03, m13, m23, m33;
+
+        internal float this[int row, int column]
+        {
+            get { return MemoryMarshal.CreateSpan(ref m00, 16)[row + column * 4]; }
+            set { MemoryMarshal.CreateSpan(ref m00, 16)[row + column * 4] = value; }
         }
 
-        // OpenGL-style projection: camera looks down -Z, clip-space z in -1..1.
-        public static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
+        public static Matrix4x4 identity => new Matrix4x4 { m00 = 1f, m11 = 1f, m22 = 1f, m33 = 1f };
+
+        public Vector4 GetRow(int row) => new Vector4(this[row, 0], this[row, 1], this[row, 2], this[row, 3]);
+
+        public void SetRow(int row, Vector4 values)
+        {
+            this[row, 0] = values.x;
+            this[row, 1] = values.y;
+            this[row, 2] = values.z;
+            this[row, 3] = values.w;
+        }
+
+        internal Matrix4x4 transpose
+        {
+            get
+            {
+                var t = new Matrix4x4();
+                for (int row = 0; row < 4; row++)
+                    for (int col = 0; col < 4; col++)
+                        t[row, col] = this[col, row];
+                return t;
+            }
+        }
+
+        /// <summary>By Gauss-Jordan elimination with row pivoting, in doubles; all zeros for a singular matrix.</summary>
+        internal Matrix4x4 inverse
+        {
+            get
+            {
+                var a = new double[4, 8];
+                for (int r = 0; r < 4; r++)
+                {
+                    for (int c = 0; c < 4; c++)
+                    {
+                        a[r, c] = this[r, c];
+                        a[r, c + 4] = r == c ? 1.0 : 0.0;
+                    }
+                }
+                for (int col = 0; col < 4; col++)
+                {
+                    int pivot = col;
+                    for (int r = col + 1; r < 4; r++)
+                        if (Math.Abs(a[r, col]) > Math.Abs(a[pivot, col]))
+                            pivot = r;
+                    if (Math.Abs(a[pivot, col]) < 1e-30)
+                        return new Matrix4x4();
+                    if (pivot != col)
+                        for (int c = 0; c < 8; c++)
+                            (a[col, c], a[pivot, c]) = (a[pivot, c], a[col, c]);
+                    double inv = 1.0 / a[col, col];
+                    for (int c = 0; c < 8; c++)
+                        a[col, c] *= inv;
+                    for (int r = 0; r < 4; r++)
+                    {
+                        if (r == col || a[r, col] == 0.0)
+                            continue;
+                        double f = a[r, col];
+                        for (int c = 0; c < 8; c++)
+                            a[r, c] -= f * a[col, c];
+                    }
+                }
+                var result = new Matrix4x4();
+                for (int r = 0; r < 4; r++)
+                    for (int c = 0; c < 4; c++)
+                        result[r, c] = (float)a[r, c + 4];
+                return result;
+            }
+        }
+
+        /// <summary>This matrix applied after the other.</summary>
+        internal Matrix4x4 Times(Matrix4x4 other)
+        {
+            var r = new Matrix4x4();
+            for (int row = 0; row < 4; row++)
+                for (int col = 0; col < 4; col++)
+                    r[row, col] = this[row, 0] * other[0, col] + this[row, 1] * other[1, col] + this[row, 2] * other[2, col] + this[row, 3] * other[3, col];
+            return r;
+        }
+
+        internal Vector4 Times(Vector4 v)
+        {
+            return new Vector4(
+                m00 * v.x + m01 * v.y + m02 * v.z + m03 * v.w,
+                m10 * v.x + m11 * v.y + m12 * v.z + m13 * v.w,
+                m20 * v.x + m21 * v.y + m22 * v.z + m23 * v.w,
+                m30 * v.x + m31 * v.y + m32 * v.z + m33 * v.w);
+        }
+
+        /// <summary>The point moved by the upper three rows (the bottom row is taken as 0 0 0 1).</summary>
+        internal Vector3 MultiplyPoint3x4(Vector3 p)
+        {
+            return new Vector3(
+                m00 * p.x + m01 * p.y + m02 * p.z + m03,
+                m10 * p.x + m11 * p.y + m12 * p.z + m13,
+                m20 * p.x + m21 * p.y + m22 * p.z + m23);
+        }
+
+        /// <summary>The direction turned and scaled, not moved.</summary>
+        internal Vector3 MultiplyVector(Vector3 d)
+        {
+            return new Vector3(
+                m00 * d.x + m01 * d.y + m02 * d.z,
+                m10 * d.x + m11 * d.y + m12 * d.z,
+                m20 * d.x + m21 * d.y + m22 * d.z);
+        }
+
+        internal static Matrix4x4 Scale(Vector3 s) => new Matrix4x4 { m00 = s.x, m11 = s.y, m22 = s.z, m33 = 1f };
+
+        /// <summary>Scale by s, turn by q (its rotation matrix), then move to pos.</summary>
+        internal static Matrix4x4 TRS(Vector3 pos, Quaternion q, Vector3 s)
+        {
+            float x2 = q.x * 2f, y2 = q.y * 2f, z2 = q.z * 2f;
+            float xx = q.x * x2, yy = q.y * y2, zz = q.z * z2;
+            float xy = q.x * y2, xz = q.x * z2, yz = q.y * z2;
+            float wx = q.w * x2, wy = q.w * y2, wz = q.w * z2;
+            return new Matrix4x4
+            {
+                m00 = (1f - (yy + zz)) * s.x, m10 = (xy + wz) * s.x, m20 = (xz - wy) * s.x,
+                m01 = (xy - wz) * s.y, m11 = (1f - (xx + zz)) * s.y, m21 = (yz + wx) * s.y,
+                m02 = (xz + wy) * s.z, m12 = (yz - wx) * s.z, m22 = (1f - (xx + yy)) * s.z,
+                m03 = pos.x, m13 = pos.y, m23 = pos.z, m33 = 1f
+            };
+        }
+
+        /// <summary>The camera looks down -Z; depth maps to -1 at zNear and 1 at zFar.</summary>
+        internal static Matrix4x4 Perspective(float fov, float aspect, float zNear, float zFar)
         {
             double f = 1.0 / Math.Tan(fov * (Math.PI / 180.0) * 0.5);
-            Matrix4x4 m = new Matrix4x4();
-            m.m00 = (float)(f / aspect);
-            m.m11 = (float)f;
-            m.m22 = (zFar + zNear) / (zNear - zFar);
-            m.m23 = 2f * zFar * zNear / (zNear - zFar);
-            m.m32 = -1f;
-            return m;
+            return new Matrix4x4
+            {
+                m00 = (float)(f / aspect),
+                m11 = (float)f,
+                m22 = (zFar + zNear) / (zNear - zFar),
+                m23 = 2f * zFar * zNear / (zNear - zFar),
+                m32 = -1f
+            };
         }
 
         public static Matrix4x4 Ortho(float left, float right, float bottom, float top, float zNear, float zFar)
@@ -846,48 +541,13 @@ namespace UnityEngine
             m.m23 = -(zFar + zNear) / (zFar - zNear);
             return m;
         }
-
-        public bool Equals(Matrix4x4 other)
-        {
-            return GetColumn(0).Equals(other.GetColumn(0)) && GetColumn(1).Equals(other.GetColumn(1))
-                && GetColumn(2).Equals(other.GetColumn(2)) && GetColumn(3).Equals(other.GetColumn(3));
-        }
-
-        public override bool Equals(object? other) => other is Matrix4x4 m && Equals(m);
-
-        public override int GetHashCode()
-        {
-            return GetColumn(0).GetHashCode() ^ (GetColumn(1).GetHashCode() << 2) ^ (GetColumn(2).GetHashCode() >> 2) ^ (GetColumn(3).GetHashCode() >> 1);
-        }
-
-        public override string ToString() => ToString("F5");
-
-        public string ToString(string? format)
-        {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F5";
-            }
-            var sb = new System.Text.StringBuilder();
-            for (int row = 0; row < 4; row++)
-            {
-                for (int col = 0; col < 4; col++)
-                {
-                    sb.Append(MathFormat.F(this[row, col], format, MathFormat.Invariant));
-                    sb.Append(col < 3 ? "\t" : "\n");
-                }
-            }
-            return sb.ToString();
-        }
     }
 
     public static class Mathf
     {
         public const float PI = (float)Math.PI;
         public const float Infinity = float.PositiveInfinity;
-        public const float Deg2Rad = PI * 2f / 360f;
-        public const float Rad2Deg = 1f / Deg2Rad;
-        public static readonly float Epsilon = float.Epsilon;
+        public const float Rad2Deg = (float)(180.0 / Math.PI);
 
         public static float Abs(float f) => Math.Abs(f);
         public static int Abs(int value) => Math.Abs(value);
@@ -895,46 +555,15 @@ namespace UnityEngine
         public static float Min(float a, float b) => a < b ? a : b;
         public static float Max(float a, float b) => a > b ? a : b;
 
-        public static float Clamp(float value, float min, float max)
-        {
-            if (value < min)
-            {
-                value = min;
-            }
-            else if (value > max)
-            {
-                value = max;
-            }
-            return value;
-        }
+        public static float Clamp(float value, float min, float max) => value < min ? min : value > max ? max : value;
 
-        public static int Clamp(int value, int min, int max)
-        {
-            if (value < min)
-            {
-                value = min;
-            }
-            else if (value > max)
-            {
-                value = max;
-            }
-            return value;
-        }
-
-        public static float Clamp01(float value)
-        {
-            if (value < 0f)
-            {
-                return 0f;
-            }
-            return value > 1f ? 1f : value;
-        }
+        public static float Clamp01(float value) => value < 0f ? 0f : value > 1f ? 1f : value;
 
         public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 
         public static float Sqrt(float f) => (float)Math.Sqrt(f);
-        public static float Sin(float f) => (float)Math.Sin(f);
-        public static float Cos(float f) => (float)Math.Cos(f);
+        internal static float Sin(float f) => (float)Math.Sin(f);
+        internal static float Cos(float f) => (float)Math.Cos(f);
         public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
 
         public static float Round(float f) => (float)Math.Round(f);
@@ -942,40 +571,31 @@ namespace UnityEngine
 
         public static float Sign(float f) => f >= 0f ? 1f : -1f;
 
-        public static bool Approximately(float a, float b)
-        {
-            return Math.Abs(b - a) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), Epsilon * 8f);
-        }
-
+        /// <summary>
+        /// Eases current toward target over about smoothTime seconds of game time, as a critically damped spring whose
+        /// speed is kept in currentVelocity (the decay is a cubic fit of e^-x); it stops at the target, never past it.
+        /// </summary>
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime)
         {
-            return SmoothDamp(current, target, ref currentVelocity, smoothTime, Infinity, Time.deltaTime);
-        }
-
-        public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
-        {
-            smoothTime = Max(0.0001f, smoothTime);
-            float omega = 2f / smoothTime;
-            float x = omega * deltaTime;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = current - target;
-            float originalTo = target;
-            float maxChange = maxSpeed * smoothTime;
-            change = Clamp(change, -maxChange, maxChange);
-            target = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
-            if (originalTo - current > 0f == output > originalTo)
+            float dt = Time.deltaTime;
+            float omega = 2f / Max(0.0001f, smoothTime);
+            float x = omega * dt;
+            float decay = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+            float offset = current - target;
+            float goal = current - offset;
+            float pull = (currentVelocity + omega * offset) * dt;
+            currentVelocity = (currentVelocity - omega * pull) * decay;
+            float next = goal + (offset + pull) * decay;
+            if (target - current > 0f == next > target)
             {
-                output = originalTo;
-                currentVelocity = deltaTime > 0f ? (output - originalTo) / deltaTime : 0f;
+                currentVelocity = 0f;
+                return target;
             }
-            return output;
+            return next;
         }
     }
 
-    public struct Color : IEquatable<Color>, IFormattable
+    public struct Color
     {
         public float r;
         public float g;
@@ -990,48 +610,32 @@ namespace UnityEngine
             this.a = a;
         }
 
-        public Color(float r, float g, float b)
+        public Color(float r, float g, float b) : this(r, g, b, 1f)
         {
-            this.r = r;
-            this.g = g;
-            this.b = b;
-            a = 1f;
         }
 
         public static Color red => new Color(1f, 0f, 0f, 1f);
         public static Color blue => new Color(0f, 0f, 1f, 1f);
         public static Color white => new Color(1f, 1f, 1f, 1f);
 
-        public static Color operator *(Color a, Color b) => new Color(a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a);
+        public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
 
-        public static bool operator ==(Color lhs, Color rhs) => (Vector4)lhs == (Vector4)rhs;
-        public static bool operator !=(Color lhs, Color rhs) => !(lhs == rhs);
-
-        public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-
-        public bool Equals(Color other) => r.Equals(other.r) && g.Equals(other.g) && b.Equals(other.b) && a.Equals(other.a);
-        public override bool Equals(object? other) => other is Color c && Equals(c);
-        public override int GetHashCode() => ((Vector4)this).GetHashCode();
-
-        public override string ToString() => ToString(null, null);
-
-        public string ToString(string? format, IFormatProvider? formatProvider)
+        public static bool operator ==(Color x, Color y)
         {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F3";
-            }
-            return "RGBA(" + MathFormat.F(r, format, formatProvider) + ", " + MathFormat.F(g, format, formatProvider)
-                + ", " + MathFormat.F(b, format, formatProvider) + ", " + MathFormat.F(a, format, formatProvider) + ")";
+            float dr = x.r - y.r, dg = x.g - y.g, db = x.b - y.b, da = x.a - y.a;
+            return Numbers.Close(dr * dr + dg * dg + db * db + da * da);
         }
+
+        public static bool operator !=(Color x, Color y) => !(x == y);
     }
 
-    public struct Color32 : IEquatable<Color32>
+    /// <summary>A colour in bytes; from a Color, each channel is clamped to 0..1 and rounded.</summary>
+    public struct Color32
     {
-        public byte r;
-        public byte g;
-        public byte b;
-        public byte a;
+        internal byte r;
+        internal byte g;
+        internal byte b;
+        internal byte a;
 
         public Color32(byte r, byte g, byte b, byte a)
         {
@@ -1043,78 +647,29 @@ namespace UnityEngine
 
         public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
 
-        public static implicit operator Color32(Color c)
-        {
-            return new Color32(
-                (byte)Math.Round(Mathf.Clamp01(c.r) * 255f),
-                (byte)Math.Round(Mathf.Clamp01(c.g) * 255f),
-                (byte)Math.Round(Mathf.Clamp01(c.b) * 255f),
-                (byte)Math.Round(Mathf.Clamp01(c.a) * 255f));
-        }
+        public static implicit operator Color32(Color c) => new Color32(Byte(c.r), Byte(c.g), Byte(c.b), Byte(c.a));
 
-        public bool Equals(Color32 other) => r == other.r && g == other.g && b == other.b && a == other.a;
-        public override bool Equals(object? other) => other is Color32 c && Equals(c);
-        public override int GetHashCode() => r | (g << 8) | (b << 16) | (a << 24);
-
-        public override string ToString() => "RGBA(" + r + ", " + g + ", " + b + ", " + a + ")";
+        private static byte Byte(float channel) => (byte)Math.Round(Mathf.Clamp01(channel) * 255f);
     }
 
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
-        private float m_XMin;
-        private float m_YMin;
-        private float m_Width;
-        private float m_Height;
-
         public Rect(float x, float y, float width, float height)
         {
-            m_XMin = x;
-            m_YMin = y;
-            m_Width = width;
-            m_Height = height;
+            this.x = x;
+            this.y = y;
+            this.width = width;
+            this.height = height;
         }
 
-        public float x { get => m_XMin; set => m_XMin = value; }
-        public float y { get => m_YMin; set => m_YMin = value; }
-        public float width { get => m_Width; set => m_Width = value; }
-        public float height { get => m_Height; set => m_Height = value; }
+        internal float x { get; set; }
+        internal float y { get; set; }
+        public float width { get; set; }
+        public float height { get; set; }
 
-        public Vector2 size
-        {
-            get => new Vector2(m_Width, m_Height);
-            set
-            {
-                m_Width = value.x;
-                m_Height = value.y;
-            }
-        }
+        public Vector2 size => new Vector2(width, height);
 
-        public Vector2 center
-        {
-            get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-            set
-            {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
-            }
-        }
-
-        public bool Equals(Rect other) => x.Equals(other.x) && y.Equals(other.y) && width.Equals(other.width) && height.Equals(other.height);
-        public override bool Equals(object? other) => other is Rect r && Equals(r);
-        public override int GetHashCode() => x.GetHashCode() ^ (width.GetHashCode() << 2) ^ (y.GetHashCode() >> 2) ^ (height.GetHashCode() >> 1);
-
-        public override string ToString() => ToString("F2");
-
-        public string ToString(string? format)
-        {
-            if (string.IsNullOrEmpty(format))
-            {
-                format = "F2";
-            }
-            IFormatProvider p = MathFormat.Invariant;
-            return "(x:" + MathFormat.F(x, format, p) + ", y:" + MathFormat.F(y, format, p) + ", width:" + MathFormat.F(width, format, p)
-                + ", height:" + MathFormat.F(height, format, p) + ")";
-        }
+        public Vector2 center => new Vector2(x + width / 2f, y + height / 2f);
     }
 
     public class RectOffset
@@ -1123,132 +678,72 @@ namespace UnityEngine
         public int right;
         public int top;
         public int bottom;
-
-        public RectOffset()
-        {
-        }
-
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            this.left = left;
-            this.right = right;
-            this.top = top;
-            this.bottom = bottom;
-        }
-
-        public override string ToString() => "RectOffset (l:" + left + " r:" + right + " t:" + top + " b:" + bottom + ")";
     }
 
     public struct Ray
     {
-        private Vector3 m_Origin;
-        private Vector3 m_Direction;
-
-        public Ray(Vector3 origin, Vector3 direction)
+        /// <summary>The direction is normalized.</summary>
+        internal Ray(Vector3 origin, Vector3 direction)
         {
-            m_Origin = origin;
-            m_Direction = direction.normalized;
+            this.origin = origin;
+            this.direction = direction.normalized;
         }
 
-        public Vector3 origin
-        {
-            get => m_Origin;
-            set => m_Origin = value;
-        }
+        internal Vector3 origin { get; }
+        internal Vector3 direction { get; }
 
-        public Vector3 direction
-        {
-            get => m_Direction;
-            set => m_Direction = value.normalized;
-        }
-
-        public Vector3 GetPoint(float distance) => m_Origin + m_Direction * distance;
-
-        public override string ToString() => "Origin: " + m_Origin + ", Dir: " + m_Direction;
+        public Vector3 GetPoint(float distance) => origin + direction * distance;
     }
 
     public struct Plane
     {
-        private Vector3 m_Normal;
-        private float m_Distance;
+        private readonly Vector3 m_normal;
+        private readonly float m_offset;
 
         public Plane(Vector3 inNormal, Vector3 inPoint)
         {
-            m_Normal = inNormal.normalized;
-            m_Distance = -Vector3.Dot(m_Normal, inPoint);
+            m_normal = inNormal.normalized;
+            m_offset = -Vector3.Dot(m_normal, inPoint);
         }
 
+        /// <summary>Where the ray meets the plane, ahead of its origin; a ray along the plane never does.</summary>
         public bool Raycast(Ray ray, out float enter)
         {
-            float vdot = Vector3.Dot(ray.direction, m_Normal);
-            float ndot = -Vector3.Dot(ray.origin, m_Normal) - m_Distance;
-            if (Mathf.Approximately(vdot, 0f))
+            float along = Vector3.Dot(ray.direction, m_normal);
+            float ahead = -Vector3.Dot(ray.origin, m_normal) - m_offset;
+            if (along == 0f)
             {
                 enter = 0f;
                 return false;
             }
-            enter = ndot / vdot;
+            enter = ahead / along;
             return enter > 0f;
-        }
-
-        public override string ToString()
-        {
-            IFormatProvider p = MathFormat.Invariant;
-            return "(normal:(" + MathFormat.F(m_Normal.x, "F1", p) + ", " + MathFormat.F(m_Normal.y, "F1", p) + ", "
-                + MathFormat.F(m_Normal.z, "F1", p) + "), distance:" + MathFormat.F(m_Distance, "F1", p) + ")";
         }
     }
 
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
-        private Vector3 m_Center;
-        private Vector3 m_Extents;
-
         public Bounds(Vector3 center, Vector3 size)
         {
-            m_Center = center;
-            m_Extents = size * 0.5f;
+            this.center = center;
+            extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
+        public Vector3 center { get; private set; }
+        internal Vector3 extents { get; private set; }
 
-        public Vector3 size
-        {
-            get => m_Extents * 2f;
-            set => m_Extents = value * 0.5f;
-        }
+        public Vector3 size => extents * 2f;
+        public Vector3 min => center - extents;
+        public Vector3 max => center + extents;
 
-        public Vector3 extents
+        /// <summary>Grows the box to take in the point.</summary>
+        internal void Encapsulate(Vector3 p)
         {
-            get => m_Extents;
-            set => m_Extents = value;
-        }
-
-        public Vector3 min
-        {
-            get => m_Center - m_Extents;
-            set => SetMinMax(value, max);
-        }
-
-        public Vector3 max
-        {
-            get => m_Center + m_Extents;
-            set => SetMinMax(min, value);
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
-        {
-            m_Extents = (max - min) * 0.5f;
-            m_Center = min + m_Extents;
-        }
-
-        public void Encapsulate(Vector3 point)
-        {
-            SetMinMax(Vector3.Min(min, point), Vector3.Max(max, point));
+            Vector3 lo = min, hi = max;
+            lo = new Vector3(MathF.Min(lo.x, p.x), MathF.Min(lo.y, p.y), MathF.Min(lo.z, p.z));
+            hi = new Vector3(MathF.Max(hi.x, p.x), MathF.Max(hi.y, p.y), MathF.Max(hi.z, p.z));
+            extents = (hi - lo) * 0.5f;
+            center = lo + extents;
         }
 
         public void Encapsulate(Bounds bounds)
@@ -1257,16 +752,10 @@ namespace UnityEngine
             Encapsulate(bounds.center + bounds.extents);
         }
 
-        public bool Intersects(Bounds bounds)
+        public bool Intersects(Bounds other)
         {
-            Vector3 lo = min, hi = max, blo = bounds.min, bhi = bounds.max;
-            return lo.x <= bhi.x && hi.x >= blo.x && lo.y <= bhi.y && hi.y >= blo.y && lo.z <= bhi.z && hi.z >= blo.z;
+            Vector3 lo = min, hi = max, olo = other.min, ohi = other.max;
+            return lo.x <= ohi.x && hi.x >= olo.x && lo.y <= ohi.y && hi.y >= olo.y && lo.z <= ohi.z && hi.z >= olo.z;
         }
-
-        public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
-        public override bool Equals(object? other) => other is Bounds b && Equals(b);
-        public override int GetHashCode() => m_Center.GetHashCode() ^ (m_Extents.GetHashCode() << 2);
-
-        public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
     }
 }

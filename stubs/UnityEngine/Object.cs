@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public enum HideFlags
     {
-        HideAndDontSave = 61
+        HideAndDontSave
     }
 
     public enum PrimitiveType
@@ -24,12 +24,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public Type m_Type0;
     }
 
     /// <summary>Base of everything the engine owns; a destroyed object equals null.</summary>
@@ -112,7 +106,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (IsNull(original))
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate: nothing to copy");
             if (original is GameObject go)
                 return Scene.CloneGameObject(go, null, false);
             if (original is Component c)
@@ -125,17 +119,13 @@ namespace UnityEngine
             return clone;
         }
 
+        /// <summary>The copy keeps its local position, rotation and scale under the parent.</summary>
         public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
         {
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
             if (source == null)
                 return Instantiate(original);
-            var copy = Scene.CloneGameObject(source, parent, instantiateInWorldSpace);
+            var copy = Scene.CloneGameObject(source, parent, false);
             return original is Component comp ? Scene.Counterpart(comp, copy) : copy;
         }
 
@@ -146,19 +136,15 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Instantiate((Object)original, parent, false);
+            return (T)Instantiate((Object)original, parent);
         }
 
+        /// <summary>The object goes at the end of the frame.</summary>
         public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj))
                 return;
-            Scene.QueueDestroy(obj, Time.time + t);
+            Scene.QueueDestroy(obj, Time.time);
         }
 
         public static void DestroyImmediate(Object obj)
@@ -270,7 +256,7 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (var c in m_components)
                 if (type.IsInstanceOfType(c) && !c.m_destroyed)
@@ -441,7 +427,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
+        internal bool isActiveAndEnabled
         {
             get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; }
         }
@@ -456,10 +442,10 @@ namespace UnityEngine
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
-                throw new NullReferenceException("routine is null");
+                throw new NullReferenceException("StartCoroutine: no routine");
             if (m_destroyed || !gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + name + " is not active, its coroutine does not run");
                 return null;
             }
             return Coroutine.Start(this, routine);
@@ -486,70 +472,54 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    /// <summary>Seconds of game time.</summary>
+    public sealed class WaitForSeconds
     {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
+        internal readonly float m_seconds;
 
         public WaitForSeconds(float seconds)
         {
-            m_Seconds = seconds;
+            m_seconds = seconds;
         }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    /// <summary>A coroutine that yields it waits while keepWaiting; MoveNext tells whether it still waits.</summary>
+    public abstract class CustomYieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
+        internal abstract bool keepWaiting { get; }
 
         public bool MoveNext()
         {
             return keepWaiting;
         }
-
-        public virtual void Reset()
-        {
-        }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
     {
-        private readonly Func<bool> m_Predicate;
+        private readonly Func<bool> m_until;
 
         public WaitUntil(Func<bool> predicate)
         {
-            m_Predicate = predicate;
+            m_until = predicate;
         }
 
-        public override bool keepWaiting
+        internal override bool keepWaiting
         {
-            get { return !m_Predicate(); }
+            get { return !m_until(); }
         }
     }
 
-    public class AsyncOperation : YieldInstruction
+    /// <summary>Loads here finish at once: a coroutine that yields one goes on the next frame.</summary>
+    public class AsyncOperation
     {
-        internal Func<bool> m_done = () => true;
-
-        public bool isDone
-        {
-            get { return m_done(); }
-        }
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         private static readonly List<Coroutine> s_running = new List<Coroutine>();
         internal MonoBehaviour m_owner;
@@ -617,8 +587,6 @@ namespace UnityEngine
                     return Time.time >= m_resumeTime;
                 case CustomYieldInstruction custom:
                     return !custom.keepWaiting;
-                case AsyncOperation op:
-                    return op.isDone;
                 case Coroutine other:
                     return other.m_done;
                 default:
@@ -655,7 +623,7 @@ namespace UnityEngine
                     continue;
                 }
                 var current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     m_stack.Push(nested);
                     continue;
@@ -663,7 +631,7 @@ namespace UnityEngine
                 m_wait = current;
                 m_waitFrame = Time.frameCount;
                 if (current is WaitForSeconds wfs)
-                    m_resumeTime = Time.time + wfs.m_Seconds;
+                    m_resumeTime = Time.time + wfs.m_seconds;
                 return;
             }
         }

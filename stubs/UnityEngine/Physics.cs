@@ -12,7 +12,6 @@ namespace UnityEngine
         public Vector3 normal { get; set; }
         public float distance { get; set; }
         public Collider collider { get; set; }
-        public int triangleIndex { get; set; }
     }
 
     public class Collider : Component
@@ -23,13 +22,6 @@ namespace UnityEngine
         {
             get { return m_enabled; }
             set { m_enabled = value; }
-        }
-
-        public bool isTrigger { get; set; }
-
-        public virtual Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
         }
 
         internal virtual bool Intersect(Ray ray, out RaycastHit hit)
@@ -61,7 +53,7 @@ namespace UnityEngine
             }
         }
 
-        public override Bounds bounds
+        public Bounds bounds
         {
             get { return Physics.WorldBounds(transform, new Bounds(center, size)); }
         }
@@ -126,12 +118,7 @@ namespace UnityEngine
             sharedMesh = GetComponent<MeshFilter>()?.sharedMesh;
         }
 
-        public override Bounds bounds
-        {
-            get { return sharedMesh == null ? base.bounds : Physics.WorldBounds(transform, sharedMesh.bounds); }
-        }
-
-        /// <summary>Front faces only (clockwise as seen from the front), as Unity's default queries.</summary>
+        /// <summary>Front faces only: a triangle is hit from the side its vertices turn clockwise.</summary>
         internal override bool Intersect(Ray ray, out RaycastHit hit)
         {
             hit = default(RaycastHit);
@@ -149,7 +136,7 @@ namespace UnityEngine
                 var b = m.MultiplyPoint3x4(verts[tris[i + 1]]);
                 var c = m.MultiplyPoint3x4(verts[tris[i + 2]]);
                 var n = Vector3.Cross(b - a, c - a);
-                if (!Physics.queriesHitBackfaces && Vector3.Dot(n, ray.direction) >= 0)
+                if (Vector3.Dot(n, ray.direction) >= 0)
                     continue;
                 if (Physics.Triangle(ray, a, b, c, out float t) && t < best)
                 {
@@ -157,7 +144,6 @@ namespace UnityEngine
                     hit.point = ray.GetPoint(t);
                     hit.distance = t;
                     hit.normal = n.normalized;
-                    hit.triangleIndex = i / 3;
                     hit.collider = this;
                 }
             }
@@ -167,11 +153,8 @@ namespace UnityEngine
 
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-
-        public static bool queriesHitBackfaces { get; set; }
-
-        public static bool queriesHitTriggers { get; set; } = true;
+        /// <summary>Every layer but 2, whose objects rays pass through.</summary>
+        private const int AllButLayer2 = ~(1 << 2);
 
         internal static Bounds WorldBounds(Transform t, Bounds local)
         {
@@ -207,7 +190,7 @@ namespace UnityEngine
             return t >= 0;
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        private static RaycastHit[] Hits(Ray ray, float maxDistance, int layerMask)
         {
             var hits = new List<RaycastHit>();
             foreach (var go in Scene.Objects)
@@ -216,28 +199,27 @@ namespace UnityEngine
                     continue;
                 foreach (var c in go.m_components)
                 {
-                    if (c is Collider col && col.enabled && !col.m_destroyed && (queriesHitTriggers || !col.isTrigger)
-                        && col.Intersect(ray, out var hit) && hit.distance <= maxDistance)
+                    if (c is Collider col && col.enabled && !col.m_destroyed && col.Intersect(ray, out var hit) && hit.distance <= maxDistance)
                         hits.Add(hit);
                 }
             }
             return hits.OrderBy(h => h.distance).ToArray();
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = AllButLayer2)
         {
-            var hits = RaycastAll(ray, maxDistance, layerMask);
+            var hits = Hits(ray, maxDistance, layerMask);
             hitInfo = hits.Length > 0 ? hits[0] : default(RaycastHit);
             return hits.Length > 0;
         }
 
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = AllButLayer2)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
     }
 
-    /// <summary>Unity's built-in layers, and the project's own from ProjectSettings/layers.txt ("index: name").</summary>
+    /// <summary>Layers by name: Default (0) and UI (5), and the project's own from ProjectSettings/layers.txt ("index: name").</summary>
     public struct LayerMask
     {
         private static string[] s_names;
@@ -257,9 +239,6 @@ namespace UnityEngine
                     return s_names;
                 var names = new string[32];
                 names[0] = "Default";
-                names[1] = "TransparentFX";
-                names[2] = "Ignore Raycast";
-                names[4] = "Water";
                 names[5] = "UI";
                 var file = Path.Combine(AppContext.BaseDirectory, "ProjectSettings", "layers.txt");
                 if (File.Exists(file))

@@ -10,23 +10,22 @@ namespace DG.Tweening
     public delegate void TweenCallback();
 
     /// <summary>A tween reaches its end value after its duration in game time, then runs OnComplete.</summary>
-    public class Tween
+    public sealed class Tweener
     {
-        private static readonly List<Tween> s_active = new List<Tween>();
+        private static readonly List<Tweener> s_active = new List<Tweener>();
         private static bool s_hooked;
+        private readonly object m_target;
         private readonly Action<float> m_apply;
         private readonly float m_duration;
-        private float m_elapsed, m_delay;
-        private TweenCallback m_onComplete;
-        internal object m_target;
-        public bool active { get; private set; }
+        private float m_elapsed;
+        private bool m_active = true;
+        internal TweenCallback m_onComplete;
 
-        internal Tween(object target, float duration, Action<float> apply)
+        internal Tweener(object target, float duration, Action<float> apply)
         {
             m_target = target;
             m_duration = duration;
             m_apply = apply;
-            active = true;
             s_active.Add(this);
             if (!s_hooked)
             {
@@ -41,18 +40,14 @@ namespace DG.Tweening
                 t.Step(Time.deltaTime);
         }
 
+        /// <summary>A tween whose target is destroyed stops.</summary>
         private void Step(float dt)
         {
-            if (!active)
+            if (!m_active)
                 return;
             if (m_target is UnityEngine.Object o && !o)
             {
-                Kill();
-                return;
-            }
-            if (m_delay > 0)
-            {
-                m_delay -= dt;
+                Stop();
                 return;
             }
             m_elapsed += dt;
@@ -60,38 +55,23 @@ namespace DG.Tweening
             m_apply(t);
             if (t >= 1f)
             {
-                Kill();
+                Stop();
                 m_onComplete?.Invoke();
             }
         }
 
-        public void Kill(bool complete = false)
+        private void Stop()
         {
-            if (complete && active)
-                m_apply(1f);
-            active = false;
+            m_active = false;
             s_active.Remove(this);
-        }
-
-        internal Tween Complete(TweenCallback action)
-        {
-            m_onComplete = action;
-            return this;
-        }
-    }
-
-    public sealed class Tweener : Tween
-    {
-        internal Tweener(object target, float duration, Action<float> apply) : base(target, duration, apply)
-        {
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static Tweener OnComplete(this Tweener t, TweenCallback action)
         {
-            t.Complete(action);
+            t.m_onComplete = action;
             return t;
         }
     }
@@ -129,12 +109,9 @@ namespace VRTK
     {
         public static VRTK_SDKManager instance { get; private set; }
 
-        public bool loaded { get; private set; }
-
         private void Awake()
         {
             instance = this;
-            loaded = true;
         }
 
         private void OnDestroy()
@@ -145,7 +122,6 @@ namespace VRTK
 
         public void UnloadSDKSetup(bool disableVR = false)
         {
-            loaded = false;
         }
     }
 }

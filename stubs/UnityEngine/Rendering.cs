@@ -10,10 +10,10 @@ namespace UnityEngine.Rendering
 {
     public enum BlendMode
     {
-        Zero = 0,
-        One = 1,
-        SrcAlpha = 5,
-        OneMinusSrcAlpha = 10
+        Zero,
+        One,
+        SrcAlpha,
+        OneMinusSrcAlpha
     }
 }
 
@@ -36,8 +36,6 @@ namespace UnityEngine
         private Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
         private Dictionary<string, float> m_floats = new Dictionary<string, float>();
         private Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
-        private Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
-        private Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
         private HashSet<string> m_keywords = new HashSet<string>();
         internal Renderer m_owner;
 
@@ -67,8 +65,6 @@ namespace UnityEngine
             m_colors = new Dictionary<string, Color>(source.m_colors);
             m_floats = new Dictionary<string, float>(source.m_floats);
             m_textures = new Dictionary<string, Texture>(source.m_textures);
-            m_scales = new Dictionary<string, Vector2>(source.m_scales);
-            m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
             m_keywords = new HashSet<string>(source.m_keywords);
             renderQueue = source.renderQueue;
         }
@@ -79,9 +75,9 @@ namespace UnityEngine
             return copy;
         }
 
-        public Shader shader { get; set; }
+        internal Shader shader { get; set; }
 
-        public int renderQueue { get; set; } = 2000;
+        public int renderQueue { get; set; }
 
         public Color color
         {
@@ -100,7 +96,7 @@ namespace UnityEngine
             m_colors[name] = value;
         }
 
-        public Color GetColor(string name)
+        internal Color GetColor(string name)
         {
             return m_colors.TryGetValue(name, out var c) ? c : Color.white;
         }
@@ -115,12 +111,12 @@ namespace UnityEngine
             m_floats[name] = value;
         }
 
-        public void SetTexture(string name, Texture value)
+        internal void SetTexture(string name, Texture value)
         {
             m_textures[name] = value;
         }
 
-        public Texture GetTexture(string name)
+        internal Texture GetTexture(string name)
         {
             return m_textures.TryGetValue(name, out var t) && !IsNull(t) ? t : null;
         }
@@ -143,7 +139,7 @@ namespace UnityEngine
 
     public enum TextureFormat
     {
-        RGBA32 = 4,
+        RGBA32,
     }
 
     public enum FilterMode
@@ -158,11 +154,11 @@ namespace UnityEngine
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int width { get; set; }
+        public int height { get; set; }
+        public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
+        public int anisoLevel { get; set; }
     }
 
     /// <summary>A texture with real RGBA pixels, rows bottom to top as in Unity.</summary>
@@ -174,13 +170,11 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>Every texture keeps RGBA bytes, without mipmaps.</summary>
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             Allocate(width, height);
         }
-
-        public TextureFormat format { get; private set; }
 
         private void Allocate(int w, int h)
         {
@@ -200,8 +194,8 @@ namespace UnityEngine
 
         public Color GetPixel(int x, int y)
         {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
+            x = Math.Clamp(x, 0, width - 1);
+            y = Math.Clamp(y, 0, height - 1);
             return m_pixels[y * width + x];
         }
 
@@ -218,14 +212,8 @@ namespace UnityEngine
 
         public void SetPixels(Color[] colors)
         {
-            SetPixels(0, 0, width, height, colors);
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
+            for (int i = 0; i < m_pixels.Length; i++)
+                m_pixels[i] = colors[i];
         }
 
         public void Apply()
@@ -298,14 +286,9 @@ namespace UnityEngine
 
         public static byte[] EncodeToJPG(this Texture2D tex)
         {
-            return EncodeToJPG(tex, 75);
-        }
-
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality)
-        {
             using (var stream = new MemoryStream())
             {
-                new StbImageWriteSharp.ImageWriter().WriteJpg(tex.TopDownRgba(), tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
+                new StbImageWriteSharp.ImageWriter().WriteJpg(tex.TopDownRgba(), tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, 75);
                 return stream.ToArray();
             }
         }
@@ -315,24 +298,11 @@ namespace UnityEngine
     {
         public static RenderTexture active { get; set; }
 
+        /// <summary>Nothing renders into it: only its size is kept.</summary>
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-        }
-
-        public int depth { get; set; }
-    }
-
-    public sealed class Sprite : Object
-    {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -457,7 +427,7 @@ namespace UnityEngine
             m_tangents = t;
         }
 
-        /// <summary>The engine's built-in primitive meshes (cube, quad, plane, sphere, cylinder, capsule).</summary>
+        /// <summary>The primitive meshes: a unit cube, a unit quad facing -Z, a 10 x 10 plane, a unit sphere.</summary>
         internal static Mesh Primitive(PrimitiveType type)
         {
             var mesh = new Mesh { name = type.ToString() };
@@ -467,7 +437,7 @@ namespace UnityEngine
             switch (type)
             {
                 case PrimitiveType.Cube:
-                    var faces = new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back };
+                    var faces = new[] { Vector3.right, new Vector3(-1f, 0f, 0f), Vector3.up, Vector3.down, Vector3.forward, new Vector3(0f, 0f, -1f) };
                     foreach (var n in faces)
                     {
                         var u = Mathf.Abs(n.y) > 0.5f ? Vector3.right : Vector3.up;
@@ -506,12 +476,11 @@ namespace UnityEngine
                     break;
                 default:
                     const int rings = 8, sides = 12;
-                    float height = type == PrimitiveType.Sphere ? 1f : 2f;
                     for (int r = 0; r <= rings; r++)
                     {
                         float f = r / (float)rings;
-                        float y = type == PrimitiveType.Sphere ? -Mathf.Cos(f * Mathf.PI) * 0.5f : (f - 0.5f) * height;
-                        float radius = type == PrimitiveType.Sphere ? Mathf.Sin(f * Mathf.PI) * 0.5f : 0.5f;
+                        float y = -Mathf.Cos(f * Mathf.PI) * 0.5f;
+                        float radius = Mathf.Sin(f * Mathf.PI) * 0.5f;
                         for (int s = 0; s <= sides; s++)
                         {
                             float a = s / (float)sides * 2 * Mathf.PI;
@@ -664,7 +633,7 @@ namespace UnityEngine
 
     public sealed class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
+        internal Mesh sharedMesh { get; set; }
 
         internal override Mesh RenderedMesh
         {
@@ -675,8 +644,8 @@ namespace UnityEngine
     /// <summary>Immediate-mode drawing: nothing is drawn, the vertices of each frame are counted.</summary>
     public static class GL
     {
-        public const int QUADS = 7;
-        public const int LINES = 1;
+        public const int LINES = 0;
+        public const int QUADS = 1;
         private static int s_count;
         internal static int LastFrameVertices;
 
@@ -727,17 +696,14 @@ namespace UnityEngine
 
     public enum CameraClearFlags
     {
-        Skybox = 1,
-        SolidColor = 2,
-        Depth = 3,
+        SolidColor,
+        Depth,
     }
 
     /// <summary>A camera projects between world and screen; rendering only runs its callbacks.</summary>
     public sealed class Camera : Behaviour
     {
         private Matrix4x4? m_projection;
-
-        public static Camera current { get; internal set; }
 
         public static Camera main
         {
@@ -771,25 +737,19 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public CameraClearFlags clearFlags { get; set; }
+        public Color backgroundColor { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
 
-        public int pixelWidth
+        /// <summary>The camera draws to the whole screen, or to the whole target texture.</summary>
+        private int pixelWidth
         {
-            get { return targetTexture != null ? targetTexture.width : (int)(Screen.width * rect.width); }
+            get { return targetTexture != null ? targetTexture.width : Screen.width; }
         }
 
-        public int pixelHeight
+        private int pixelHeight
         {
-            get { return targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height); }
-        }
-
-        public Rect pixelRect
-        {
-            get { return new Rect(targetTexture != null ? 0 : rect.x * Screen.width, targetTexture != null ? 0 : rect.y * Screen.height, pixelWidth, pixelHeight); }
-            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+            get { return targetTexture != null ? targetTexture.height : Screen.height; }
         }
 
         public float aspect
@@ -818,12 +778,13 @@ namespace UnityEngine
             m_projection = null;
         }
 
-        public Matrix4x4 worldToCameraMatrix
+        /// <summary>The camera's space: X right, Y up, looking down -Z.</summary>
+        private Matrix4x4 worldToCameraMatrix
         {
-            get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
+            get { return Matrix4x4.Scale(new Vector3(1, 1, -1)).Times(Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse); }
         }
 
-        public Matrix4x4 cameraToWorldMatrix
+        private Matrix4x4 cameraToWorldMatrix
         {
             get { return worldToCameraMatrix.inverse; }
         }
@@ -831,20 +792,18 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var view = worldToCameraMatrix.MultiplyPoint3x4(position);
-            var clip = projectionMatrix * new Vector4(view.x, view.y, view.z, 1f);
+            var clip = projectionMatrix.Times(new Vector4(view.x, view.y, view.z, 1f));
             float w = Mathf.Abs(clip.w) < 1e-8f ? 1e-8f : clip.w;
-            var r = pixelRect;
-            return new Vector3((clip.x / w + 1f) * 0.5f * r.width + r.x, (clip.y / w + 1f) * 0.5f * r.height + r.y, -view.z);
+            return new Vector3((clip.x / w + 1f) * 0.5f * pixelWidth, (clip.y / w + 1f) * 0.5f * pixelHeight, -view.z);
         }
 
         private void ViewLine(Vector3 screen, out Vector3 near, out Vector3 far)
         {
-            var r = pixelRect;
-            float x = (screen.x - r.x) / r.width * 2f - 1f;
-            float y = (screen.y - r.y) / r.height * 2f - 1f;
+            float x = screen.x / pixelWidth * 2f - 1f;
+            float y = screen.y / pixelHeight * 2f - 1f;
             var inv = projectionMatrix.inverse;
-            var n = inv * new Vector4(x, y, -1f, 1f);
-            var f = inv * new Vector4(x, y, 1f, 1f);
+            var n = inv.Times(new Vector4(x, y, -1f, 1f));
+            var f = inv.Times(new Vector4(x, y, 1f, 1f));
             near = new Vector3(n.x, n.y, n.z) / n.w;
             far = new Vector3(f.x, f.y, f.z) / f.w;
         }

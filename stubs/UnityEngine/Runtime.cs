@@ -16,20 +16,11 @@ namespace UnityEngine
         private static readonly List<Transform> s_roots = new List<Transform>();
         private static readonly List<MonoBehaviour> s_behaviours = new List<MonoBehaviour>();
         private static readonly List<KeyValuePair<Object, float>> s_destroyQueue = new List<KeyValuePair<Object, float>>();
-        private static readonly List<Invocation> s_invokes = new List<Invocation>();
         private static readonly Dictionary<string, MethodInfo> s_methods = new Dictionary<string, MethodInfo>();
         private static Dictionary<Object, Object> s_lastCloneMap;
         private static GameObject s_mouseOver, s_mouseDown;
         internal static bool CreatingAsset;
         internal static event Action AfterUpdate;
-
-        private class Invocation
-        {
-            public MonoBehaviour target;
-            public string method;
-            public float time;
-            public float repeat;
-        }
 
         internal static IEnumerable<GameObject> Objects
         {
@@ -144,9 +135,6 @@ namespace UnityEngine
                 return go.transform;
             if (type == typeof(RectTransform))
                 return ToRectTransform(go);
-            foreach (RequireComponent req in type.GetCustomAttributes(typeof(RequireComponent), true))
-                if (req.m_Type0 != null && go.GetComponent(req.m_Type0) == null)
-                    AddComponent(go, req.m_Type0);
             var c = (Component)Activator.CreateInstance(type, true);
             c.m_gameObject = go;
             go.m_components.Add(c);
@@ -250,7 +238,7 @@ namespace UnityEngine
             {
                 if (c is Transform)
                 {
-                    Debug.LogError("Destroying the transform component is not permitted.");
+                    Debug.LogError("Destroy: a transform goes only with its game object");
                     return;
                 }
                 Retire(c, c.gameObject.activeInHierarchy);
@@ -268,7 +256,6 @@ namespace UnityEngine
             if (active)
                 Disable(mb);
             Coroutine.StopAll(mb);
-            CancelInvoke(mb, null);
             if (mb.m_awoken)
                 Invoke(mb, "OnDestroy");
             s_behaviours.Remove(mb);
@@ -338,12 +325,7 @@ namespace UnityEngine
             dt.localRotation = st.localRotation;
             dt.localScale = st.localScale;
             if (st is RectTransform srt && dt is RectTransform drt)
-            {
-                drt.anchorMin = srt.anchorMin;
-                drt.anchorMax = srt.anchorMax;
-                drt.pivot = srt.pivot;
                 drt.sizeDelta = srt.sizeDelta;
-            }
             foreach (var c in source.m_components)
             {
                 if (c is Transform || c.m_destroyed)
@@ -442,28 +424,6 @@ namespace UnityEngine
             }
         }
 
-        // ---------------------------------------------------------------- invoke by name
-
-        internal static void CancelInvoke(MonoBehaviour target, string method)
-        {
-            s_invokes.RemoveAll(i => i.target == (object)target && (method == null || i.method == method));
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (var inv in s_invokes.ToArray())
-            {
-                if (inv.time > Time.time || !s_invokes.Contains(inv))
-                    continue;
-                if (inv.repeat > 0)
-                    inv.time += inv.repeat;
-                else
-                    s_invokes.Remove(inv);
-                if (!Object.IsNull(inv.target) && inv.target.isActiveAndEnabled)
-                    Invoke(inv.target, inv.method);
-            }
-        }
-
         // ---------------------------------------------------------------- the frame
 
         private static bool Live(MonoBehaviour mb)
@@ -505,7 +465,6 @@ namespace UnityEngine
             foreach (var mb in snapshot)
                 if (mb.m_started && Live(mb))
                     Invoke(mb, "Update");
-            RunInvokes();
             Coroutine.ResumeAll(false);
             AfterUpdate?.Invoke();
             foreach (var mb in snapshot)
@@ -524,12 +483,9 @@ namespace UnityEngine
 
         internal static void PostRender(Camera cam)
         {
-            var previous = Camera.current;
-            Camera.current = cam;
             foreach (var c in cam.gameObject.m_components.ToArray())
                 if (c is MonoBehaviour mb && Live(mb))
                     Invoke(mb, "OnPostRender");
-            Camera.current = previous;
         }
 
         /// <summary>OnMouse* messages to the collider under the mouse, as Unity sends them.</summary>
@@ -595,17 +551,15 @@ namespace UnityEngine
 
         public static float deltaTime
         {
-            get { return 1f / 30f * timeScale; }
+            get { return 1f / 30f; }
         }
 
-        public static float timeScale { get; set; } = 1f;
-
-        public static float time
+        internal static float time
         {
             get { return Math.Max(0f, s_time); }
         }
 
-        public static int frameCount { get; private set; }
+        internal static int frameCount { get; private set; }
 
         internal static void BeginFrame()
         {
@@ -668,13 +622,11 @@ namespace UnityEngine
         Auto,
     }
 
+    /// <summary>There is no pointer to draw: the cursor's image is not kept.</summary>
     public static class Cursor
     {
-        internal static Texture2D s_texture;
-
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode)
         {
-            s_texture = texture;
         }
     }
 
@@ -749,7 +701,7 @@ namespace UnityEngine
                 case "Vertical":
                     return (GetKey(KeyCode.W) || GetKey(KeyCode.UpArrow) ? 1f : 0f) - (GetKey(KeyCode.S) || GetKey(KeyCode.DownArrow) ? 1f : 0f);
                 default:
-                    throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+                    throw new ArgumentException("no axis " + axisName);
             }
         }
 
@@ -795,24 +747,24 @@ namespace UnityEngine
 
     public enum KeyCode
     {
-        Escape = 27,
-        Space = 32,
-        A = 97,
-        C = 99,
-        D = 100,
-        G = 103,
-        L = 108,
-        R = 114,
-        S = 115,
-        W = 119,
-        Delete = 127,
-        KeypadEnter = 271,
-        UpArrow = 273,
-        DownArrow = 274,
-        RightArrow = 275,
-        LeftArrow = 276,
-        F3 = 284,
-        RightControl = 305,
-        LeftControl = 306,
+        Escape,
+        Space,
+        A,
+        C,
+        D,
+        G,
+        L,
+        R,
+        S,
+        W,
+        Delete,
+        KeypadEnter,
+        UpArrow,
+        DownArrow,
+        RightArrow,
+        LeftArrow,
+        F3,
+        RightControl,
+        LeftControl,
     }
 }

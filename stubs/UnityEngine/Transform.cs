@@ -28,24 +28,22 @@ namespace UnityEngine
             get { return m_children.Count; }
         }
 
-        public bool hasChanged { get; set; }
-
         public Vector3 localPosition
         {
             get { return m_localPosition; }
-            set { m_localPosition = value; hasChanged = true; }
+            set { m_localPosition = value; }
         }
 
         public Quaternion localRotation
         {
             get { return m_localRotation; }
-            set { m_localRotation = value.normalized; hasChanged = true; }
+            set { m_localRotation = value.normalized; }
         }
 
         public Vector3 localScale
         {
             get { return m_localScale; }
-            set { m_localScale = value; hasChanged = true; }
+            set { m_localScale = value; }
         }
 
         public Vector3 localEulerAngles
@@ -59,11 +57,11 @@ namespace UnityEngine
             get
             {
                 var local = Matrix4x4.TRS(m_localPosition, m_localRotation, m_localScale);
-                return m_parent == null ? local : m_parent.localToWorldMatrix * local;
+                return m_parent == null ? local : m_parent.localToWorldMatrix.Times(local);
             }
         }
 
-        public Matrix4x4 worldToLocalMatrix
+        internal Matrix4x4 worldToLocalMatrix
         {
             get { return localToWorldMatrix.inverse; }
         }
@@ -179,18 +177,12 @@ namespace UnityEngine
             return t;
         }
 
-        public void SetSiblingIndex(int index)
+        public void SetAsLastSibling()
         {
             if (m_parent == null)
                 return;
             m_parent.m_children.Remove(this);
-            index = Mathf.Clamp(index, 0, m_parent.m_children.Count);
-            m_parent.m_children.Insert(index, this);
-        }
-
-        public void SetAsLastSibling()
-        {
-            SetSiblingIndex(int.MaxValue);
+            m_parent.m_children.Add(this);
         }
 
         public IEnumerator GetEnumerator()
@@ -231,7 +223,7 @@ namespace UnityEngine
             Translate(new Vector3(x, y, z), Space.Self);
         }
 
-        public void Rotate(Vector3 eulers, Space relativeTo)
+        private void Rotate(Vector3 eulers, Space relativeTo)
         {
             var q = Quaternion.Euler(eulers);
             if (relativeTo == Space.Self)
@@ -252,28 +244,20 @@ namespace UnityEngine
 
         public void LookAt(Vector3 worldPosition)
         {
-            LookAt(worldPosition, Vector3.up);
-        }
-
-        public void LookAt(Vector3 worldPosition, Vector3 worldUp)
-        {
             var dir = worldPosition - position;
             if (dir.sqrMagnitude > 0)
-                rotation = Quaternion.LookRotation(dir, worldUp);
+                rotation = Quaternion.LookRotation(dir);
         }
     }
 
-    /// <summary>A UI transform: a rectangle of sizeDelta around the pivot at the anchored position.</summary>
+    /// <summary>A UI transform: a rectangle of sizeDelta centred on its position.</summary>
     public sealed class RectTransform : Transform
     {
-        public Vector2 anchorMin { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 anchorMax { get; set; } = new Vector2(0.5f, 0.5f);
-        public Vector2 pivot { get; set; } = new Vector2(0.5f, 0.5f);
         public Vector2 sizeDelta { get; set; } = new Vector2(100, 100);
 
         public Rect rect
         {
-            get { return new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
+            get { return new Rect(-0.5f * sizeDelta.x, -0.5f * sizeDelta.y, sizeDelta.x, sizeDelta.y); }
         }
     }
 }

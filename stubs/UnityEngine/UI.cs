@@ -14,14 +14,15 @@ namespace UnityEngine.Events
 
     public abstract class UnityEventBase
     {
-        protected readonly List<Delegate> m_listeners = new List<Delegate>();
+        internal readonly List<Delegate> m_listeners = new List<Delegate>();
 
         public void RemoveAllListeners()
         {
             m_listeners.Clear();
         }
 
-        protected IEnumerable<T> Listeners<T>() where T : Delegate
+        /// <summary>A listener added or removed while they run takes effect from the next call.</summary>
+        internal IEnumerable<T> Listeners<T>() where T : Delegate
         {
             return m_listeners.ToArray().Cast<T>();
         }
@@ -35,7 +36,7 @@ namespace UnityEngine.Events
             m_listeners.Add(call);
         }
 
-        public void Invoke()
+        internal void Invoke()
         {
             foreach (var l in Listeners<UnityAction>())
                 l();
@@ -89,57 +90,12 @@ namespace UnityEngine.EventSystems
         void OnPointerClick(PointerEventData eventData);
     }
 
-    public interface IBeginDragHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IDragHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IEndDragHandler : IEventSystemHandler
-    {
-    }
-
-    public interface IScrollHandler : IEventSystemHandler
-    {
-    }
-
-    public interface ISubmitHandler : IEventSystemHandler
-    {
-    }
-
     public class UIBehaviour : MonoBehaviour
     {
-        protected virtual void Awake()
-        {
-        }
-
-        protected virtual void OnEnable()
-        {
-        }
-
-        protected virtual void Start()
-        {
-        }
-
-        protected virtual void OnDisable()
-        {
-        }
-
-        protected virtual void OnDestroy()
-        {
-        }
     }
 
     public class BaseEventData
     {
-        public BaseEventData(EventSystem eventSystem)
-        {
-            currentInputModule = eventSystem;
-        }
-
-        public EventSystem currentInputModule { get; private set; }
     }
 
     public struct RaycastResult
@@ -151,10 +107,10 @@ namespace UnityEngine.EventSystems
     {
         public enum InputButton
         {
-            Left = 0,
+            Left,
         }
 
-        public PointerEventData(EventSystem eventSystem) : base(eventSystem)
+        public PointerEventData(EventSystem eventSystem)
         {
         }
 
@@ -174,12 +130,12 @@ namespace UnityEngine.EventSystems
 
         public static EventSystem current { get; set; }
 
-        protected override void OnEnable()
+        private void OnEnable()
         {
             current = this;
         }
 
-        protected override void OnDisable()
+        private void OnDisable()
         {
             if (current == this)
                 current = null;
@@ -222,14 +178,15 @@ namespace UnityEngine.EventSystems
 
     public enum EventTriggerType
     {
-        PointerEnter = 0,
-        PointerExit = 1,
-        PointerDown = 2,
-        PointerUp = 3,
-        PointerClick = 4,
+        PointerEnter,
+        PointerExit,
+        PointerDown,
+        PointerUp,
+        PointerClick,
     }
 
-    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler, IBeginDragHandler, IDragHandler, IEndDragHandler, IScrollHandler
+    /// <summary>Passes each pointer event on to the entries for its kind.</summary>
+    public class EventTrigger : MonoBehaviour, IPointerEnterHandler, IPointerExitHandler, IPointerDownHandler, IPointerUpHandler, IPointerClickHandler
     {
         [Serializable]
         public class TriggerEvent : UnityEvent<BaseEventData>
@@ -243,12 +200,12 @@ namespace UnityEngine.EventSystems
             public TriggerEvent callback = new TriggerEvent();
         }
 
-        private List<Entry> m_Delegates;
+        private List<Entry> m_entries;
 
         public List<Entry> triggers
         {
-            get { return m_Delegates ?? (m_Delegates = new List<Entry>()); }
-            set { m_Delegates = value; }
+            get { return m_entries ?? (m_entries = new List<Entry>()); }
+            set { m_entries = value; }
         }
 
         private void Execute(EventTriggerType id, BaseEventData eventData)
@@ -314,43 +271,34 @@ namespace UnityEngine.UI
         public virtual Color color { get; set; } = Color.white;
     }
 
-    public class MaskableGraphic : Graphic
+    public class Text : Graphic
     {
-    }
-
-    public class Text : MaskableGraphic
-    {
-        private string m_Text = "";
+        private string m_text = "";
 
         public virtual string text
         {
-            get { return m_Text; }
-            set { m_Text = value ?? ""; }
+            get { return m_text; }
+            set { m_text = value ?? ""; }
         }
     }
 
-    public class Image : MaskableGraphic
+    public class Image : Graphic
     {
     }
 
-    public class RawImage : MaskableGraphic
+    public class RawImage : Graphic
     {
         public Texture texture { get; set; }
     }
 
+    /// <summary>A control takes the pointer events that reach it, so they go no further up the hierarchy.</summary>
     public class Selectable : UIBehaviour, IPointerDownHandler, IPointerUpHandler, IPointerEnterHandler, IPointerExitHandler
     {
-        private bool m_Interactable = true;
+        public bool interactable { get; set; } = true;
 
-        public bool interactable
+        internal bool IsInteractable()
         {
-            get { return m_Interactable; }
-            set { m_Interactable = value; }
-        }
-
-        public virtual bool IsInteractable()
-        {
-            return m_Interactable && isActiveAndEnabled;
+            return interactable && isActiveAndEnabled;
         }
 
         public virtual void OnPointerDown(PointerEventData eventData)
@@ -370,70 +318,37 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    public class Button : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ButtonClickedEvent : UnityEvent
         {
         }
 
-        private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
-
-        public ButtonClickedEvent onClick
-        {
-            get { return m_OnClick; }
-            set { m_OnClick = value; }
-        }
+        public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
             if (eventData.button == PointerEventData.InputButton.Left && IsInteractable())
-                m_OnClick.Invoke();
+                onClick.Invoke();
         }
     }
 
-    public class ToggleGroup : UIBehaviour
-    {
-        private readonly List<Toggle> m_Toggles = new List<Toggle>();
-
-        public bool allowSwitchOff { get; set; }
-
-        internal void Register(Toggle toggle)
-        {
-            if (!m_Toggles.Contains(toggle))
-                m_Toggles.Add(toggle);
-        }
-
-        public void NotifyToggleOn(Toggle toggle)
-        {
-            foreach (var t in m_Toggles.ToArray())
-                if (t != toggle)
-                    t.isOn = false;
-        }
-    }
-
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    /// <summary>A left click flips isOn; onValueChanged tells of each change but those made without notifying.</summary>
+    public class Toggle : Selectable, IPointerClickHandler
     {
         [Serializable]
         public class ToggleEvent : UnityEvent<bool>
         {
         }
 
-        private bool m_IsOn;
-        private ToggleGroup m_Group;
-        private ToggleEvent m_OnValueChanged = new ToggleEvent();
+        private bool m_on;
 
-        public Graphic graphic { get; set; }
-
-        public ToggleEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
+        public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
 
         public bool isOn
         {
-            get { return m_IsOn; }
+            get { return m_on; }
             set { Set(value, true); }
         }
 
@@ -444,35 +359,17 @@ namespace UnityEngine.UI
 
         private void Set(bool value, bool notify)
         {
-            if (m_IsOn == value)
+            if (m_on == value)
                 return;
-            m_IsOn = value;
-            if (graphic != null)
-                graphic.enabled = value;
-            if (m_Group != null && value)
-                m_Group.NotifyToggleOn(this);
+            m_on = value;
             if (notify)
-                m_OnValueChanged.Invoke(value);
-        }
-
-        protected override void Awake()
-        {
-            m_Group?.Register(this);
-        }
-
-        private void InternalToggle()
-        {
-            if (!IsInteractable())
-                return;
-            if (m_IsOn && m_Group != null && !m_Group.allowSwitchOff)
-                return;
-            isOn = !m_IsOn;
+                onValueChanged.Invoke(value);
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            if (eventData.button == PointerEventData.InputButton.Left)
-                InternalToggle();
+            if (eventData.button == PointerEventData.InputButton.Left && IsInteractable())
+                isOn = !m_on;
         }
     }
 
@@ -493,65 +390,45 @@ namespace UnityEngine.UI
         {
         }
 
-        private string m_Text = "";
-        private SubmitEvent m_OnEndEdit = new SubmitEvent();
-        private OnChangeEvent m_OnValueChanged = new OnChangeEvent();
+        private string m_text = "";
 
         public Text textComponent { get; set; }
         public ContentType contentType { get; set; }
-        public int characterLimit { get; set; }
-        public bool isFocused { get; private set; }
-        public int selectionAnchorPosition { get; set; }
-        public int selectionFocusPosition { get; set; }
+        public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
+        public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 
-        public SubmitEvent onEndEdit
-        {
-            get { return m_OnEndEdit; }
-            set { m_OnEndEdit = value; }
-        }
-
-        public OnChangeEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
+        /// <summary>Shown in textComponent; onValueChanged tells of each change.</summary>
         public string text
         {
-            get { return m_Text; }
+            get { return m_text; }
             set
             {
                 value = value ?? "";
-                if (m_Text == value)
+                if (m_text == value)
                     return;
                 SetTextWithoutNotify(value);
-                m_OnValueChanged.Invoke(m_Text);
+                onValueChanged.Invoke(m_text);
             }
         }
 
         public void SetTextWithoutNotify(string value)
         {
-            m_Text = value ?? "";
-            if (characterLimit > 0 && m_Text.Length > characterLimit)
-                m_Text = m_Text.Substring(0, characterLimit);
+            m_text = value ?? "";
             if (textComponent != null)
-                textComponent.text = m_Text;
+                textComponent.text = m_text;
         }
 
+        /// <summary>Typing comes from the Player's type command: focus and selection are not kept.</summary>
         public void ActivateInputField()
         {
-            isFocused = true;
         }
 
         protected void SelectAll()
         {
-            selectionAnchorPosition = 0;
-            selectionFocusPosition = m_Text.Length;
         }
 
         public virtual void OnPointerClick(PointerEventData eventData)
         {
-            ActivateInputField();
         }
     }
 
@@ -562,35 +439,24 @@ namespace UnityEngine.UI
         {
         }
 
-        private float m_Value;
-        private SliderEvent m_OnValueChanged = new SliderEvent();
+        private float m_value;
 
         public float minValue { get; set; }
         public float maxValue { get; set; } = 1f;
-        public bool wholeNumbers { get; set; }
+        public SliderEvent onValueChanged { get; set; } = new SliderEvent();
 
-        public SliderEvent onValueChanged
-        {
-            get { return m_OnValueChanged; }
-            set { m_OnValueChanged = value; }
-        }
-
+        /// <summary>Kept between minValue and maxValue; onValueChanged tells of each change.</summary>
         public float value
         {
-            get { return m_Value; }
-            set { Set(value, true); }
-        }
-
-        private void Set(float input, bool notify)
-        {
-            float v = Mathf.Clamp(input, Mathf.Min(minValue, maxValue), Mathf.Max(minValue, maxValue));
-            if (wholeNumbers)
-                v = Mathf.Round(v);
-            if (m_Value == v)
-                return;
-            m_Value = v;
-            if (notify)
-                m_OnValueChanged.Invoke(v);
+            get { return m_value; }
+            set
+            {
+                float v = Mathf.Clamp(value, Mathf.Min(minValue, maxValue), Mathf.Max(minValue, maxValue));
+                if (m_value == v)
+                    return;
+                m_value = v;
+                onValueChanged.Invoke(v);
+            }
         }
     }
 
@@ -615,6 +481,6 @@ namespace UnityEngine.UI
         public Vector2 cellSize { get; set; } = new Vector2(100, 100);
         public Vector2 spacing { get; set; }
         public Constraint constraint { get; set; }
-        public int constraintCount { get; set; } = 2;
+        public int constraintCount { get; set; }
     }
 }
