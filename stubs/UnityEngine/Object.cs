@@ -4,58 +4,25 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
     public enum HideFlags
     {
-        None = 0,
-        HideInHierarchy = 1,
-        HideInInspector = 2,
-        DontSaveInEditor = 4,
-        NotEditable = 8,
-        DontSaveInBuild = 16,
-        DontUnloadUnusedAsset = 32,
-        DontSave = 52,
-        HideAndDontSave = 61
+        HideAndDontSave
     }
 
     public enum PrimitiveType
     {
         Sphere,
-        Capsule,
-        Cylinder,
         Cube,
         Plane,
         Quad
     }
 
-    public enum SendMessageOptions
-    {
-        RequireReceiver,
-        DontRequireReceiver
-    }
-
     [AttributeUsage(AttributeTargets.Field)]
     public class SerializeField : Attribute
     {
-    }
-
-    [AttributeUsage(AttributeTargets.Field)]
-    public class HideInInspector : Attribute
-    {
-    }
-
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public class RequireComponent : Attribute
-    {
-        public Type m_Type0;
-
-        public RequireComponent(Type requiredComponent)
-        {
-            m_Type0 = requiredComponent;
-        }
     }
 
     /// <summary>Base of everything the engine owns; a destroyed object equals null.</summary>
@@ -73,11 +40,6 @@ namespace UnityEngine
         }
 
         public HideFlags hideFlags { get; set; }
-
-        public int GetInstanceID()
-        {
-            return m_id;
-        }
 
         internal static bool IsNull(Object o)
         {
@@ -143,7 +105,7 @@ namespace UnityEngine
         public static Object Instantiate(Object original)
         {
             if (IsNull(original))
-                throw new ArgumentException("The Object you want to instantiate is null.");
+                throw new ArgumentException("Instantiate: nothing to copy");
             if (original is GameObject go)
                 return Scene.CloneGameObject(go, null, false);
             if (original is Component c)
@@ -156,35 +118,14 @@ namespace UnityEngine
             return clone;
         }
 
+        /// <summary>The copy keeps its local position, rotation and scale under the parent.</summary>
         public static Object Instantiate(Object original, Transform parent)
-        {
-            return Instantiate(original, parent, false);
-        }
-
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace)
         {
             GameObject source = original is Component c ? c.gameObject : original as GameObject;
             if (source == null)
                 return Instantiate(original);
-            var copy = Scene.CloneGameObject(source, parent, instantiateInWorldSpace);
+            var copy = Scene.CloneGameObject(source, parent, false);
             return original is Component comp ? Scene.Counterpart(comp, copy) : copy;
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-        {
-            return Instantiate(original, position, rotation, null);
-        }
-
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent)
-        {
-            var result = Instantiate(original, parent, true);
-            Transform t = result is GameObject g ? g.transform : (result as Component)?.transform;
-            if (t != null)
-            {
-                t.position = position;
-                t.rotation = rotation;
-            }
-            return result;
         }
 
         public static T Instantiate<T>(T original) where T : Object
@@ -194,79 +135,20 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Instantiate((Object)original, parent, false);
+            return (T)Instantiate((Object)original, parent);
         }
 
-        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object
-        {
-            return (T)Instantiate((Object)original, parent, worldPositionStays);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, null);
-        }
-
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object
-        {
-            return (T)Instantiate((Object)original, position, rotation, parent);
-        }
-
+        /// <summary>The object goes at the end of the frame.</summary>
         public static void Destroy(Object obj)
-        {
-            Destroy(obj, 0f);
-        }
-
-        public static void Destroy(Object obj, float t)
         {
             if (IsNull(obj))
                 return;
-            Scene.QueueDestroy(obj, Time.time + t);
+            Scene.QueueDestroy(obj, Time.time);
         }
 
         public static void DestroyImmediate(Object obj)
         {
             Scene.DestroyNow(obj);
-        }
-
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets)
-        {
-            Scene.DestroyNow(obj);
-        }
-
-        public static void DontDestroyOnLoad(Object target)
-        {
-        }
-
-        public static T FindObjectOfType<T>() where T : Object
-        {
-            return (T)FindObjectOfType(typeof(T));
-        }
-
-        public static Object FindObjectOfType(Type type)
-        {
-            return FindObjectsOfType(type).FirstOrDefault();
-        }
-
-        public static T[] FindObjectsOfType<T>() where T : Object
-        {
-            return FindObjectsOfType(typeof(T)).Cast<T>().ToArray();
-        }
-
-        public static Object[] FindObjectsOfType(Type type)
-        {
-            var list = new List<Object>();
-            foreach (var go in Scene.Objects)
-            {
-                if (!go.activeInHierarchy)
-                    continue;
-                if (type.IsInstanceOfType(go))
-                    list.Add(go);
-                foreach (var c in go.m_components)
-                    if (type.IsInstanceOfType(c) && !(c is Behaviour b && !b.enabled))
-                        list.Add(c);
-            }
-            return list.ToArray();
         }
     }
 
@@ -341,8 +223,6 @@ namespace UnityEngine
             }
         }
 
-        public bool isStatic { get; set; }
-
         public void SetActive(bool value)
         {
             if (m_activeSelf == value)
@@ -375,18 +255,10 @@ namespace UnityEngine
             return default(T);
         }
 
-        public Component GetComponent(Type type)
+        internal Component GetComponent(Type type)
         {
             foreach (var c in m_components)
                 if (type.IsInstanceOfType(c) && !c.m_destroyed)
-                    return c;
-            return null;
-        }
-
-        public Component GetComponent(string type)
-        {
-            foreach (var c in m_components)
-                if (c.GetType().Name == type && !c.m_destroyed)
                     return c;
             return null;
         }
@@ -427,48 +299,6 @@ namespace UnityEngine
                 Collect(child, includeInactive, list);
         }
 
-        public T GetComponentInParent<T>()
-        {
-            for (var t = m_transform; t != null; t = t.parent)
-            {
-                var c = t.gameObject.GetComponent<T>();
-                if (c != null)
-                    return c;
-            }
-            return default(T);
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            var list = new List<T>();
-            for (var t = m_transform; t != null; t = t.parent)
-                list.AddRange(t.gameObject.GetComponents<T>());
-            return list.ToArray();
-        }
-
-        public void SendMessage(string methodName)
-        {
-            SendMessage(methodName, null, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value)
-        {
-            SendMessage(methodName, value, SendMessageOptions.RequireReceiver);
-        }
-
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
-        {
-            foreach (var c in m_components.ToArray())
-                if (c is MonoBehaviour mb)
-                    Scene.Invoke(mb, methodName, value);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var mb in GetComponentsInChildren<MonoBehaviour>(true))
-                Scene.Invoke(mb, methodName, value);
-        }
-
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name))
@@ -490,21 +320,6 @@ namespace UnityEngine
                 if (go.name == name && go.activeInHierarchy)
                     return go;
             return null;
-        }
-
-        public static GameObject FindWithTag(string tag)
-        {
-            return FindGameObjectWithTag(tag);
-        }
-
-        public static GameObject FindGameObjectWithTag(string tag)
-        {
-            return FindGameObjectsWithTag(tag).FirstOrDefault();
-        }
-
-        public static GameObject[] FindGameObjectsWithTag(string tag)
-        {
-            return Scene.Objects.Where(go => go.tag == tag && go.activeInHierarchy).ToArray();
         }
 
         public static GameObject CreatePrimitive(PrimitiveType type)
@@ -573,26 +388,6 @@ namespace UnityEngine
             return m_gameObject.GetComponent<T>();
         }
 
-        public Component GetComponent(Type type)
-        {
-            return m_gameObject.GetComponent(type);
-        }
-
-        public Component GetComponent(string type)
-        {
-            return m_gameObject.GetComponent(type);
-        }
-
-        public T[] GetComponents<T>()
-        {
-            return m_gameObject.GetComponents<T>();
-        }
-
-        public T GetComponentInChildren<T>()
-        {
-            return m_gameObject.GetComponentInChildren<T>();
-        }
-
         public T GetComponentInChildren<T>(bool includeInactive)
         {
             return m_gameObject.GetComponentInChildren<T>(includeInactive);
@@ -606,26 +401,6 @@ namespace UnityEngine
         public T[] GetComponentsInChildren<T>(bool includeInactive)
         {
             return m_gameObject.GetComponentsInChildren<T>(includeInactive);
-        }
-
-        public T GetComponentInParent<T>()
-        {
-            return m_gameObject.GetComponentInParent<T>();
-        }
-
-        public T[] GetComponentsInParent<T>()
-        {
-            return m_gameObject.GetComponentsInParent<T>();
-        }
-
-        public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.SendMessage(methodName, value, options);
-        }
-
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            m_gameObject.BroadcastMessage(methodName, value, options);
         }
     }
 
@@ -651,7 +426,7 @@ namespace UnityEngine
             }
         }
 
-        public bool isActiveAndEnabled
+        internal bool isActiveAndEnabled
         {
             get { return m_enabled && m_gameObject != null && m_gameObject.activeInHierarchy; }
         }
@@ -663,29 +438,16 @@ namespace UnityEngine
         internal bool m_started;
         internal bool m_enabledCalled;
 
-        public bool useGUILayout { get; set; }
-
         public Coroutine StartCoroutine(IEnumerator routine)
         {
             if (routine == null)
-                throw new NullReferenceException("routine is null");
+                throw new NullReferenceException("StartCoroutine: no routine");
             if (m_destroyed || !gameObject.activeInHierarchy)
             {
-                Debug.LogError("Coroutine couldn't be started because the the game object '" + name + "' is inactive!");
+                Debug.LogError("StartCoroutine: " + name + " is not active, its coroutine does not run");
                 return null;
             }
             return Coroutine.Start(this, routine);
-        }
-
-        public Coroutine StartCoroutine(string methodName)
-        {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            var routine = Scene.Invoke(this, methodName, value) as IEnumerator;
-            return routine == null ? null : StartCoroutine(routine);
         }
 
         public void StopCoroutine(IEnumerator routine)
@@ -698,39 +460,9 @@ namespace UnityEngine
             Coroutine.Stop(this, c => c == routine);
         }
 
-        public void StopCoroutine(string methodName)
-        {
-            Coroutine.Stop(this, c => c.m_methodName == methodName);
-        }
-
         public void StopAllCoroutines()
         {
             Coroutine.Stop(this, c => true);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            Scene.Schedule(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            Scene.Schedule(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            Scene.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            Scene.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return Scene.IsInvoking(this, methodName);
         }
 
         public static void print(object message)
@@ -739,118 +471,58 @@ namespace UnityEngine
         }
     }
 
-    public class YieldInstruction
+    public sealed class WaitForEndOfFrame
     {
     }
 
-    public sealed class WaitForEndOfFrame : YieldInstruction
+    /// <summary>Seconds of game time.</summary>
+    public sealed class WaitForSeconds
     {
-    }
-
-    public sealed class WaitForFixedUpdate : YieldInstruction
-    {
-    }
-
-    public sealed class WaitForSeconds : YieldInstruction
-    {
-        internal readonly float m_Seconds;
+        internal readonly float m_seconds;
 
         public WaitForSeconds(float seconds)
         {
-            m_Seconds = seconds;
+            m_seconds = seconds;
         }
     }
 
-    public abstract class CustomYieldInstruction : IEnumerator
+    /// <summary>A coroutine that yields it waits while keepWaiting; MoveNext tells whether it still waits.</summary>
+    public abstract class CustomYieldInstruction
     {
-        public abstract bool keepWaiting { get; }
-
-        public object Current
-        {
-            get { return null; }
-        }
+        internal abstract bool keepWaiting { get; }
 
         public bool MoveNext()
         {
             return keepWaiting;
         }
-
-        public virtual void Reset()
-        {
-        }
     }
 
     public sealed class WaitUntil : CustomYieldInstruction
     {
-        private readonly Func<bool> m_Predicate;
+        private readonly Func<bool> m_until;
 
         public WaitUntil(Func<bool> predicate)
         {
-            m_Predicate = predicate;
+            m_until = predicate;
         }
 
-        public override bool keepWaiting
+        internal override bool keepWaiting
         {
-            get { return !m_Predicate(); }
+            get { return !m_until(); }
         }
     }
 
-    public sealed class WaitWhile : CustomYieldInstruction
+    /// <summary>Loads here finish at once: a coroutine that yields one goes on the next frame.</summary>
+    public class AsyncOperation
     {
-        private readonly Func<bool> m_Predicate;
-
-        public WaitWhile(Func<bool> predicate)
-        {
-            m_Predicate = predicate;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return m_Predicate(); }
-        }
-    }
-
-    public sealed class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        private readonly float m_until;
-
-        public WaitForSecondsRealtime(float time)
-        {
-            m_until = Time.realtimeSinceStartup + time;
-        }
-
-        public override bool keepWaiting
-        {
-            get { return Time.realtimeSinceStartup < m_until; }
-        }
-    }
-
-    public class AsyncOperation : YieldInstruction
-    {
-        internal Func<bool> m_done = () => true;
-
-        public bool isDone
-        {
-            get { return m_done(); }
-        }
-
-        public float progress
-        {
-            get { return isDone ? 1f : 0f; }
-        }
-
-        public bool allowSceneActivation { get; set; } = true;
-
-        public int priority { get; set; }
     }
 
     /// <summary>A running coroutine: a stack of enumerators and what the top one waits for.</summary>
-    public sealed class Coroutine : YieldInstruction
+    public sealed class Coroutine
     {
         private static readonly List<Coroutine> s_running = new List<Coroutine>();
         internal MonoBehaviour m_owner;
         internal IEnumerator m_root;
-        internal string m_methodName;
         private readonly Stack<IEnumerator> m_stack = new Stack<IEnumerator>();
         private object m_wait;
         private float m_resumeTime;
@@ -914,8 +586,6 @@ namespace UnityEngine
                     return Time.time >= m_resumeTime;
                 case CustomYieldInstruction custom:
                     return !custom.keepWaiting;
-                case AsyncOperation op:
-                    return op.isDone;
                 case Coroutine other:
                     return other.m_done;
                 default:
@@ -952,7 +622,7 @@ namespace UnityEngine
                     continue;
                 }
                 var current = top.Current;
-                if (current is IEnumerator nested && !(current is CustomYieldInstruction))
+                if (current is IEnumerator nested)
                 {
                     m_stack.Push(nested);
                     continue;
@@ -960,7 +630,7 @@ namespace UnityEngine
                 m_wait = current;
                 m_waitFrame = Time.frameCount;
                 if (current is WaitForSeconds wfs)
-                    m_resumeTime = Time.time + wfs.m_Seconds;
+                    m_resumeTime = Time.time + wfs.m_seconds;
                 return;
             }
         }

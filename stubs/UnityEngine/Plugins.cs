@@ -9,36 +9,23 @@ namespace DG.Tweening
 {
     public delegate void TweenCallback();
 
-    public enum Ease
-    {
-        Unset,
-        Linear,
-        InSine,
-        OutSine,
-        InOutSine,
-        OutQuad,
-        InQuad,
-        InOutQuad
-    }
-
     /// <summary>A tween reaches its end value after its duration in game time, then runs OnComplete.</summary>
-    public class Tween
+    public sealed class Tweener
     {
-        private static readonly List<Tween> s_active = new List<Tween>();
+        private static readonly List<Tweener> s_active = new List<Tweener>();
         private static bool s_hooked;
+        private readonly object m_target;
         private readonly Action<float> m_apply;
         private readonly float m_duration;
-        private float m_elapsed, m_delay;
-        private TweenCallback m_onComplete;
-        internal object m_target;
-        public bool active { get; private set; }
+        private float m_elapsed;
+        private bool m_active = true;
+        internal TweenCallback m_onComplete;
 
-        internal Tween(object target, float duration, Action<float> apply)
+        internal Tweener(object target, float duration, Action<float> apply)
         {
             m_target = target;
             m_duration = duration;
             m_apply = apply;
-            active = true;
             s_active.Add(this);
             if (!s_hooked)
             {
@@ -53,18 +40,14 @@ namespace DG.Tweening
                 t.Step(Time.deltaTime);
         }
 
+        /// <summary>A tween whose target is destroyed stops.</summary>
         private void Step(float dt)
         {
-            if (!active)
+            if (!m_active)
                 return;
             if (m_target is UnityEngine.Object o && !o)
             {
-                Kill();
-                return;
-            }
-            if (m_delay > 0)
-            {
-                m_delay -= dt;
+                Stop();
                 return;
             }
             m_elapsed += dt;
@@ -72,69 +55,23 @@ namespace DG.Tweening
             m_apply(t);
             if (t >= 1f)
             {
-                Kill();
+                Stop();
                 m_onComplete?.Invoke();
             }
         }
 
-        public void Kill(bool complete = false)
+        private void Stop()
         {
-            if (complete && active)
-                m_apply(1f);
-            active = false;
+            m_active = false;
             s_active.Remove(this);
-        }
-
-        internal static int KillTarget(object target)
-        {
-            int n = 0;
-            foreach (var t in s_active.ToArray())
-            {
-                if (t.m_target == target)
-                {
-                    t.Kill();
-                    n++;
-                }
-            }
-            return n;
-        }
-
-        internal Tween Complete(TweenCallback action)
-        {
-            m_onComplete = action;
-            return this;
-        }
-
-        internal Tween Delay(float delay)
-        {
-            m_delay = delay;
-            return this;
-        }
-    }
-
-    public sealed class Tweener : Tween
-    {
-        internal Tweener(object target, float duration, Action<float> apply) : base(target, duration, apply)
-        {
         }
     }
 
     public static class TweenSettingsExtensions
     {
-        public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween
+        public static Tweener OnComplete(this Tweener t, TweenCallback action)
         {
-            t.Complete(action);
-            return t;
-        }
-
-        public static T SetEase<T>(this T t, Ease ease) where T : Tween
-        {
-            return t;
-        }
-
-        public static T SetDelay<T>(this T t, float delay) where T : Tween
-        {
-            t.Delay(delay);
+            t.m_onComplete = action;
             return t;
         }
     }
@@ -152,12 +89,6 @@ namespace DG.Tweening
             });
         }
 
-        public static Tweener DOFade(this CanvasGroup target, float endValue, float duration)
-        {
-            float start = target.alpha;
-            return new Tweener(target, duration, t => target.alpha = Mathf.Lerp(start, endValue, t));
-        }
-
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
             float start = target.localPosition.y;
@@ -167,29 +98,6 @@ namespace DG.Tweening
                 p.y = Mathf.Lerp(start, endValue, t);
                 target.localPosition = p;
             });
-        }
-
-        public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            var start = target.localPosition;
-            return new Tweener(target, duration, t => target.localPosition = Vector3.Lerp(start, endValue, t));
-        }
-
-        public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
-        {
-            var start = target.position;
-            return new Tweener(target, duration, t => target.position = Vector3.Lerp(start, endValue, t));
-        }
-
-        public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
-        {
-            var start = target.localScale;
-            return new Tweener(target, duration, t => target.localScale = Vector3.Lerp(start, endValue, t));
-        }
-
-        public static int DOKill(this Component target, bool complete = false)
-        {
-            return Tween.KillTarget(target);
         }
     }
 }
@@ -201,12 +109,9 @@ namespace VRTK
     {
         public static VRTK_SDKManager instance { get; private set; }
 
-        public bool loaded { get; private set; }
-
         private void Awake()
         {
             instance = this;
-            loaded = true;
         }
 
         private void OnDestroy()
@@ -217,21 +122,15 @@ namespace VRTK
 
         public void UnloadSDKSetup(bool disableVR = false)
         {
-            loaded = false;
         }
     }
 }
 
 namespace UnityEngine.PostProcessing
 {
-    public class PostProcessingProfile : ScriptableObject
-    {
-    }
-
     /// <summary>The post-processing stack on a camera; nothing is drawn here.</summary>
     public class PostProcessingBehaviour : MonoBehaviour
     {
-        public PostProcessingProfile profile;
     }
 }
 

@@ -10,25 +10,10 @@ namespace UnityEngine.Rendering
 {
     public enum BlendMode
     {
-        Zero = 0,
-        One = 1,
-        DstColor = 2,
-        SrcColor = 3,
-        OneMinusDstColor = 4,
-        SrcAlpha = 5,
-        OneMinusSrcColor = 6,
-        DstAlpha = 7,
-        OneMinusDstAlpha = 8,
-        SrcAlphaSaturate = 9,
-        OneMinusSrcAlpha = 10
-    }
-
-    public enum ShadowCastingMode
-    {
-        Off,
-        On,
-        TwoSided,
-        ShadowsOnly
+        Zero,
+        One,
+        SrcAlpha,
+        OneMinusSrcAlpha
     }
 }
 
@@ -44,11 +29,6 @@ namespace UnityEngine
                 s_shaders[name] = shader = new Shader { name = name };
             return shader;
         }
-
-        public static int PropertyToID(string name)
-        {
-            return name.GetHashCode();
-        }
     }
 
     public class Material : Object
@@ -56,8 +36,6 @@ namespace UnityEngine
         private Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
         private Dictionary<string, float> m_floats = new Dictionary<string, float>();
         private Dictionary<string, Texture> m_textures = new Dictionary<string, Texture>();
-        private Dictionary<string, Vector2> m_scales = new Dictionary<string, Vector2>();
-        private Dictionary<string, Vector2> m_offsets = new Dictionary<string, Vector2>();
         private HashSet<string> m_keywords = new HashSet<string>();
         internal Renderer m_owner;
 
@@ -87,8 +65,6 @@ namespace UnityEngine
             m_colors = new Dictionary<string, Color>(source.m_colors);
             m_floats = new Dictionary<string, float>(source.m_floats);
             m_textures = new Dictionary<string, Texture>(source.m_textures);
-            m_scales = new Dictionary<string, Vector2>(source.m_scales);
-            m_offsets = new Dictionary<string, Vector2>(source.m_offsets);
             m_keywords = new HashSet<string>(source.m_keywords);
             renderQueue = source.renderQueue;
         }
@@ -99,9 +75,9 @@ namespace UnityEngine
             return copy;
         }
 
-        public Shader shader { get; set; }
+        internal Shader shader { get; set; }
 
-        public int renderQueue { get; set; } = 2000;
+        public int renderQueue { get; set; }
 
         public Color color
         {
@@ -115,35 +91,12 @@ namespace UnityEngine
             set { SetTexture("_MainTex", value); }
         }
 
-        public Vector2 mainTextureScale
-        {
-            get { return GetTextureScale("_MainTex"); }
-            set { SetTextureScale("_MainTex", value); }
-        }
-
-        public Vector2 mainTextureOffset
-        {
-            get { return GetTextureOffset("_MainTex"); }
-            set { SetTextureOffset("_MainTex", value); }
-        }
-
-        public string[] shaderKeywords
-        {
-            get { return m_keywords.ToArray(); }
-            set { m_keywords = new HashSet<string>(value ?? new string[0]); }
-        }
-
-        public bool HasProperty(string name)
-        {
-            return true;
-        }
-
         public void SetColor(string name, Color value)
         {
             m_colors[name] = value;
         }
 
-        public Color GetColor(string name)
+        internal Color GetColor(string name)
         {
             return m_colors.TryGetValue(name, out var c) ? c : Color.white;
         }
@@ -153,59 +106,19 @@ namespace UnityEngine
             m_floats[name] = value;
         }
 
-        public float GetFloat(string name)
-        {
-            return m_floats.TryGetValue(name, out var f) ? f : 0f;
-        }
-
         public void SetInt(string name, int value)
         {
             m_floats[name] = value;
         }
 
-        public int GetInt(string name)
-        {
-            return (int)GetFloat(name);
-        }
-
-        public void SetVector(string name, Vector4 value)
-        {
-            m_colors[name] = value;
-        }
-
-        public Vector4 GetVector(string name)
-        {
-            return GetColor(name);
-        }
-
-        public void SetTexture(string name, Texture value)
+        internal void SetTexture(string name, Texture value)
         {
             m_textures[name] = value;
         }
 
-        public Texture GetTexture(string name)
+        internal Texture GetTexture(string name)
         {
             return m_textures.TryGetValue(name, out var t) && !IsNull(t) ? t : null;
-        }
-
-        public void SetTextureScale(string name, Vector2 value)
-        {
-            m_scales[name] = value;
-        }
-
-        public Vector2 GetTextureScale(string name)
-        {
-            return m_scales.TryGetValue(name, out var v) ? v : Vector2.one;
-        }
-
-        public void SetTextureOffset(string name, Vector2 value)
-        {
-            m_offsets[name] = value;
-        }
-
-        public Vector2 GetTextureOffset(string name)
-        {
-            return m_offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
         }
 
         public void EnableKeyword(string keyword)
@@ -218,62 +131,34 @@ namespace UnityEngine
             m_keywords.Remove(keyword);
         }
 
-        public bool IsKeywordEnabled(string keyword)
-        {
-            return m_keywords.Contains(keyword);
-        }
-
-        public void SetOverrideTag(string tag, string val)
-        {
-        }
-
         public bool SetPass(int pass)
         {
             return true;
-        }
-
-        public void CopyPropertiesFromMaterial(Material mat)
-        {
-            CopyFrom(mat);
         }
     }
 
     public enum TextureFormat
     {
-        Alpha8 = 1,
-        ARGB4444 = 2,
-        RGB24 = 3,
-        RGBA32 = 4,
-        ARGB32 = 5,
-        RGB565 = 7,
-        DXT1 = 10,
-        DXT5 = 12,
-        BGRA32 = 14
+        RGBA32,
     }
 
     public enum FilterMode
     {
-        Point,
         Bilinear,
-        Trilinear
     }
 
     public enum TextureWrapMode
     {
         Repeat,
-        Clamp,
-        Mirror,
-        MirrorOnce
     }
 
     public class Texture : Object
     {
-        public virtual int width { get; set; }
-        public virtual int height { get; set; }
-        public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
+        public int width { get; set; }
+        public int height { get; set; }
+        public FilterMode filterMode { get; set; }
         public TextureWrapMode wrapMode { get; set; }
-        public int anisoLevel { get; set; } = 1;
-        public float mipMapBias { get; set; }
+        public int anisoLevel { get; set; }
     }
 
     /// <summary>A texture with real RGBA pixels, rows bottom to top as in Unity.</summary>
@@ -285,26 +170,10 @@ namespace UnityEngine
         {
         }
 
+        /// <summary>Every texture keeps RGBA bytes, without mipmaps.</summary>
         public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain)
         {
-            format = textureFormat;
             Allocate(width, height);
-        }
-
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain, bool linear) : this(width, height, textureFormat, mipChain)
-        {
-        }
-
-        public TextureFormat format { get; private set; }
-
-        public int mipmapCount
-        {
-            get { return 1; }
-        }
-
-        public bool isReadable
-        {
-            get { return true; }
         }
 
         private void Allocate(int w, int h)
@@ -323,33 +192,11 @@ namespace UnityEngine
             return copy;
         }
 
-        public static Texture2D whiteTexture
-        {
-            get { return Solid(Color.white); }
-        }
-
-        public static Texture2D blackTexture
-        {
-            get { return Solid(Color.black); }
-        }
-
-        private static Texture2D Solid(Color c)
-        {
-            var t = new Texture2D(4, 4);
-            t.SetPixels32(Enumerable.Repeat((Color32)c, 16).ToArray());
-            return t;
-        }
-
         public Color GetPixel(int x, int y)
         {
-            x = Mathf.Clamp(x, 0, width - 1);
-            y = Mathf.Clamp(y, 0, height - 1);
+            x = Math.Clamp(x, 0, width - 1);
+            y = Math.Clamp(y, 0, height - 1);
             return m_pixels[y * width + x];
-        }
-
-        public Color GetPixelBilinear(float u, float v)
-        {
-            return GetPixel((int)(u * width), (int)(v * height));
         }
 
         public void SetPixel(int x, int y, Color color)
@@ -363,53 +210,14 @@ namespace UnityEngine
             return m_pixels.Select(p => (Color)p).ToArray();
         }
 
-        public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
-        {
-            var result = new Color[blockWidth * blockHeight];
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    result[j * blockWidth + i] = GetPixel(x + i, y + j);
-            return result;
-        }
-
         public void SetPixels(Color[] colors)
         {
-            SetPixels(0, 0, width, height, colors);
-        }
-
-        public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-        {
-            for (int j = 0; j < blockHeight; j++)
-                for (int i = 0; i < blockWidth; i++)
-                    SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-        }
-
-        public Color32[] GetPixels32()
-        {
-            return (Color32[])m_pixels.Clone();
-        }
-
-        public void SetPixels32(Color32[] colors)
-        {
-            Array.Copy(colors, m_pixels, Math.Min(colors.Length, m_pixels.Length));
+            for (int i = 0; i < m_pixels.Length; i++)
+                m_pixels[i] = colors[i];
         }
 
         public void Apply()
         {
-        }
-
-        public void Apply(bool updateMipmaps)
-        {
-        }
-
-        public void Apply(bool updateMipmaps, bool makeNoLongerReadable)
-        {
-        }
-
-        public bool Resize(int width, int height)
-        {
-            Allocate(width, height);
-            return true;
         }
 
         /// <summary>Rendered pixels are not drawn here: what is read is blank.</summary>
@@ -418,11 +226,6 @@ namespace UnityEngine
             for (int y = 0; y < (int)source.height; y++)
                 for (int x = 0; x < (int)source.width; x++)
                     SetPixel(destX + x, destY + y, new Color(0, 0, 0, 0));
-        }
-
-        public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
-        {
-            ReadPixels(source, destX, destY);
         }
 
         public bool LoadImage(byte[] data)
@@ -483,77 +286,23 @@ namespace UnityEngine
 
         public static byte[] EncodeToJPG(this Texture2D tex)
         {
-            return EncodeToJPG(tex, 75);
-        }
-
-        public static byte[] EncodeToJPG(this Texture2D tex, int quality)
-        {
             using (var stream = new MemoryStream())
             {
-                new StbImageWriteSharp.ImageWriter().WriteJpg(tex.TopDownRgba(), tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, quality);
+                new StbImageWriteSharp.ImageWriter().WriteJpg(tex.TopDownRgba(), tex.width, tex.height, StbImageWriteSharp.ColorComponents.RedGreenBlueAlpha, stream, 75);
                 return stream.ToArray();
             }
         }
-
-        public static bool LoadImage(this Texture2D tex, byte[] data, bool markNonReadable)
-        {
-            return tex.LoadImage(data);
-        }
-    }
-
-    public enum RenderTextureFormat
-    {
-        ARGB32 = 0,
-        Depth = 1,
-        Default = 7
     }
 
     public sealed class RenderTexture : Texture
     {
         public static RenderTexture active { get; set; }
 
+        /// <summary>Nothing renders into it: only its size is kept.</summary>
         public RenderTexture(int width, int height, int depth)
         {
             this.width = width;
             this.height = height;
-            this.depth = depth;
-        }
-
-        public RenderTexture(int width, int height, int depth, RenderTextureFormat format) : this(width, height, depth)
-        {
-        }
-
-        public int depth { get; set; }
-
-        public int antiAliasing { get; set; } = 1;
-
-        public bool Create()
-        {
-            return true;
-        }
-
-        public void Release()
-        {
-        }
-
-        public static RenderTexture GetTemporary(int width, int height, int depthBuffer = 0)
-        {
-            return new RenderTexture(width, height, depthBuffer);
-        }
-
-        public static void ReleaseTemporary(RenderTexture temp)
-        {
-        }
-    }
-
-    public sealed class Sprite : Object
-    {
-        public Texture2D texture { get; private set; }
-        public Rect rect { get; private set; }
-
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot)
-        {
-            return new Sprite { texture = texture, rect = rect, name = texture != null ? texture.name : "" };
         }
     }
 
@@ -611,34 +360,10 @@ namespace UnityEngine
             set { m_normals = (Vector3[])(value ?? new Vector3[0]).Clone(); }
         }
 
-        public Vector4[] tangents
-        {
-            get { return (Vector4[])m_tangents.Clone(); }
-            set { m_tangents = (Vector4[])(value ?? new Vector4[0]).Clone(); }
-        }
-
         public Vector2[] uv
         {
             get { return (Vector2[])m_uv.Clone(); }
             set { m_uv = (Vector2[])(value ?? new Vector2[0]).Clone(); }
-        }
-
-        public Vector2[] uv2
-        {
-            get { return (Vector2[])m_uv2.Clone(); }
-            set { m_uv2 = (Vector2[])(value ?? new Vector2[0]).Clone(); }
-        }
-
-        public Color[] colors
-        {
-            get { return (Color[])m_colors.Clone(); }
-            set { m_colors = (Color[])(value ?? new Color[0]).Clone(); }
-        }
-
-        public Color32[] colors32
-        {
-            get { return m_colors.Select(c => (Color32)c).ToArray(); }
-            set { m_colors = (value ?? new Color32[0]).Select(c => (Color)c).ToArray(); }
         }
 
         public int[] triangles
@@ -651,83 +376,7 @@ namespace UnityEngine
             }
         }
 
-        public int subMeshCount
-        {
-            get { return m_submeshes.Count; }
-            set
-            {
-                while (m_submeshes.Count < value)
-                    m_submeshes.Add(new int[0]);
-                while (m_submeshes.Count > value && m_submeshes.Count > 1)
-                    m_submeshes.RemoveAt(m_submeshes.Count - 1);
-            }
-        }
-
         public Bounds bounds { get; set; }
-
-        public void SetTriangles(int[] triangles, int submesh)
-        {
-            subMeshCount = Math.Max(subMeshCount, submesh + 1);
-            m_submeshes[submesh] = (int[])triangles.Clone();
-            RecalculateBounds();
-        }
-
-        public void SetTriangles(List<int> triangles, int submesh)
-        {
-            SetTriangles(triangles.ToArray(), submesh);
-        }
-
-        public int[] GetTriangles(int submesh)
-        {
-            return (int[])m_submeshes[submesh].Clone();
-        }
-
-        public void SetVertices(List<Vector3> inVertices)
-        {
-            vertices = inVertices.ToArray();
-        }
-
-        public void SetUVs(int channel, List<Vector2> uvs)
-        {
-            if (channel == 0)
-                uv = uvs.ToArray();
-            else
-                uv2 = uvs.ToArray();
-        }
-
-        public void SetNormals(List<Vector3> inNormals)
-        {
-            normals = inNormals.ToArray();
-        }
-
-        public void Clear()
-        {
-            Clear(true);
-        }
-
-        public void Clear(bool keepVertexLayout)
-        {
-            m_vertices = new Vector3[0];
-            m_normals = new Vector3[0];
-            m_tangents = new Vector4[0];
-            m_uv = new Vector2[0];
-            m_uv2 = new Vector2[0];
-            m_colors = new Color[0];
-            m_submeshes = new List<int[]> { new int[0] };
-            bounds = new Bounds();
-        }
-
-        public void MarkDynamic()
-        {
-        }
-
-        public void UploadMeshData(bool markNoLongerReadable)
-        {
-        }
-
-        public void Optimize()
-        {
-        }
 
         public void RecalculateBounds()
         {
@@ -778,7 +427,7 @@ namespace UnityEngine
             m_tangents = t;
         }
 
-        /// <summary>The engine's built-in primitive meshes (cube, quad, plane, sphere, cylinder, capsule).</summary>
+        /// <summary>The primitive meshes: a unit cube, a unit quad facing -Z, a 10 x 10 plane, a unit sphere.</summary>
         internal static Mesh Primitive(PrimitiveType type)
         {
             var mesh = new Mesh { name = type.ToString() };
@@ -788,7 +437,7 @@ namespace UnityEngine
             switch (type)
             {
                 case PrimitiveType.Cube:
-                    var faces = new[] { Vector3.right, Vector3.left, Vector3.up, Vector3.down, Vector3.forward, Vector3.back };
+                    var faces = new[] { Vector3.right, new Vector3(-1f, 0f, 0f), Vector3.up, Vector3.down, Vector3.forward, new Vector3(0f, 0f, -1f) };
                     foreach (var n in faces)
                     {
                         var u = Mathf.Abs(n.y) > 0.5f ? Vector3.right : Vector3.up;
@@ -827,12 +476,11 @@ namespace UnityEngine
                     break;
                 default:
                     const int rings = 8, sides = 12;
-                    float height = type == PrimitiveType.Sphere ? 1f : 2f;
                     for (int r = 0; r <= rings; r++)
                     {
                         float f = r / (float)rings;
-                        float y = type == PrimitiveType.Sphere ? -Mathf.Cos(f * Mathf.PI) * 0.5f : (f - 0.5f) * height;
-                        float radius = type == PrimitiveType.Sphere ? Mathf.Sin(f * Mathf.PI) * 0.5f : 0.5f;
+                        float y = -Mathf.Cos(f * Mathf.PI) * 0.5f;
+                        float radius = Mathf.Sin(f * Mathf.PI) * 0.5f;
                         for (int s = 0; s <= sides; s++)
                         {
                             float a = s / (float)sides * 2 * Mathf.PI;
@@ -916,17 +564,6 @@ namespace UnityEngine
             set { m_enabled = value; }
         }
 
-        public bool isVisible
-        {
-            get { return m_enabled && gameObject.activeInHierarchy; }
-        }
-
-        public Rendering.ShadowCastingMode shadowCastingMode { get; set; }
-
-        public bool receiveShadows { get; set; } = true;
-
-        public int sortingOrder { get; set; }
-
         public Material sharedMaterial
         {
             get { return m_materials.Length > 0 ? m_materials[0] : null; }
@@ -996,46 +633,21 @@ namespace UnityEngine
 
     public sealed class SkinnedMeshRenderer : Renderer
     {
-        public Mesh sharedMesh { get; set; }
-        public Transform[] bones { get; set; } = new Transform[0];
-        public Transform rootBone { get; set; }
-
-        public Bounds localBounds
-        {
-            get { return sharedMesh != null ? sharedMesh.bounds : new Bounds(); }
-        }
+        internal Mesh sharedMesh { get; set; }
 
         internal override Mesh RenderedMesh
         {
             get { return sharedMesh; }
-        }
-
-        public void BakeMesh(Mesh mesh)
-        {
-            if (sharedMesh == null)
-                return;
-            mesh.vertices = sharedMesh.vertices;
-            mesh.triangles = sharedMesh.triangles;
-            mesh.uv = sharedMesh.uv;
         }
     }
 
     /// <summary>Immediate-mode drawing: nothing is drawn, the vertices of each frame are counted.</summary>
     public static class GL
     {
-        public const int TRIANGLES = 4;
-        public const int TRIANGLE_STRIP = 5;
-        public const int QUADS = 7;
-        public const int LINES = 1;
-        public const int LINE_STRIP = 2;
+        public const int LINES = 0;
+        public const int QUADS = 1;
         private static int s_count;
         internal static int LastFrameVertices;
-
-        public static Matrix4x4 modelview { get; set; } = Matrix4x4.identity;
-
-        public static bool wireframe { get; set; }
-
-        public static bool invertCulling { get; set; }
 
         internal static void BeginFrame()
         {
@@ -1069,22 +681,6 @@ namespace UnityEngine
         {
         }
 
-        public static void TexCoord(Vector3 v)
-        {
-        }
-
-        public static void TexCoord2(float x, float y)
-        {
-        }
-
-        public static void TexCoord3(float x, float y, float z)
-        {
-        }
-
-        public static void MultiTexCoord2(int unit, float x, float y)
-        {
-        }
-
         public static void PushMatrix()
         {
         }
@@ -1093,50 +689,21 @@ namespace UnityEngine
         {
         }
 
-        public static void LoadOrtho()
-        {
-        }
-
-        public static void LoadIdentity()
-        {
-        }
-
-        public static void LoadPixelMatrix()
-        {
-        }
-
-        public static void LoadProjectionMatrix(Matrix4x4 mat)
-        {
-        }
-
         public static void MultMatrix(Matrix4x4 m)
-        {
-        }
-
-        public static void Clear(bool clearDepth, bool clearColor, Color backgroundColor)
-        {
-        }
-
-        public static void Viewport(Rect pixelRect)
         {
         }
     }
 
     public enum CameraClearFlags
     {
-        Skybox = 1,
-        Color = 2,
-        SolidColor = 2,
-        Depth = 3,
-        Nothing = 4
+        SolidColor,
+        Depth,
     }
 
     /// <summary>A camera projects between world and screen; rendering only runs its callbacks.</summary>
     public sealed class Camera : Behaviour
     {
         private Matrix4x4? m_projection;
-
-        public static Camera current { get; internal set; }
 
         public static Camera main
         {
@@ -1163,11 +730,6 @@ namespace UnityEngine
             }
         }
 
-        public static int allCamerasCount
-        {
-            get { return allCameras.Length; }
-        }
-
         public float fieldOfView { get; set; } = 60f;
         public float nearClipPlane { get; set; } = 0.3f;
         public float farClipPlane { get; set; } = 1000f;
@@ -1175,29 +737,19 @@ namespace UnityEngine
         public float orthographicSize { get; set; } = 5f;
         public float depth { get; set; }
         public int cullingMask { get; set; } = -1;
-        public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
-        public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
+        public CameraClearFlags clearFlags { get; set; }
+        public Color backgroundColor { get; set; }
         public RenderTexture targetTexture { get; set; }
-        public Rect rect { get; set; } = new Rect(0, 0, 1, 1);
-        public bool allowHDR { get; set; }
-        public bool allowMSAA { get; set; }
-        public bool useOcclusionCulling { get; set; }
-        public int eventMask { get; set; } = -1;
 
-        public int pixelWidth
+        /// <summary>The camera draws to the whole screen, or to the whole target texture.</summary>
+        private int pixelWidth
         {
-            get { return targetTexture != null ? targetTexture.width : (int)(Screen.width * rect.width); }
+            get { return targetTexture != null ? targetTexture.width : Screen.width; }
         }
 
-        public int pixelHeight
+        private int pixelHeight
         {
-            get { return targetTexture != null ? targetTexture.height : (int)(Screen.height * rect.height); }
-        }
-
-        public Rect pixelRect
-        {
-            get { return new Rect(targetTexture != null ? 0 : rect.x * Screen.width, targetTexture != null ? 0 : rect.y * Screen.height, pixelWidth, pixelHeight); }
-            set { rect = new Rect(value.x / Screen.width, value.y / Screen.height, value.width / Screen.width, value.height / Screen.height); }
+            get { return targetTexture != null ? targetTexture.height : Screen.height; }
         }
 
         public float aspect
@@ -1226,12 +778,13 @@ namespace UnityEngine
             m_projection = null;
         }
 
-        public Matrix4x4 worldToCameraMatrix
+        /// <summary>The camera's space: X right, Y up, looking down -Z.</summary>
+        private Matrix4x4 worldToCameraMatrix
         {
-            get { return Matrix4x4.Scale(new Vector3(1, 1, -1)) * Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse; }
+            get { return Matrix4x4.Scale(new Vector3(1, 1, -1)).Times(Matrix4x4.TRS(transform.position, transform.rotation, Vector3.one).inverse); }
         }
 
-        public Matrix4x4 cameraToWorldMatrix
+        private Matrix4x4 cameraToWorldMatrix
         {
             get { return worldToCameraMatrix.inverse; }
         }
@@ -1239,27 +792,18 @@ namespace UnityEngine
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             var view = worldToCameraMatrix.MultiplyPoint3x4(position);
-            var clip = projectionMatrix * new Vector4(view.x, view.y, view.z, 1f);
+            var clip = projectionMatrix.Times(new Vector4(view.x, view.y, view.z, 1f));
             float w = Mathf.Abs(clip.w) < 1e-8f ? 1e-8f : clip.w;
-            var r = pixelRect;
-            return new Vector3((clip.x / w + 1f) * 0.5f * r.width + r.x, (clip.y / w + 1f) * 0.5f * r.height + r.y, -view.z);
-        }
-
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            var s = WorldToScreenPoint(position);
-            var r = pixelRect;
-            return new Vector3((s.x - r.x) / r.width, (s.y - r.y) / r.height, s.z);
+            return new Vector3((clip.x / w + 1f) * 0.5f * pixelWidth, (clip.y / w + 1f) * 0.5f * pixelHeight, -view.z);
         }
 
         private void ViewLine(Vector3 screen, out Vector3 near, out Vector3 far)
         {
-            var r = pixelRect;
-            float x = (screen.x - r.x) / r.width * 2f - 1f;
-            float y = (screen.y - r.y) / r.height * 2f - 1f;
+            float x = screen.x / pixelWidth * 2f - 1f;
+            float y = screen.y / pixelHeight * 2f - 1f;
             var inv = projectionMatrix.inverse;
-            var n = inv * new Vector4(x, y, -1f, 1f);
-            var f = inv * new Vector4(x, y, 1f, 1f);
+            var n = inv.Times(new Vector4(x, y, -1f, 1f));
+            var f = inv.Times(new Vector4(x, y, 1f, 1f));
             near = new Vector3(n.x, n.y, n.z) / n.w;
             far = new Vector3(f.x, f.y, f.z) / f.w;
         }
@@ -1272,24 +816,6 @@ namespace UnityEngine
             return cameraToWorldMatrix.MultiplyPoint3x4(near + (far - near) * t);
         }
 
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return ScreenToWorldPoint(new Vector3(position.x * r.width + r.x, position.y * r.height + r.y, position.z));
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return new Vector3((position.x - r.x) / r.width, (position.y - r.y) / r.height, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            var r = pixelRect;
-            return new Vector3(position.x * r.width + r.x, position.y * r.height + r.y, position.z);
-        }
-
         public Ray ScreenPointToRay(Vector3 position)
         {
             ViewLine(position, out var near, out var far);
@@ -1297,11 +823,6 @@ namespace UnityEngine
             var a = toWorld.MultiplyPoint3x4(near);
             var b = toWorld.MultiplyPoint3x4(far);
             return new Ray(a, b - a);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            return ScreenPointToRay(ViewportToScreenPoint(position));
         }
 
         /// <summary>Renders the camera once: pixels are not drawn, its OnPostRender callbacks run.</summary>
