@@ -138,8 +138,8 @@ namespace script.common
         //新建模型贴图无宽高
         public static string MapPicUrl = root + "controller=sapis&action=materialDetail&id={0}";
         //设计软件更新升级URL
-        public static string NewPCUrl = "http://download.designhub.example/version/design/pc.json";
-        public static string NewMacUrl = "http://download.designhub.example/version/design/mac.json";
+        public static string NewPCUrl = "https://download.designhub.example/version/design/pc.json";
+        public static string NewMacUrl = "https://download.designhub.example/version/design/mac.json";
 
         //购买软件
         public static string BuyFunction = root + "controller=sapi&action=getSoftDetail&token={0}&oid={1}";
