@@ -21,6 +21,10 @@ public class OrderMgr
     public static System.Timers.Timer _time = new System.Timers.Timer(distanceTime);
     private static AutoSaveOrder autoSO = AutoSaveOrder.close;
     public static bool openSave = false;
+    /// <summary>
+    /// Set when the last save's upload failed (a network error or a refusal from the service).
+    /// </summary>
+    public static bool saveFailed = false;
     public static string floorID = "1";
     public static Dictionary<string, object> FloorLayerGoodsData = new Dictionary<string, object>();
     public static Dictionary<string, object> FloorLayerHouseData = new Dictionary<string, object>();
@@ -75,6 +79,7 @@ public class OrderMgr
     public static IEnumerator SaveOrder()
     {
         Debug.Log("保存订单");
+        saveFailed = false;
         // Nothing to save without drawn points; stops before any state is cleared.
         if (DrawHouseUnit.unique.allPoints.Count == 0)
             yield break;
@@ -328,11 +333,16 @@ public class OrderMgr
             {
                 //保存失败了
                 CommonUtils.SetTips(true, ((object)data["data"]).ToString(), true);
+                saveFailed = true;
+                yield return new WaitForSeconds(2);
                 CommonUtils.SetTips(false, string.Empty, false);
             }
         }
         else
         {
+            CommonUtils.SetTips(true, itemData.error ?? Design.error ?? FSdata.error, true);
+            saveFailed = true;
+            yield return new WaitForSeconds(2);
             CommonUtils.SetTips(false, string.Empty, false);
         }
         // Requests are disposed on every path that reaches here, success or not.

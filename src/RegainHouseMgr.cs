@@ -58,10 +58,12 @@ public class RegainHouseMgr
     private static IEnumerator StartRegain(int orderID, bool changeID)
     {
         // If walls are already drawn, they are saved before CleanData wipes the scene, so the
-        // current work is kept.
+        // current work is kept; when that save fails, the scene stays and no order is opened.
         if (DrawHouseUnit.unique.allEdges.Count != 0)
         {
             yield return OrderMgr.SaveOrder();
+            if (OrderMgr.saveFailed)
+                yield break;
         }
 
         SystemEvt.CleanData();
@@ -177,9 +179,14 @@ public class RegainHouseMgr
                 CommInter.OnCloseWindow(PanelName.UIWaitFor, true);
                 backmgr = BackMgr.close;
             }
-
-            www.Dispose();
         }
+        else
+        {
+            CommonUtils.SetTips(true, www.error);
+            CommInter.OnCloseWindow(PanelName.UIWaitFor, true);
+            backmgr = BackMgr.close;
+        }
+        www.Dispose();
     }
     
     /// <summary>

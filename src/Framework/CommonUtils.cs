@@ -189,7 +189,7 @@ public static class CommonUtils
         return productTool;
     }
 
-    /// <summary>Takes the plan's areas and room counts into the order and saves it; done runs after the reply.</summary>
+    /// <summary>Takes the plan's areas and room counts into the order and saves it; done runs once the order is saved.</summary>
     public static void UISave(string taonei, string build, string shi, string ting, string chu, string wei, Action done = null)
     {
         PlaneUIMgr.PlaneInfo.text_taonei = taonei;
@@ -204,6 +204,7 @@ public static class CommonUtils
     private static IEnumerator Save(Action done)
     {
         yield return OrderMgr.SaveOrder();
-        done?.Invoke();
+        if (!OrderMgr.saveFailed)
+            done?.Invoke();
     }
 }

@@ -141,6 +141,19 @@ namespace HouseDesign.Tests
         }
 
         [Fact]
+        public void WithTheServiceDownAnOpenClosesItsWaitPanelAndAFailedSaveSaysWhyAndKeepsTheDesign()
+        {
+            var down = new Service();
+            down.Dispose();
+            var output = PlayerRun.Run(string.Format(Open, 1) + "dump UIRoot/Canvas/UIWaitFor\n" + PlayerRun.House + Save + "dump UIRoot/Canvas/Tips\nframes 70\n"
+                + "key Escape\nframes 2\nui UIRoot/Canvas/UICommonTips/Func2\nframes 3\nwait\nframes 100\nui UIRoot/Canvas/Order/Open\nframes 3\nwait\nframes 100\ndump ROOT/Draft2D\n", down);
+            Assert.Contains("dump: UIRoot/Canvas/UIWaitFor not found", output);
+            Assert.Matches("Tips active[^\n]*\n[^\n]*\n *- Text text=\"[^\"]+\"", output);
+            // Neither save and quit nor opening an order drops the design its failed save didn't keep.
+            Assert.Contains("Wall6 active layer=WallLayer tag=WALL pos=(2, 0, 2)", output);
+        }
+
+        [Fact]
         public void APictureIsUploadedEscapeClosesItsEnlargementThenSaveAndQuitSavesTheOrder()
         {
             using (var service = new Service())
