@@ -8,8 +8,8 @@ using script.common;
 using System;
 
 /// <summary>
-/// Static state holds one request at a time, so a second LoadGoodInfo before the first finishes
-/// replaces the transform whose texture is read.
+/// Each goods info request keeps the transform it was made for, so a second LoadGoodInfo before
+/// the first finishes leaves the first request's texture as it was.
 /// </summary>
 public class DownAssetController
 {
@@ -37,6 +37,7 @@ public class DownAssetController
     /// <returns></returns>
     public static IEnumerator GoodInfo(int ID, string key)
     {
+        Transform trans = m_trans;
         WWW www = new WWW(IUrl.goods_info + ID);
         yield return www;
         // Any network error or non-200 code ends the coroutine silently, with no message and no
@@ -51,7 +52,7 @@ public class DownAssetController
                 // downloads a model, and any other value does nothing.
                 if (!ReadJSON.ContainsKey(json["data"], "may")) yield break;
                 string m_may = json["data"]["may"].ToString();
-                m_texture = m_trans.Find("frame").GetComponent<RawImage>().texture;
+                m_texture = trans.Find("frame").GetComponent<RawImage>().texture;
                 if (m_may == "0")
                 {
                     // From the model library the texture is sent as wallpaper; otherwise the

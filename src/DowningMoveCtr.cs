@@ -137,7 +137,7 @@ public class DowningMoveCtr : MonoBehaviour
                         break;
 
                     case "63":
-                        pos.y = DHConfig.wallHeight;
+                        pos.y = 0;
                         break;
 
                     case "3":

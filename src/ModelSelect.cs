@@ -27,6 +27,8 @@ public class ModelSelect
 
 	private static Vector3 initSize = Vector3.one;
 
+	private static Vector3 initScale = Vector3.one;
+
 	private static MessageInterface<MessageDef.OnYZAttribute>.MessageHandle ws;
 
 	private static MessageInterface<MessageDef.OnYZAttribute>.MessageHandle wt;
@@ -105,6 +107,7 @@ public class ModelSelect
 		// Sizes are in thousandths of a world unit; the allowed ranges are half to double the
 		// width and half to one and a half the depth and height, e.g. width 800 gives 400 to 1600.
 		initSize = GetSize(selectObj.transform);
+		initScale = selectObj.transform.localScale;
 		MessageDef.OnYZAttribute yza = new MessageDef.OnYZAttribute
 		{
 			width = (int)Mathf.Round(initSize.x),
@@ -131,9 +134,9 @@ public class ModelSelect
 	{
 		Vector3 position = lastEelecObj.transform.position;
 		Vector3 eulerAngles = lastEelecObj.transform.eulerAngles;
-		// Scale is the requested size over the size measured at selection, so a 1200 wide item set
-		// to 600 gets x scale 0.5; this assumes scale was 1 when initSize was taken.
-		lastEelecObj.transform.localScale = new Vector3(arg.width / initSize.x, arg.hight / initSize.y, arg.depth / initSize.z);
+		// Scale is the scale at selection times the requested size over the size measured then, so a
+		// 1200 wide item set to 600 gets half its x scale.
+		lastEelecObj.transform.localScale = Vector3.Scale(initScale, new Vector3(arg.width / initSize.x, arg.hight / initSize.y, arg.depth / initSize.z));
 		// The panel's off-ground value is in thousandths of a world unit, so 250 puts the item at
 		// y = 0.25.
 		lastEelecObj.transform.position = new Vector3(position.x, (float)arg.offground / 1000f, position.z);

@@ -56,9 +56,8 @@ public class RecommendGoods
                 JsonData data = json["data"];
                 int i = 0;
                 if (gridContent == null) yield break;
-                // Slots are filled in order from index k until the grid children run out; the last
-                // data entry is never used.
-                for (int j = k; j < data.Count - 1; j++)
+                // Slots are filled in order from index k until the grid children or the data run out.
+                for (int j = k; j < data.Count; j++)
                 {
                     if (i == gridContent.transform.childCount) yield break;
                     // currentID ends as the last index loaded, so the next round starts from that
@@ -66,7 +65,7 @@ public class RecommendGoods
                     currentID = j;
                     string goods_id = data[j]["goods_id"].ToString();
                     string img_url = data[j]["img"].ToString();
-                    SystemEvt.StartCoroutineAction(DownTexture(i, goods_id, img_url, json["data"]));
+                    SystemEvt.StartCoroutineAction(DownTexture(i, goods_id, img_url, data[j]));
                     i++;
                 }
             }
@@ -89,23 +88,22 @@ public class RecommendGoods
             obj.name = goods_id;
             obj.Find("Image").GetComponent<RawImage>().texture = www.texture;
             DownAssetManager m_downMana = obj.GetComponent<DownAssetManager>();
-            // Goods data is attached only the first time a slot gets a picture; later rounds
-            // change the name and picture but keep the old data.
+            // The script is added the first time a slot gets a picture; each round gives it the
+            // goods data of the slot's name and picture.
             if (!m_downMana)
             {
                 m_downMana = obj.gameObject.AddComponent<DownAssetManager>();
                 m_downMana.m_ison = false;
-                m_downMana.jsonData = data[i];
+            }
+            m_downMana.jsonData = data;
 
-                if (ReadJSON.ContainsKey(data[i], "layer"))
-                {
-                    m_downMana.type = data[i]["layer"].ToString();
-                }
-                else
-                {
-                    Debug.LogError("中不存在 “layer”关键字");
-                }
-
+            if (ReadJSON.ContainsKey(data, "layer"))
+            {
+                m_downMana.type = data["layer"].ToString();
+            }
+            else
+            {
+                Debug.LogError("中不存在 “layer”关键字");
             }
         }
     }

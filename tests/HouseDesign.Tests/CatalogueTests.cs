@@ -15,11 +15,14 @@ namespace HouseDesign.Tests
             using (var service = new Service())
                 output = PlayerRun.Run(PlayerRun.House + Sofas + "dump UIRoot/Canvas/Catalogue/Recommend\nuidown UIRoot/Canvas/Catalogue/Goods/1001\nup 0\nwait\n"
                     + "world 3 2\nframes 2\nclick 0\nwait\ndump Model\nui UIRoot/Canvas/ViewMode/3D\nframes 20\nworld 3 2\nclick 0\ndump UIRoot/Canvas/UIProduct/width\n"
-                    + "key R\ndump Model\nkey Delete\nframes 2\ndump Model\n", service);
+                    + "key R\ndump Model\ntype UIRoot/Canvas/UIProduct/width 1050\nworld 5 3\nclick 0\nworld 3 2\nclick 0\ntype UIRoot/Canvas/UIProduct/angle 90\ndump Model\n"
+                    + "key Delete\nframes 2\ndump Model\n", service);
             Assert.Matches("gridContent active.*\n.*\n.*\n.*\n *Image active.*\n *- RawImage texture=64x64", output);
             Assert.Matches("[0-9a-f]{32}&1001 active layer=Jiaju_floor tag=model pos=\\(3, 0, 2\\)\n.*BoxCollider.*\n *- ModelInfo", output);
             Assert.Contains("InputField text=\"2100\"", output);
             Assert.Matches("&1001 active layer=Jiaju_floor tag=model pos=\\(3, 0, 2\\) euler=\\(0, 90, 0\\)", output);
+            // Made half as wide, then selected again: an edit keeps that width.
+            Assert.Matches("&1001 active layer=Jiaju_floor tag=model pos=\\(3, 0, 2\\) scale=\\(0.5, 1, 1\\) euler=\\(0, 90, 0\\)", output);
             Assert.EndsWith("Model active layer=Default tag=Untagged pos=(0, 0, 0)\nGL vertices: 0\n", output);
             Assert.DoesNotContain("Exception", output);
         }
