@@ -180,6 +180,7 @@ public class ShareFunction
             }
             CommonUtils.SetTips(true, jd["data"].ToString());
         }
+        www.Dispose();
     }
 
     /// <summary>
@@ -191,7 +192,7 @@ public class ShareFunction
     public static float AngleDir(Vector3 fwd, Vector3 targetDir, Vector3 up)
     {
         Vector3 perp = Vector3.Cross(targetDir, fwd);
-        float dir = perp.y;
+        float dir = Vector3.Dot(perp, up);
         if (dir > 0)
         {
             return 1;
@@ -278,7 +279,7 @@ public class ShareFunction
     /// </summary>
     public static Texture2D CaptureCamera(Camera camera, Rect rect)
     {
-        RenderTexture mTargetText= new RenderTexture((int)rect.width,(int)rect.height,0);
+        RenderTexture mTargetText= new RenderTexture((int)(rect.x + rect.width),(int)(rect.y + rect.height),0);
         // 设置相机的渲染目标
         camera.targetTexture = mTargetText;
 

@@ -662,8 +662,8 @@ namespace UnityEngine
             this.height = height;
         }
 
-        internal float x { get; set; }
-        internal float y { get; set; }
+        public float x { get; set; }
+        public float y { get; set; }
         public float width { get; set; }
         public float height { get; set; }
 
