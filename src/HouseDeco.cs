@@ -215,6 +215,7 @@ public class HouseDeco
 
         selecFlag = true;
         tmpTex = arg.arg_texture;
+        json = arg.arg_jsondata;
 
         SystemEvt.texCorou.StopAllCoroutines();
 
@@ -368,6 +369,7 @@ public class HouseDeco
     public static void _RightMouseButtonDown()
     {
         SystemEvt.texCorou.StopAllCoroutines();
+        readyToClick = true;
         clickType = Enums.LMClickType.None;
         if (Tile.Active)
         {
@@ -766,8 +768,8 @@ public class HouseDeco
             #endregion
             #region 顶角线
             case Enums.LMClickType.dingjiaoxian://顶角线
-                // json is set only by OnOnlyTexture, so crown moulding needs that call before a
-                // click can do anything.
+                // json is the chosen item's data (OnOnlyTexture or OnTexItemClick), so crown
+                // moulding needs an item chosen before a click can do anything.
                 if (json == null) return;
                 GameObject hitObj3 = CeilingLine(hit, json);
                 if (hitObj3 == null) return;

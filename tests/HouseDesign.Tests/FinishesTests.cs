@@ -23,7 +23,8 @@ namespace HouseDesign.Tests
             string output;
             using (var service = new Service())
                 output = PlayerRun.Run(PlayerRun.House + Deco + Pick("21", "1455") + "world 1 2\nclick 0\ndump ROOT/HouseFloor/Room1_Floor\n"
-                    + JiaoCuoPu + "click 1\n" + Wall + JiaoCuoPu + Wall + "click 0\ntype UIRoot/Canvas/UIRegionalSetting/Width 4\n"
+                    + JiaoCuoPu + "click 1\n" + Wall + JiaoCuoPu + Wall + "ui UIRoot/Canvas/YingZhuang/Patterns/JiaoCuoPu\nclick 1\n" + Load
+                    + "click 0\nclick 0\ntype UIRoot/Canvas/UIRegionalSetting/Width 4\n"
                     + "dump ROOT/House3D/House0/Room0/walls/Room0wall3\nui UIRoot/Canvas/UICommTips/Clear\ndump ROOT/House3D/House0/Room0/walls/Room0wall3\n", service);
             Assert.Contains("Room1_Floor active layer=FloorLayer tag=FLOOR pos=(0, 0, 0)\n  - MeshFilter vertices=4 triangles=2\n  - MeshRenderer materials=[Standard(Clone) (Instance) color=(0.902, 0.902, 0.902, 1) texture=64x64]", output);
             Assert.Matches("(?s)Standard\\(Clone\\)\\(Clone\\) color=\\(0.824, 0.824, 0.824, 1\\)\\].*texture=130x130\\].*texture=136x136\\]", output);
