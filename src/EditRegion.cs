@@ -573,7 +573,7 @@ public class EditRegion : RegionAlgorism.Region
                 {
                     texs = new List<Texture>(); texs.Add(DHConfig.yaoTex);
                     var yztemp = new YZInfo(texs, plane, YZ_type.ProgramTex, AlignmentType.LeftUp, 0f, 0f, 0f, 1f, 0.6f, 0.6f, null);
-                    yztemp.texturIds = new List<string>() { DHConfig.yaoTex.ToString() };
+                    yztemp.texturIds = new List<string>() { DHConfig.defaultYaoID.ToString() };
                     yztemp.matInfo.programMapType = ProgramMapType.WuFengZhiPu;
                     HouseDeco.SetMat(yztemp, plane);
                 }
@@ -588,7 +588,7 @@ public class EditRegion : RegionAlgorism.Region
                 {
                     texs = new List<Texture>(); texs.Add(DHConfig.yaoTex);
                     var yztemp = new YZInfo(texs, plane, YZ_type.ProgramTex, AlignmentType.LeftUp, 0f, 0f, 0f, 1f, 0.6f, 0.6f, null);
-                    yztemp.texturIds = new List<string>() { DHConfig.yaoTex.ToString() };
+                    yztemp.texturIds = new List<string>() { DHConfig.defaultYaoID.ToString() };
                     yztemp.matInfo.programMapType = ProgramMapType.WuFengZhiPu;
                     HouseDeco.SetMat(yztemp, plane);
                     
@@ -1128,7 +1128,7 @@ public class EditRegion : RegionAlgorism.Region
     }
 
     /// <summary>
-    /// Each edge is saved as two consecutive points, p1 then p2. Edge types are not written.
+    /// Each edge is saved as two consecutive points, p1 then p2, both with the edge's type.
     /// </summary>
     public static Dictionary<string, List<PointInfo>> GetSaveData()
     {
@@ -1141,8 +1141,8 @@ public class EditRegion : RegionAlgorism.Region
             {
                 EdEdge _currentEdge = edge.Value as EdEdge;
 
-                bus.Add(new PointInfo(edge.Value.p1));
-                bus.Add(new PointInfo(edge.Value.p2));
+                bus.Add(new EdgePointInfo(edge.Value.p1, _currentEdge.type));
+                bus.Add(new EdgePointInfo(edge.Value.p2, _currentEdge.type));
             }
             infos.Add(editeregion.Key, bus);
         }
@@ -1151,7 +1151,7 @@ public class EditRegion : RegionAlgorism.Region
     }
 
     //故意写成可以独立调用的方式
-    public static void Restore(Dictionary<string, List<AnalyticGeometry2D.Point>> infos)
+    public static void Restore(Dictionary<string, List<AnalyticGeometry2D.Point>> infos, Dictionary<string, List<Enums.EdgeType>> types)
     {
         foreach (var kv in infos)
         {
@@ -1172,7 +1172,7 @@ public class EditRegion : RegionAlgorism.Region
             List<AnalyticGeometry2D.Edge> segsTemp = new List<AnalyticGeometry2D.Edge>();
             for (int j = 0, jMax = kv.Value.Count / 2; j < jMax; j++)
             {
-                segsTemp.Add(new EdEdge(kv.Value[j * 2], kv.Value[j * 2 + 1], Enums.EdgeType.normal));
+                segsTemp.Add(new EdEdge(kv.Value[j * 2], kv.Value[j * 2 + 1], types[kv.Key][j * 2]));
             }
             er.AddEdges(segsTemp);
             er.ReCalcRegion();
@@ -1192,6 +1192,7 @@ public class EditRegion : RegionAlgorism.Region
         {
             GameObject.Destroy(c.Value);
         }
+        createdObjs.Clear();
 
         ClearEdgesAndPlans();
 
@@ -1202,6 +1203,7 @@ public class EditRegion : RegionAlgorism.Region
     //删除该编辑器
     private void Delete()
     {
+        SetActive(false);
         base.Clear();
         ClearEdgesAndPlans();
         
@@ -1259,5 +1261,16 @@ public class EditRegion : RegionAlgorism.Region
         hashCode = hashCode * -1521134295 + EqualityComparer<GameObject>.Default.GetHashCode(keyObj);
         hashCode = hashCode * -1521134295 + EqualityComparer<string>.Default.GetHashCode(key);
         return hashCode;
+    }
+}
+
+/// <summary>A saved point of an edit region's edge, with the edge's type.</summary>
+public class EdgePointInfo : PointInfo
+{
+    public string type;
+
+    public EdgePointInfo(AnalyticGeometry2D.Point p, Enums.EdgeType type) : base(p)
+    {
+        this.type = type.ToString();
     }
 }

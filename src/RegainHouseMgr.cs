@@ -380,20 +380,25 @@ public class RegainHouseMgr
             yield return Message_Deal.IEwaitForEndOfFrame;
         }
         Dictionary<string, List<Point>> infos = new Dictionary<string, List<Point>>();
+        Dictionary<string, List<Enums.EdgeType>> types = new Dictionary<string, List<Enums.EdgeType>>();
         foreach (var data in edrgs)
         {
             List<Point> list = new List<Point>();
+            List<Enums.EdgeType> kinds = new List<Enums.EdgeType>();
             // LitJson enumerates object members as KeyValuePair entries; each key names a region
             // and each value is its list of points.
             KeyValuePair<string, JsonData> temp = (KeyValuePair<string, JsonData>) data;
             for (int i = 0; i < temp.Value.Count; i++)
             {
                 list.Add(new EdPoint(float.Parse(temp.Value[i]["px"].ToString()), float.Parse(temp.Value[i]["pz"].ToString())));
+                // A point saved without a type (an older order) gives a normal edge.
+                kinds.Add(ReadJSON.ContainsKey(temp.Value[i], "type") ? (Enums.EdgeType)Enum.Parse(typeof(Enums.EdgeType), temp.Value[i]["type"].ToString()) : Enums.EdgeType.normal);
             }
             infos.Add(temp.Key, list);
+            types.Add(temp.Key, kinds);
         }
 
-        EditRegion.Restore(infos);
+        EditRegion.Restore(infos, types);
 
         yield return null;
     }

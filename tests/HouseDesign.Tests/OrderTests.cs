@@ -69,6 +69,8 @@ namespace HouseDesign.Tests
                 Assert.Equal("2", Assert.Single(JsonDocument.Parse(detail).RootElement.GetProperty("FloorLayer1").GetProperty("wallHole").EnumerateArray()).GetProperty("px").GetString());
                 // Back on floor 1 after the floor switches, the pattern keeps its 0.6 m tiles.
                 Assert.Contains("\"stitchingIDs\":[\"4253\",\"4257\"],\"otherInfo\":[\"0\",\"0.6\",\"0.6\"", detail);
+                // A cut region's edges keep their types (the outline's) through the reopen and the saves after it.
+                Assert.Contains("{\"type\":\"outLine\",", detail);
                 Assert.Matches("Room0wall3 [^\n]*\n *- MeshFilter vertices=8 ", reopened);
                 // The reopened order keeps its name, so its saves reach the service: the bed placed after reopening is kept.
                 Assert.Contains("1005|1|", order.GetProperty("buy_info").GetString());
