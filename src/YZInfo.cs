@@ -26,13 +26,14 @@ public class YZInfo
         texs = info.texs;
         mainTex = info.mainTex;
         origTex = info.origTex;
-        texturIds = new List<string>(info.texturIds);
+        profileTex = info.profileTex;
+        texturIds = info.texturIds == null ? null : new List<string>(info.texturIds);
         matInfo = new MatData.MatInfo(info.matInfo);
     }
 
     /// <summary>
     /// Builds info for a new surface. Size defaults to 0.6 by 0.6, matching Tile.tileSize.
-    /// texturIds and profileTex stay unset, and the copy constructor reads info.texturIds.
+    /// texturIds and profileTex stay unset.
     /// </summary>
     public YZInfo(List<Texture> _textures, GameObject _obj, YZ_type _YZType = YZ_type.ProgramTex, Enums.AlignmentType _alignment = Enums.AlignmentType.LeftUp, float offsetX = 0f, float offsetY = 0f, float _angle = 0f, float _lineWidth = 1.0f, float _width = 0.6f, float _height = 0.6f, Texture2D _mainTex = null)
     {
