@@ -62,8 +62,9 @@ public class Tile
     }
 
     /// <summary>
-    /// Clears drag and selection state and unsubscribes the per-frame handler. It then tells
-    /// listeners the mode is back to Tiling and ends editing of the current region.
+    /// Clears drag and selection state and unsubscribes the per-frame handler and the fill
+    /// preview. It then tells listeners the mode is back to Tiling and ends editing of the current
+    /// region.
     /// </summary>
     public static void EndTileMode()
     {
@@ -79,6 +80,7 @@ public class Tile
 
 
         SystemEvt.updateEvt -= EveryFrame;
+        UFrame.OnPostREvt -= PrePadding;
 
         MessageInterface<MessageDef.IsPavingMethodMode>.Dispatch(new MessageDef.IsPavingMethodMode()
         {
@@ -446,8 +448,8 @@ public class Tile
     /// </summary>
     public static void DrawGird(GameObject _obj)
     {
-        lineMat.SetPass(0);
         lineMat.color = new Color32(88, 163, 243, 255);
+        lineMat.SetPass(0);
 
         GL.PushMatrix();
 
@@ -487,8 +489,8 @@ public class Tile
     /// </summary>
     public static void DrawGird(Vector3 center)
     {
-        lineMat.SetPass(0);
         lineMat.color = new Color(1, 1, 0.1f, 1);
+        lineMat.SetPass(0);
 
         Vector3 offset = new Vector3(Tile.tileSize.x / 2f, 0, Tile.tileSize.y / 2f);
         girdP[0] = new Vector3(center.x - offset.x, offset.y + 0.1f, center.z - offset.z);
