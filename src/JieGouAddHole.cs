@@ -95,6 +95,7 @@ public class JieGouAddHole
         if (!JieGouMgr.JieGouParent)
         {
             CreateDelUI();
+            SystemEvt.mNull -= InitMgr;
             SystemEvt.mNull += InitMgr;
         }
 
@@ -189,11 +190,11 @@ public class JieGouAddHole
 
             // A hole that never attached is destroyed and the bounding handles are hidden; only
             // attached holes are registered.
-            if (!bl && DragRectMgr.BoundList != null)
+            if (!bl)
             {
                 GameObject.Destroy(obj);
 
-                for (int i = 0; i < DragRectMgr.BoundList.Count; i++)
+                for (int i = 0; DragRectMgr.BoundList != null && i < DragRectMgr.BoundList.Count; i++)
                 {
                     DragRectMgr.BoundList[i].SetActive(false);
                 }

@@ -51,6 +51,7 @@ public class JieGouMgr
         {
             JieGouRayline.dragList.Clear();
             GameObject.Destroy(JieGouParent);
+            SystemEvt.updateEvt -= MergeDrag.MergeDragUpdate;
         }
     }
 

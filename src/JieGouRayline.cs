@@ -51,7 +51,7 @@ public class JieGouRayline
         // The rotation handle is driven by mRoation, not by this method.
         if (obj.name.Contains("rotation"))
             return;
-        if (!obj && !ModelSelect.lastEelecObj)
+        if (!obj || !ModelSelect.lastEelecObj)
             return;
         //拖拽射线起点修改;
         Vector3 mp = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 100);
@@ -309,9 +309,11 @@ public class JieGouRayline
                 if (Physics.Raycast(target2Dpos[5], -lastEelecObj.transform.up, out hit, float.PositiveInfinity))
                 {
                     KeyCtrPos(str, hit.normal, hit.point, target2Dpos[5], 5, cabinetType, dlWay);
-                    // For "down", the typed value is taken as the height above the floor. It must
-                    // be an integer string here, or int.Parse throws.
-                    int off = int.Parse(str);
+                    if (str == null || str.Length == 0)
+                        break;
+                    // For "down", the typed value is taken as the height above the floor, stored as
+                    // whole millimetres with the fraction cut off.
+                    int off = (int)float.Parse(str);
                     if (CabinetData.CabinetObjsDic.ContainsKey(lastEelecObj.name))
                     {
                         CabinetData.CabinetObjsDic[lastEelecObj.name].offground = off;
@@ -350,7 +352,7 @@ public class JieGouRayline
             if (dlWay == StrokeMgr.DrawLineWay.BorderCenter)
             {
                 pos1 = new Vector3(wPos.x + half_size.x, wPos.y, wPos.z);
-                pos2 = new Vector3(wPos.x, wPos.y, wPos.z + half_size.z);
+                pos2 = new Vector3(wPos.x, wPos.y, wPos.z - half_size.z);
                 pos3 = new Vector3(wPos.x - half_size.x, wPos.y, wPos.z);
                 pos4 = new Vector3(wPos.x, wPos.y + half_size.y, wPos.z);
                 pos5 = new Vector3(wPos.x, wPos.y - half_size.y, wPos.z);

@@ -70,5 +70,31 @@ namespace HouseDesign.Tests
             JieGouRayline.InputValue("1500", "left", StrokeMgr.CabinetType.HOME_DESIGN, StrokeMgr.DrawLineWay.BorderCenter);
             Assert.Equal(new Vector3(-8.24f, 1.45f, 1), column.transform.position);
         }
+
+        [Fact]
+        public void ACabinetsTypedBackDistanceAndDecimalHeightPlaceItsBackAndBottomFaces()
+        {
+            Wall(20, -2, 4, 0.12f);
+            var floor = GameObject.CreatePrimitive(PrimitiveType.Cube);
+            floor.transform.position = new Vector3(20, -0.05f, 0);
+            floor.transform.localScale = new Vector3(4, 0.1f, 4);
+            var cabinet = Object.Instantiate(Resources.Load<GameObject>("JieGou/zhuzi"));
+            cabinet.transform.position = new Vector3(20, 2, 0);
+            ModelSelect.lastEelecObj = cabinet;
+            JieGouRayline.keyModel = JieGouRayline.KeyModel.enter;
+            JieGouRayline.InputValue("500", "back", StrokeMgr.CabinetType.HOME_CUSTOMIZATION, StrokeMgr.DrawLineWay.BorderCenter);
+            Assert.Equal(-1.24f, cabinet.transform.position.z, 4);
+            JieGouRayline.keyModel = JieGouRayline.KeyModel.enter;
+            JieGouRayline.InputValue("800.5", "down", StrokeMgr.CabinetType.HOME_CUSTOMIZATION, StrokeMgr.DrawLineWay.BorderCenter);
+            Assert.Equal(2.2505f, cabinet.transform.position.y, 4);
+            Assert.Equal(800, ClosetScale.offGround);
+        }
+
+        [Fact]
+        public void DraggingAHandleWithNothingSelectedDoesNothing()
+        {
+            ModelSelect.lastEelecObj = null;
+            JieGouRayline.OnDrag(new GameObject("1"));
+        }
     }
 }
