@@ -196,11 +196,11 @@ public class Camera3D : MonoBehaviour
 
 	static float ClampAngle(float angle, float min, float max)
 	{
-		if (angle < 0f)
-			angle = angle + 1;
-		if (angle > 180)
+		if (angle < -360f)
+			angle = angle + 360;
+		if (angle > 360)
 		{
-			angle = angle - 180;
+			angle = angle - 360;
 		}
 		// The result always lies within [min, max], here 0 to 90 degrees of pitch.
 		return Mathf.Clamp(angle, min, max);

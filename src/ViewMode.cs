@@ -43,9 +43,8 @@ public class ViewMode : MonoBehaviour {
 
             if (m_btn[i].name == "2D") {
                 pmTog = _obj;
+                mUI2d(pmTog);
             }
-
-            mUI2d(pmTog);
 
             // 按钮绑定
             _obj.onClick.AddListener(() => {

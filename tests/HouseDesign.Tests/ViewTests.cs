@@ -1,5 +1,7 @@
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.EventSystems;
+using UnityEngine.UI;
 using Xunit;
 
 namespace HouseDesign.Tests
@@ -52,6 +54,23 @@ namespace HouseDesign.Tests
             Assert.True(cam.orthographic);
             Assert.False(CameraCtr.InAnimation());
             Assert.Equal(Matrix4x4.Ortho(-6 * cam.aspect, 6 * cam.aspect, -6, 6, cam.nearClipPlane, cam.farClipPlane), cam.projectionMatrix);
+        }
+
+        [Fact]
+        public void TheToolbarWiresThePlanAndCeilingButtonsOnceWhereverThe2DButtonStands()
+        {
+            var bar = new GameObject("ViewMode");
+            foreach (var name in new[] { "3D", "2D", "Pnl/pingmian", "Pnl/dingmian", "MY" })
+            {
+                var button = new GameObject(name.Substring(name.IndexOf('/') + 1), typeof(Button));
+                button.transform.SetParent(name.StartsWith("Pnl") ? bar.transform.Find("2D/Pnl") : bar.transform);
+                new GameObject(name == "2D" ? "Pnl" : "Text").transform.SetParent(button.transform);
+            }
+            new GameObject("Text", typeof(Text)).transform.SetParent(bar.transform.Find("2D"));
+            var view = bar.AddComponent<ViewMode>();
+            typeof(ViewMode).GetMethod("Start", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(view, null);
+            Assert.Equal(2, bar.transform.Find("2D/Pnl/pingmian").GetComponent<Button>().onClick.m_listeners.Count);
+            Object.DestroyImmediate(bar);
         }
     }
 }
