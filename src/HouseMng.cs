@@ -210,6 +210,7 @@ public class HouseMng
                 }
 
                 UIobj.transform.SetParent(CommonUtils.IsImportObj());
+                UIobj.SetActive(UIactive);
                 UIobj.transform.localScale = Vector3.one;
                 // The label is placed once, from the screen position at build time. The floor
                 // plan's y maps to world z.
@@ -274,8 +275,9 @@ public class HouseMng
                 floorObjs.Add(new Point(houseIndex, i), floor);
 
                 string topName = "roof" + i;
-                // The ceiling is a thin 0.01 extrusion raised to wallHeight. PolygonInfo holds its
-                // outline in local space, with a downward normal so it faces into the room.
+                // The ceiling is a thin 0.01 extrusion raised to wallHeight (2 lower while RoofVisible hides
+                // the roofs). PolygonInfo holds its outline in local space, with a downward normal so it faces
+                // into the room.
                 var topFloor = MeshGenerator.T_Extrude(ps, null, 0.01f, DHConfig.roofMat, topName);
                 List<Vector3> polyP = new List<Vector3>(item.Value[i].Count);
                 for (int j = 0; j < item.Value[i].Count; j++)
@@ -285,7 +287,7 @@ public class HouseMng
                 PolygonInfo points = topFloor.AddComponent<PolygonInfo>();
                 points.polygon = polyP;
                 points.polyNormal = Vector3.down;
-                topFloor.transform.Translate(0, DHConfig.wallHeight, 0);
+                topFloor.transform.Translate(0, roofVisible ? DHConfig.wallHeight : DHConfig.wallHeight - 2, 0);
                 topFloor.AddComponent<ObjectMeta>();
                 topFloor.layer = LyMgr.L_RoofLayer;
                 topFloor.tag = "roof";
@@ -465,6 +467,7 @@ public class HouseMng
         // shows "3246".
         UIobj.GetComponent<Text>().text = ((int)Math.Round(Vector3.Distance(p1, p2) * 1000f)).ToString();
         UIobj.transform.SetParent(CommonUtils.IsImportObj());
+        UIobj.SetActive(UIactive);
         UIobj.transform.localScale = Vector3.one / 2;
         // The world midpoint is stored so the label can be placed again later.
         sizeLineUi.Add(UIobj, (p1 + p2) / 2);

@@ -67,7 +67,7 @@ public class PointUnit : MonoBehaviour
 
     void OnMouseUp()
     {
-        if (EventSystem.current.IsPointerOverGameObject()) return;
+        // The drag OnMouseDown began ends wherever the button is released, over the UI too.
         if (EnumList.mType != EnumList.ViewType.TwoD || DrawHouseUnit.unique.drawType != Enums.DrawType.Edit) return;
 
         if (moved)
@@ -123,7 +123,7 @@ public class PointUnit : MonoBehaviour
         }
         UFrame.EdgeQuadsEvt = null;
         UFrame.AttachHltEvt = null;
-
+        moved = false;
     }
 
     void OnMouseDrag()

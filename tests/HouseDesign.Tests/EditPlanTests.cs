@@ -7,10 +7,17 @@ namespace HouseDesign.Tests
         [Fact]
         public void DraggingACornerReshapesItsRoom()
         {
-            var output = PlayerRun.Run(PlayerRun.House + "world 6 4\ndown 0\nworld 7 4\nup 0\nframes 2\ndump UIRoot/Canvas/ImportObj\n");
+            var output = PlayerRun.Run(PlayerRun.House + "ui UIRoot/Canvas/Display/Roof\nworld 6 4\ndown 0\nworld 7 4\nup 0\nframes 2\ndump UIRoot/Canvas/ImportObj\n"
+                + "world 7 4\nclick 0\nui UIRoot/Canvas/Display/Roof\ndump ROOT/House3D/House0/Room0/roof0\n"
+                + "world 7 4\ndown 0\nworld 7 5\nui UIRoot/Canvas/Display\nframes 2\ndump ROOT/Draft2D\ndump UIRoot/Canvas/ImportObj\n");
             Assert.Contains("text=\"16.99m²\"", output);
             Assert.Contains("text=\"7.29m²\"", output);
             Assert.DoesNotContain("Exception", output);
+            // A roof rebuilt while hidden comes back at the walls' height.
+            Assert.Contains("roof0 inactive(parent) layer=RoofLayer tag=roof pos=(0, 2.9, 0)", output);
+            // A drag released over a panel ends as any other: the walls come back and the room follows.
+            Assert.DoesNotMatch("Wall\\d inactive", output);
+            Assert.Contains("text=\"18.92m²\"", output);
         }
 
         [Fact]
