@@ -759,11 +759,12 @@ public class DrawHouseUnit : RegionAlgorism.Region
                 mouseMoved = false;
             }
 
-            if (vector != Vector2.zero)
+            float length;
+            if (vector != Vector2.zero && float.TryParse(input.text, out length))
             {
-                // Typed value is divided by 1000 back to plan units; text that is not an integer
-                // makes int.Parse throw.
-                vector = vector.normalized * (int.Parse(input.text) / 1000f);
+                // Typed value is divided by 1000 back to plan units; text that is not a number draws
+                // nothing.
+                vector = vector.normalized * (length / 1000f);
 
                 var temp = new DHPoint(fstHitPoint.x + vector.x, fstHitPoint.y + vector.y);
 

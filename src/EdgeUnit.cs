@@ -55,7 +55,7 @@ public class EdgeUnit : MonoBehaviour
 
     private void OnMouseDrag()//墙体拖动
     {
-        if (DrawHouseUnit.unique.drawType != Enums.DrawType.Edit && EventSystem.current.IsPointerOverGameObject()) return;
+        if (DrawHouseUnit.unique.drawType != Enums.DrawType.Edit || EventSystem.current.IsPointerOverGameObject()) return;
 
         CameraCtr.freezeCam = true;
     }

@@ -28,9 +28,16 @@ namespace HouseDesign.Tests
         [Fact]
         public void ATypedLengthAddsAWallAlongTheMouse()
         {
-            var output = PlayerRun.Run(Start + "world 0 0\nclick 0\nworld 1 0\ntype UIRoot/Canvas/input_rect 3000\nkey KeypadEnter\ndump ROOT/Draft2D\n");
+            var output = PlayerRun.Run(Start + "world 0 0\nclick 0\nworld 1 0\ntype UIRoot/Canvas/input_rect 3000\nkey KeypadEnter\n"
+                + "type UIRoot/Canvas/input_rect 1500.5\nkey KeypadEnter\ntype UIRoot/Canvas/input_rect abc\nkey KeypadEnter\ndump ROOT/Draft2D\n"
+                + "click 1\nworld 1.5 0\ndown 0\nworld 1.5 0.2\ndown 2\nworld 1.5 1\nup 2\nup 0\ndump Main Camera\n");
             Assert.Contains("Point1 active layer=WallLayer tag=WALL pos=(3, 2.905, 0)", output);
             Assert.Contains("Wall0 active", output);
+            Assert.Contains("Point2 active layer=WallLayer tag=WALL pos=(4.5005, 2.905, 0)", output);
+            Assert.DoesNotContain("Point3", output);
+            Assert.DoesNotContain("Exception", output);
+            // Holding the left button on a wall while drawing leaves the middle button's pan alone.
+            Assert.Contains("Main Camera active layer=Default tag=MainCamera pos=(0, 12, -1.44)", output);
         }
     }
 }
