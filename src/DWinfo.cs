@@ -154,6 +154,9 @@ public class DWinfo : MonoBehaviour
                 meshRenderer.materials[1].color = new Color32(250, 0, 0, 255);
                 return false;
             }
+            // Shrunk to fit the short wall: checked again at its new length.
+            if (AnalyticGeometry2D.Point.Distance(e.p1, e.p2) < minDistance * 2)
+                return ChecklLegal(e);
             meshRenderer.materials[1].color = new Color32(250, 0, 0, 255);
             return false;
         }

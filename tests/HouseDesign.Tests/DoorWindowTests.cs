@@ -28,12 +28,15 @@ namespace HouseDesign.Tests
         }
 
         [Fact]
-        public void APieceThatDoesNotFitTurnsRedAndCutsNothing()
+        public void APieceThatDoesNotFitTurnsRedAndCutsNothingButOneShrunkToAShortWallFits()
         {
-            var output = Run(Door + "world 2.3 0\nup 0\nframes 2\n" + Walls + Door + "world 4 0\nup 0\n" + Door + "world 4.6 0\nup 0\nframes 2\ndump ROOT\n");
+            var output = Run(Door + "world 2.3 0\nup 0\nframes 2\n" + Walls + Door + "world 4 0\nup 0\n" + Door + "world 4.6 0\nup 0\nframes 2\ndump ROOT\n"
+                + "world 2 4\ndown 0\nworld 0.9 4\nup 0\nframes 2\nworld 3 2\n" + Door + "world 0.45 4\nup 0\nframes 2\ndump ROOT/House3D/House0/Room1/walls/Room1wall2\ndump ROOT\n");
             Assert.Contains("Room0wall0 inactive(parent) layer=WallLayer tag=WALL pos=(4, 1.45, 0.06)\n  - MeshFilter vertices=4 triangles=2", output);
             Assert.Matches("pos=\\(2.3, 0, 0\\)\n.*\n.*\n.*\n *- SkinnedMeshRenderer materials=\\[.*; Standard \\(Instance\\) color=\\(0.98, 0, 0, 1\\)\\]", output);
             Assert.Matches("pos=\\(4.6, 0, 0\\)\n.*\n.*\n.*\n *- SkinnedMeshRenderer materials=\\[.*; Standard \\(Instance\\) color=\\(0.98, 0, 0, 1\\)\\]", output);
+            Assert.Contains("Room1wall2 inactive(parent) layer=WallLayer tag=WALL pos=(0.4571, 1.45, 3.94)\n  - MeshFilter vertices=8 triangles=6", output);
+            Assert.Matches("pos=\\(0.45, 0, 4\\)\n.*size=\\(0.7, .*\n.*\n.*\n *- SkinnedMeshRenderer materials=\\[.*; Standard \\(Instance\\) color=\\(1, 1, 1, 1\\)\\]", output);
         }
 
         [Fact]
