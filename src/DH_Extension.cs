@@ -122,6 +122,8 @@ public class DHEdge : RegEdge
         List<Vector3> poly;
         Mesh mesh = CreateWallMesh(out poly);
 
+        UnityEngine.Object.Destroy(instanceObj.GetComponent<MeshFilter>().sharedMesh);
+        UnityEngine.Object.Destroy(instanceObj.GetComponent<MeshCollider>().sharedMesh);
         instanceObj.GetComponent<MeshFilter>().sharedMesh = mesh;
         instanceObj.GetComponent<MeshCollider>().sharedMesh = mesh;
 
