@@ -175,9 +175,9 @@ public class HouseDeco
                 mySize = new Vector2(0.6f, 0.6f);
             }
 
-            // Tile.flag makes the next CreateTileUI call skip opening its editor panel once, so
+            // Tile.skipNextTileUI makes the next CreateTileUI call skip opening its editor panel once, so
             // releasing the click that placed the tile does not pop up the panel.
-            Tile.flag = true;
+            Tile.skipNextTileUI = true;
             Tile.tileSize = mySize;
             // Any earlier drag tile is destroyed before a new one replaces it, so only one preview
             // tile exists at a time.
@@ -196,7 +196,7 @@ public class HouseDeco
                 Tile.tileSize,
                 new Vector2(Tile.tileSize.x, 0.0f)
             };
-            Tile.dragObj = Tile.CreateTileObj(profiles, textures[0], "Tile" + Tile.num++);
+            Tile.dragObj = Tile.CreateTileObj(profiles, textures[0], "Tile" + Tile.nextTileNum++);
             EditRegion.curEditRg.AddObj(Tile.dragObj);
             Tile.firstTile = true;
         }
@@ -600,13 +600,13 @@ public class HouseDeco
     }
 
     /// <summary>
-    /// If Tile.flag is set, the call is consumed and nothing opens; see GetTexture.
+    /// If Tile.skipNextTileUI is set, the call is consumed and nothing opens; see GetTexture.
     /// </summary>
     private static void CreateTileUI(GameObject obj)
     {
-        if (Tile.flag)
+        if (Tile.skipNextTileUI)
         {
-            Tile.flag = false;
+            Tile.skipNextTileUI = false;
             return;
         }
         if (obj.CompareTag("YZ_ceramicTile"))
@@ -630,7 +630,7 @@ public class HouseDeco
 
                     //处理
                     GameObject new_obj = GameObject.Instantiate(obj) as GameObject;
-                    new_obj.name = "Tile" + Tile.num++;
+                    new_obj.name = "Tile" + Tile.nextTileNum++;
                     EditRegion.curEditRg.AddObj(new_obj);
                     Tile.dragObj = new_obj;
                     Tile.firstTile = true;

@@ -19,9 +19,9 @@ public class Tile
     /// </summary>
     public static Material lineMat = GameObject.Instantiate(Resources.Load<Material>("Materials/Gizm"));
 
-    public static int num = 0;
+    public static int nextTileNum = 0;
     public static bool firstTile = false;
-    public static bool flag = false;
+    public static bool skipNextTileUI = false;
 
     public static bool Active { get; private set; } = false;
 
@@ -248,7 +248,7 @@ public class Tile
                 if (CheckInPoly(vecs_outer, vecs))
                 {
                     GameObject tmp = GameObject.Instantiate(obj);
-                    tmp.name = "Tile" + (num++);
+                    tmp.name = "Tile" + (nextTileNum++);
                     editRegion.AddObj(tmp);
                     tmp.transform.position = objsPos[i];
                 }
@@ -265,7 +265,7 @@ public class Tile
 
                         Texture t = obj.GetComponent<MeshRenderer>().material.mainTexture;
 
-                        GameObject tmp = CreateTileObj(proList.ToArray(), t, "Tile" + (num++));
+                        GameObject tmp = CreateTileObj(proList.ToArray(), t, "Tile" + (nextTileNum++));
 
                         editRegion.AddObj(tmp);
                         tmp.transform.position = new Vector3(
