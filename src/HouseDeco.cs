@@ -26,7 +26,7 @@ public class HouseDeco
 
     static bool readyToClick = true;
 
-    public static bool flag = false;
+    public static bool matPicked = false;
     public static bool selecFlag = false;
     public static Vector3 offset = default(Vector3);
 
@@ -71,7 +71,7 @@ public class HouseDeco
         Debug.Log(arg.arg_type);
         clickType = Enums.LMClickType.ProgramTex;
 
-        flag = true;
+        matPicked = true;
         selecFlag = true;
         texType = arg.arg_type;
         Ids = new List<string>(GetIDs(texType));
@@ -211,7 +211,7 @@ public class HouseDeco
     public static void OnTexItemClick(MessageDef.IsCommTexture arg)
     {
         Debug.Log(arg.arg_Type);
-        flag = true;
+        matPicked = true;
 
         selecFlag = true;
         tmpTex = arg.arg_texture;
@@ -336,7 +336,7 @@ public class HouseDeco
         }
     }
     /// <summary>
-    /// flag is cleared on every release, so CreateYingZhuangUI opens its tips only on a later click
+    /// matPicked is cleared on every release, so CreateYingZhuangUI opens its tips only on a later click
     /// that was not consumed by applying a material.
     /// </summary>
     public static void _LeftMouseButtonUp()
@@ -363,7 +363,7 @@ public class HouseDeco
                 CreateYingZhuangUI(hit.collider.gameObject);
             }
         }
-        flag = false;
+        matPicked = false;
     }
     /** 鼠标右键 按下 */
     public static void _RightMouseButtonDown()
@@ -511,7 +511,7 @@ public class HouseDeco
     {
         // No tips panel is opened while a material is being applied or while a region is being
         // edited.
-        if (flag || EditRegion.curEditRg != null) return;
+        if (matPicked || EditRegion.curEditRg != null) return;
         switch (obj.tag)
         {
             //墙||地面||  瓷砖平铺的瓷砖||  砖铺的地等||  薄搭线||      瓷砖      ||   编辑地砖   ||地墙布||楼顶
