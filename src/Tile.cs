@@ -226,7 +226,7 @@ public class Tile
         {
             // Copy first, then destroy the original. Its OnDestroy removes its snap point; the
             // template copy is destroyed at the end.
-            GameObject obj = GameObject.Instantiate(tileSeltObj) as GameObject;
+            GameObject obj = GameObject.Instantiate(tileSeltObj);
             GameObject.DestroyImmediate(tileSeltObj);
 
             for (int i = 0; i < objsPos.Length; i++)
@@ -321,14 +321,13 @@ public class Tile
     public static void AttachToPoint(GameObject _obj, float threshold = 0.1f)
     {
         Vector2[] vecs = new Vector2[4];
-        Vector3 offset;
-        offset = new Vector3();
+        Vector3 center;
 
         BoxCollider bc = _obj.GetComponent<BoxCollider>();
 
-        offset = _obj.transform.TransformPoint(bc.center);
+        center = _obj.transform.TransformPoint(bc.center);
 
-        Vector2 center2d = new Vector2(offset.x, offset.z);
+        Vector2 center2d = new Vector2(center.x, center.z);
 
         Vector2 size2d = new Vector2(bc.size.x / 2f, bc.size.z / 2f);
 
@@ -375,14 +374,14 @@ public class Tile
         {
             if (go)
             {
-                Vector3 offset_ap = go.transform.TransformPoint(go.GetComponent<BoxCollider>().center);
-                Vector3 center2d_ap = go.GetComponent<BoxCollider>().size / 2f;
+                Vector3 center_ap = go.transform.TransformPoint(go.GetComponent<BoxCollider>().center);
+                Vector3 halfSize_ap = go.GetComponent<BoxCollider>().size / 2f;
                 Vector2[] vecs_ap = new Vector2[4];
 
-                vecs_ap[0] = new Vector2(offset_ap.x - center2d_ap.x, offset_ap.z - center2d_ap.z);
-                vecs_ap[1] = new Vector2(offset_ap.x + center2d_ap.x, offset_ap.z - center2d_ap.z);
-                vecs_ap[2] = new Vector2(offset_ap.x + center2d_ap.x, offset_ap.z + center2d_ap.z);
-                vecs_ap[3] = new Vector2(offset_ap.x - center2d_ap.x, offset_ap.z + center2d_ap.z);
+                vecs_ap[0] = new Vector2(center_ap.x - halfSize_ap.x, center_ap.z - halfSize_ap.z);
+                vecs_ap[1] = new Vector2(center_ap.x + halfSize_ap.x, center_ap.z - halfSize_ap.z);
+                vecs_ap[2] = new Vector2(center_ap.x + halfSize_ap.x, center_ap.z + halfSize_ap.z);
+                vecs_ap[3] = new Vector2(center_ap.x - halfSize_ap.x, center_ap.z + halfSize_ap.z);
 
                 for (int i_ap = 0; i_ap < vecs_ap.Length; i_ap++)
                 {
