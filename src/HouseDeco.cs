@@ -473,10 +473,10 @@ public class HouseDeco
         MatData.yzInfo[arg.arg_obj.name].texs = arg.arg_texture;
         if (MatData.yzInfo[arg.arg_obj.name].YZ_Type == YZ_type.Bodaxian_WuJiao)
         {
-            Material[] mesh = MatData.yzInfo[arg.arg_obj.name].thisObj.GetComponent<MeshRenderer>().materials;
-            for (int i = 0; i < mesh.Length; i++)
+            Material[] mats = MatData.yzInfo[arg.arg_obj.name].thisObj.GetComponent<MeshRenderer>().materials;
+            for (int i = 0; i < mats.Length; i++)
             {
-                mesh[i].mainTexture = MatData.yzInfo[arg.arg_obj.name].texs[0];
+                mats[i].mainTexture = MatData.yzInfo[arg.arg_obj.name].texs[0];
             }
         }
         else
@@ -492,10 +492,10 @@ public class HouseDeco
                                           };
         if (MatData.yzInfo[arg.arg_obj.name].YZ_Type == YZ_type.Bodaxian_WuJiao)
         {
-            Material[] mesh = MatData.yzInfo[arg.arg_obj.name].thisObj.GetComponent<MeshRenderer>().materials;
-            for (int i = 0; i < mesh.Length; i++)
+            Material[] mats = MatData.yzInfo[arg.arg_obj.name].thisObj.GetComponent<MeshRenderer>().materials;
+            for (int i = 0; i < mats.Length; i++)
             {
-                mesh[i].mainTexture = MatData.yzInfo[arg.arg_obj.name].texs[0];
+                mats[i].mainTexture = MatData.yzInfo[arg.arg_obj.name].texs[0];
             }
         }
         else
@@ -525,7 +525,7 @@ public class HouseDeco
             case "EditRegion_PL":
             case "roof":
                 {
-                    Vector2 tips = (Vector2)ShareFunction.TurnToUGUI(Input.mousePosition);
+                    Vector2 tips = ShareFunction.TurnToUGUI(Input.mousePosition);
                     tips += new Vector2(180, -40);
                     CommInter.OnOpenWindow(UICommTips, new UICommTipsData(tips, null, null,
                             () => { EditeBtn(obj); },//编辑按钮
@@ -611,7 +611,7 @@ public class HouseDeco
         }
         if (obj.CompareTag("YZ_ceramicTile"))
         {
-            Vector2 tips = (Vector2)ShareFunction.TurnToUGUI(Input.mousePosition);
+            Vector2 tips = ShareFunction.TurnToUGUI(Input.mousePosition);
             tips += new Vector2(80, 40);
             CommInter.OnOpenWindow(PanelName.UICommEditor, new UICommEditorData
                 (EditorType.tile,
@@ -629,7 +629,7 @@ public class HouseDeco
 
 
                     //处理
-                    GameObject new_obj = GameObject.Instantiate(obj) as GameObject;
+                    GameObject new_obj = GameObject.Instantiate(obj);
                     new_obj.name = "Tile" + Tile.nextTileNum++;
                     EditRegion.curEditRg.AddObj(new_obj);
                     Tile.dragObj = new_obj;
@@ -732,12 +732,12 @@ public class HouseDeco
                     CommonUtils.SetTips(true, "请点击房间内区域");
                     return;
                 }
-                GameObject hitObj2 = KickingLine(textures[0], roomIndex);
-                hitObj2.transform.SetParent(hitObj.transform);
-                YZInfo info1 = new YZInfo
+                GameObject kickingLine = KickingLine(textures[0], roomIndex);
+                kickingLine.transform.SetParent(hitObj.transform);
+                YZInfo kickingInfo = new YZInfo
                     (
                     new List<Texture>(textures),
-                    hitObj2,
+                    kickingLine,
                     YZ_type.KickingLine,
                     Enums.AlignmentType.LeftUp,
                     0.0f,
@@ -748,13 +748,13 @@ public class HouseDeco
 
                 // The line's name is built from the room index, so placing a skirting line again
                 // in the same room replaces the old object rather than adding a second one.
-                if (MatData.yzInfo.ContainsKey(hitObj2.name))
+                if (MatData.yzInfo.ContainsKey(kickingLine.name))
                 {
-                    GameObject.DestroyImmediate(MatData.yzInfo[hitObj2.name].thisObj);
-                    if (MatData.yzInfo.ContainsKey(hitObj2.name)) MatData.yzInfo.Remove(hitObj2.name);
-                    MatData.yzInfo.Add(hitObj2.name, info1);
+                    GameObject.DestroyImmediate(MatData.yzInfo[kickingLine.name].thisObj);
+                    if (MatData.yzInfo.ContainsKey(kickingLine.name)) MatData.yzInfo.Remove(kickingLine.name);
+                    MatData.yzInfo.Add(kickingLine.name, kickingInfo);
                 }
-                else MatData.yzInfo.Add(hitObj2.name, info1);
+                else MatData.yzInfo.Add(kickingLine.name, kickingInfo);
                 MouseController.SetMouseCursor(null, EnumList.MouseStyle.None);
                 MouseController.FinishOperate();
                 clickType = Enums.LMClickType.None;
@@ -771,22 +771,22 @@ public class HouseDeco
                 // json is the chosen item's data (OnOnlyTexture or OnTexItemClick), so crown
                 // moulding needs an item chosen before a click can do anything.
                 if (json == null) return;
-                GameObject hitObj3 = CeilingLine(hit, json);
-                if (hitObj3 == null) return;
-                YZInfo info3 = new YZInfo
+                GameObject ceilingLine = CeilingLine(hit, json);
+                if (ceilingLine == null) return;
+                YZInfo ceilingInfo = new YZInfo
                     (
                     null,
-                    hitObj3,
+                    ceilingLine,
                     YZ_type.DingJiaoXian,
                     Enums.AlignmentType.LeftUp,
                     0.0f,
                     0.0f,
                     0.0f
                     );
-                info3.profileTex = tmpTex;
+                ceilingInfo.profileTex = tmpTex;
 
                 CommInter.OnOpenWindow(PanelName.UILineSection, new UILineSectionData(
-                    info3,
+                    ceilingInfo,
                     CommIngType.cell_dingjiaoxian,
                     null
                     ), true
@@ -1708,14 +1708,14 @@ public class HouseDeco
             {
                 if (!hasPoly) _pos.Reverse();
             }
-            GameObject hitObj2 = CreateDecoratObj(textures, _pos.ToArray(), hit);
-            hitObj2.transform.SetParent(hitObj.transform, false);
-            hitObj2.layer = hitObj.layer;
-            hitObj2.transform.localPosition = Vector3.zero;
-            YZInfo info1 = new YZInfo
+            GameObject lineObj = CreateDecoratObj(textures, _pos.ToArray(), hit);
+            lineObj.transform.SetParent(hitObj.transform, false);
+            lineObj.layer = hitObj.layer;
+            lineObj.transform.localPosition = Vector3.zero;
+            YZInfo lineInfo = new YZInfo
                 (
                 new List<Texture>(textures),
-                hitObj2,
+                lineObj,
                 YZ_type.DecoratingLine,
                 Enums.AlignmentType.LeftUp,
                 0.0f,
@@ -1726,21 +1726,21 @@ public class HouseDeco
 
             // The line is named after the clicked collider, so adding a line to the same surface
             // again replaces the previous one.
-            if (MatData.yzInfo.ContainsKey(hitObj2.name))
+            if (MatData.yzInfo.ContainsKey(lineObj.name))
             {
-                GameObject.DestroyImmediate(MatData.yzInfo[hitObj2.name].thisObj);
-                if (MatData.yzInfo.ContainsKey(hitObj2.name)) MatData.yzInfo.Remove(hitObj2.name);
-                MatData.yzInfo.Add(hitObj2.name, info1);
+                GameObject.DestroyImmediate(MatData.yzInfo[lineObj.name].thisObj);
+                if (MatData.yzInfo.ContainsKey(lineObj.name)) MatData.yzInfo.Remove(lineObj.name);
+                MatData.yzInfo.Add(lineObj.name, lineInfo);
             }
             else
-                MatData.yzInfo.Add(hitObj2.name, info1);
-            SetMat(info1, hitObj2);
+                MatData.yzInfo.Add(lineObj.name, lineInfo);
+            SetMat(lineInfo, lineObj);
 
-            info1.profileTex = tmpTex;
+            lineInfo.profileTex = tmpTex;
             if (clickMode == Enums.LMClickType.DecoratingLine)
             {
                 CommInter.OnOpenWindow(PanelName.UILineSection, new UILineSectionData(
-               info1,
+               lineInfo,
                CommIngType.yz_DecoratingLine,
                null
                ), true
@@ -1749,7 +1749,7 @@ public class HouseDeco
             else if (clickMode == LMClickType.cell_DecoratingLine)
             {
                 CommInter.OnOpenWindow(PanelName.UILineSection, new UILineSectionData(
-             info1,
+             lineInfo,
              CommIngType.cell_DecoratingLine,
              null
              ), true
@@ -1817,12 +1817,12 @@ public class HouseDeco
         }
         mat.SetFloat("_Metallic", 0.3f);
         mat.SetFloat("_Glossiness", 0.5f);
-        GameObject hitObj2 = Alchemy.MeshGenerator.T_Lofting(_pos, profiles, mat, Vector3.up, "KickingLine_" + roomIndex);
-        hitObj2.layer = LayerMask.NameToLayer("FloorLayer");
-        hitObj2.tag = "YZ_KickingLine";
-        hitObj2.AddComponent<ObjectMeta>();
-        hitObj2.AddComponent<MeshCollider>().sharedMesh = hitObj2.GetComponent<MeshFilter>().mesh;
-        return hitObj2;
+        GameObject lineObj = Alchemy.MeshGenerator.T_Lofting(_pos, profiles, mat, Vector3.up, "KickingLine_" + roomIndex);
+        lineObj.layer = LayerMask.NameToLayer("FloorLayer");
+        lineObj.tag = "YZ_KickingLine";
+        lineObj.AddComponent<ObjectMeta>();
+        lineObj.AddComponent<MeshCollider>().sharedMesh = lineObj.GetComponent<MeshFilter>().mesh;
+        return lineObj;
     }
     private static GameObject CreateDecoratObj(List<Texture> _tex, Vector3[] path, RaycastHit hit)
     {
