@@ -15,10 +15,10 @@ public class EditRegion : RegionAlgorism.Region
      
     /// <summary>
     /// Only Create calls this. The polygon is flattened into a 2D local frame (x, z) centred on the
-    /// surface. When flag is false the outline edges are not registered, so the caller has to
+    /// surface. When withOutline is false the outline edges are not registered, so the caller has to
     /// supply every edge itself, as Restore does.
     /// </summary>
-    private EditRegion(PolygonInfo info, bool flag )
+    private EditRegion(PolygonInfo info, bool withOutline )
     {
         // outPoly is readonly, so it is cleared and refilled here rather than reassigned.
         outPoly.Clear();
@@ -44,27 +44,27 @@ public class EditRegion : RegionAlgorism.Region
         }
 
         //把墙先转平，从而定面
-        Quaternion inv;
+        Quaternion toUp;
         // This rotates the surface normal onto +Y, so the polygon lies in the XZ plane and x/z
         // become the 2D coordinates.
-        inv = Quaternion.FromToRotation(origNormal, Vector3.up);
+        toUp = Quaternion.FromToRotation(origNormal, Vector3.up);
         for (int i = 0; i < localPolygon.Count; i++)
         {
-            localPolygon[i] = inv * localPolygon[i];
+            localPolygon[i] = toUp * localPolygon[i];
         }
         //把墙然后把他起始边与前平面对齐
         Vector3 starts = localPolygon[1] - localPolygon[0];
-        Quaternion inva;
+        Quaternion toForward;
         // FromToRotation has no single answer for opposite vectors. For an edge pointing exactly
         // along -forward, a half turn about Y is used instead: the quaternion (0,1,0,0) is 180
         // degrees around Y.
         if (starts.normalized == -Vector3.forward)
         {
-            inva = new Quaternion(0, 1, 0, 0);
+            toForward = new Quaternion(0, 1, 0, 0);
         }
         else
         {
-            inva = Quaternion.FromToRotation(starts, Vector3.forward);
+            toForward = Quaternion.FromToRotation(starts, Vector3.forward);
         }
 
         for (int i = 0; i < localPolygon.Count; i++)
@@ -73,11 +73,11 @@ public class EditRegion : RegionAlgorism.Region
             // keep their orientation after being laid flat.
             if (oTag == "WALL")
             {
-                localPolygon[i] = inva * localPolygon[i];
+                localPolygon[i] = toForward * localPolygon[i];
             }
             outPoly.Add(new AnalyticGeometry2D.Point(localPolygon[i].x, localPolygon[i].z));
         }
-        flatRot = oTag == "WALL" ? inva * inv : inv;
+        flatRot = oTag == "WALL" ? toForward * toUp : toUp;
         #endregion
 
 
@@ -98,7 +98,7 @@ public class EditRegion : RegionAlgorism.Region
         // This replaces the node from the field initializer. Any earlier tree is dropped before
         // the outline is inserted.
         polyTreeRoot = new PolyTreeNode();
-        if (flag)
+        if (withOutline)
         {
             InitialRegion(outPoly);
         }
@@ -250,7 +250,7 @@ public class EditRegion : RegionAlgorism.Region
     /// Registers the new region by object name. Dictionary.Add throws on a duplicate key, so
     /// callers must check allEdRegions before calling this.
     /// </summary>
-    private static EditRegion Create(GameObject obj, bool flag = true)
+    private static EditRegion Create(GameObject obj, bool withOutline = true)
     {
         PolygonInfo info = obj.GetComponent<PolygonInfo>();
         if (info == null)
@@ -259,9 +259,9 @@ public class EditRegion : RegionAlgorism.Region
             return null;
         }
 
-        EditRegion pre = new EditRegion(info,flag);
-        allEdRegions.Add(obj.name, pre);
-        return pre;
+        EditRegion region = new EditRegion(info,withOutline);
+        allEdRegions.Add(obj.name, region);
+        return region;
     }
 
     /// <summary>
@@ -296,7 +296,7 @@ public class EditRegion : RegionAlgorism.Region
 
             if (PinHuaMgr.pinHuaObjParent != null)
             {
-                PinHuaMgr.SetLayer((LayerMask)LyMgr.L_EditRegion);
+                PinHuaMgr.SetLayer(LyMgr.L_EditRegion);
             }
 
             // Previously created objects move to the edit layer, so the edit-only culling mask in
@@ -362,7 +362,7 @@ public class EditRegion : RegionAlgorism.Region
             co.Value.layer = oLayer;
         }
 
-        PinHuaMgr.SetLayer((LayerMask)LyMgr.L_FloorLayer);
+        PinHuaMgr.SetLayer(LyMgr.L_FloorLayer);
 
         // The 0.005 offset along the normal lifts the pieces off the original surface to avoid
         // z-fighting.
@@ -470,7 +470,7 @@ public class EditRegion : RegionAlgorism.Region
         meshCol.sharedMesh = mesh2;
 
         go_mf.mesh = mesh;
-        go.AddComponent<EdgeEditor>().e = edge;
+        go.AddComponent<EdgeEditor>().edge = edge;
         go.GetComponent<EdgeEditor>().editRegion = this;
         go.transform.parent = parent;
         lineObjs.Add(go);
@@ -578,8 +578,8 @@ public class EditRegion : RegionAlgorism.Region
                     HouseDeco.SetMat(yztemp, plane);
                 }
 
-                YZInfo yY = new YZInfo(plane, MatData.yzInfo[this.key]);
-                HouseDeco.SetMat(yY, plane);
+                YZInfo inherited = new YZInfo(plane, MatData.yzInfo[this.key]);
+                HouseDeco.SetMat(inherited, plane);
             }
             else//不是波打也渲染
             {
@@ -903,8 +903,6 @@ public class EditRegion : RegionAlgorism.Region
                         {
                             EdPoint lastPoint = secHitPoint;
 
-                            EdPoint ep0 = new EdPoint(fstHitPoint);
-                            EdPoint ep1 = new EdPoint(lastPoint);
                             List<AnalyticGeometry2D.Edge> edges = new List<AnalyticGeometry2D.Edge>();
                             edges.Add(new EdEdge(fstHitPoint, lastPoint, Enums.EdgeType.normal));
 
@@ -1136,15 +1134,15 @@ public class EditRegion : RegionAlgorism.Region
 
         foreach (var editeregion in EditRegion.allEdRegions)
         {
-            List<PointInfo> bus = new List<PointInfo>();
+            List<PointInfo> points = new List<PointInfo>();
             foreach (var edge in editeregion.Value.allEdges)
             {
                 EdEdge _currentEdge = edge.Value as EdEdge;
 
-                bus.Add(new EdgePointInfo(edge.Value.p1, _currentEdge.type));
-                bus.Add(new EdgePointInfo(edge.Value.p2, _currentEdge.type));
+                points.Add(new EdgePointInfo(edge.Value.p1, _currentEdge.type));
+                points.Add(new EdgePointInfo(edge.Value.p2, _currentEdge.type));
             }
-            infos.Add(editeregion.Key, bus);
+            infos.Add(editeregion.Key, points);
         }
         return infos;
 
@@ -1160,7 +1158,7 @@ public class EditRegion : RegionAlgorism.Region
             ShareFunction.FindChild(HouseMng.Root(), new HashSet<string>() { kv.Key }, ref trans);
             if (trans.Count == 0) continue;
 
-            // flag false skips the outline here. The saved list already contains those edges,
+            // withOutline false skips the outline here. The saved list already contains those edges,
             // since GetSaveData wrote every edge.
             EditRegion er = EditRegion.Create(trans[0].gameObject,false);
 

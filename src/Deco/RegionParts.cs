@@ -85,7 +85,7 @@ public class PolyTreeNode
 /// <summary>区域边物体</summary>
 public class EdgeEditor : MonoBehaviour
 {
-    public EdEdge e;
+    public EdEdge edge;
     public EditRegion editRegion;
 }
 
