@@ -339,9 +339,9 @@ public class DWinfo : MonoBehaviour
 
     GameObject CreateFrame(Vector3[] points, string name)
     {
-        GameObject obj = new GameObject(name);
-        GameObject obj5 = new GameObject(name + "0"); GameObject obj6 = new GameObject(name + "1"); ;
-        GameObject obj7 = new GameObject(name + "2"); GameObject obj8 = new GameObject(name + "3"); ;
+        GameObject frame = new GameObject(name);
+        GameObject bottomFace = new GameObject(name + "0"); GameObject topFace = new GameObject(name + "1");
+        GameObject p0Face = new GameObject(name + "2"); GameObject p1Face = new GameObject(name + "3");
 
         Vector3 center = AnalyticGeometry3D.CalcCenter(points);
         for (int i = 0; i < points.Length; i++)
@@ -350,7 +350,7 @@ public class DWinfo : MonoBehaviour
         }
         // Parent sits at the centre with y set to heightFromGround; the children add back the
         // remaining centre height.
-        obj.transform.Translate(center.x, heightFromGround, center.z);
+        frame.transform.Translate(center.x, heightFromGround, center.z);
 
         #region
         Mesh meshWall1 = new Mesh
@@ -361,12 +361,12 @@ public class DWinfo : MonoBehaviour
         meshWall1.RecalculateBounds();
         meshWall1.RecalculateNormals();
         meshWall1.RecalculateTangents();
-        obj5.AddComponent<MeshFilter>().sharedMesh = meshWall1;
-        obj5.AddComponent<MeshCollider>().sharedMesh = meshWall1;
-        obj5.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-        obj5.transform.SetParent(obj.transform, false);
-        obj5.transform.Translate(0, center.y - heightFromGround, 0);
-        obj5.tag = "FLOOR";
+        bottomFace.AddComponent<MeshFilter>().sharedMesh = meshWall1;
+        bottomFace.AddComponent<MeshCollider>().sharedMesh = meshWall1;
+        bottomFace.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+        bottomFace.transform.SetParent(frame.transform, false);
+        bottomFace.transform.Translate(0, center.y - heightFromGround, 0);
+        bottomFace.tag = "FLOOR";
         #endregion
 
         #region
@@ -378,12 +378,12 @@ public class DWinfo : MonoBehaviour
         meshWall2.RecalculateBounds();
         meshWall2.RecalculateNormals();
         meshWall2.RecalculateTangents();
-        obj6.AddComponent<MeshFilter>().sharedMesh = meshWall2;
-        obj6.AddComponent<MeshCollider>().sharedMesh = meshWall2;
-        obj6.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-        obj6.transform.SetParent(obj.transform, false);
-        obj6.transform.Translate(0, center.y - heightFromGround, 0);
-        obj6.tag = "WALL";
+        topFace.AddComponent<MeshFilter>().sharedMesh = meshWall2;
+        topFace.AddComponent<MeshCollider>().sharedMesh = meshWall2;
+        topFace.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+        topFace.transform.SetParent(frame.transform, false);
+        topFace.transform.Translate(0, center.y - heightFromGround, 0);
+        topFace.tag = "WALL";
         #endregion
 
         #region
@@ -395,12 +395,12 @@ public class DWinfo : MonoBehaviour
         meshWall3.RecalculateBounds();
         meshWall3.RecalculateNormals();
         meshWall3.RecalculateTangents();
-        obj7.AddComponent<MeshFilter>().sharedMesh = meshWall3;
-        obj7.AddComponent<MeshCollider>().sharedMesh = meshWall3;
-        obj7.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-        obj7.transform.SetParent(obj.transform, false);
-        obj7.transform.Translate(0, center.y - heightFromGround, 0);
-        obj7.tag = "WALL";
+        p0Face.AddComponent<MeshFilter>().sharedMesh = meshWall3;
+        p0Face.AddComponent<MeshCollider>().sharedMesh = meshWall3;
+        p0Face.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+        p0Face.transform.SetParent(frame.transform, false);
+        p0Face.transform.Translate(0, center.y - heightFromGround, 0);
+        p0Face.tag = "WALL";
         #endregion
 
         #region
@@ -412,20 +412,20 @@ public class DWinfo : MonoBehaviour
         meshWall4.RecalculateBounds();
         meshWall4.RecalculateNormals();
         meshWall4.RecalculateTangents();
-        obj8.AddComponent<MeshFilter>().sharedMesh = meshWall4;
-        obj8.AddComponent<MeshCollider>().sharedMesh = meshWall4;
-        obj8.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
-        obj8.transform.SetParent(obj.transform, false);
-        obj8.transform.Translate(0, center.y - heightFromGround, 0);
-        obj8.tag = "roof";
+        p1Face.AddComponent<MeshFilter>().sharedMesh = meshWall4;
+        p1Face.AddComponent<MeshCollider>().sharedMesh = meshWall4;
+        p1Face.AddComponent<MeshRenderer>().material = DHConfig.wallMat3D;
+        p1Face.transform.SetParent(frame.transform, false);
+        p1Face.transform.Translate(0, center.y - heightFromGround, 0);
+        p1Face.tag = "roof";
         #endregion
-        BoxCollider boxCollider = obj.AddComponent<BoxCollider>();
+        BoxCollider boxCollider = frame.AddComponent<BoxCollider>();
         boxCollider.center = new Vector3(0, Height / 2, 0);
         boxCollider.size = new Vector3(Vector3.Distance(points[0], points[1]), Height, Vector3.Distance(points[1], points[2]));
         // Collider only records the frame's size for SetLength and SetHeight; it is disabled so it
         // never takes clicks.
         boxCollider.enabled = false;
-        return obj;
+        return frame;
     }
 
     void OnMouseDown()
