@@ -42,15 +42,15 @@ public class DWinfo : MonoBehaviour
         name0 = _name;
         goodID = _goodID;
         heightFromGround = _heightFromGround;
-        p0 = transform.Find("joint_parent/p0").transform;
-        p1 = transform.Find("joint_parent/p1").transform;
+        p0 = transform.Find("joint_parent/p0");
+        p1 = transform.Find("joint_parent/p1");
         v1 = p0.Find("CL0/Dummy001");
         v2 = p1.Find("CL1/Dummy002");
         v3 = p1.Find("CL1/Dummy003");
         v4 = p0.Find("CL0/Dummy004");
         plane1 = transform.GetChild(0).gameObject;
         meshRenderer = plane1.GetComponent<SkinnedMeshRenderer>();
-        oriCol = (Color32)meshRenderer.materials[1].color;
+        oriCol = meshRenderer.materials[1].color;
 
         HalfLentgh = Vector3.Distance(p0.position, p1.position) / 2;
         width = Vector3.Distance(v2.position, v3.position);
@@ -122,7 +122,7 @@ public class DWinfo : MonoBehaviour
         if (meshRenderer == null)
         {
             meshRenderer = transform.parent.GetComponent<Renderer>();
-            oriCol = (Color32)meshRenderer.materials[1].color;
+            oriCol = meshRenderer.materials[1].color;
         }
         // On the floor, so that doors and holes keep apart as doors do.
         transform.position = Vector3.Scale(transform.parent.position, new Vector3(1, 0, 1));
@@ -257,13 +257,13 @@ public class DWinfo : MonoBehaviour
             p1.position = cenPoint + (p1.position - cenPoint).normalized * HalfLentgh;
             if (holeFrame != null)
             {
-                Vector3 size1 = holeFrame.GetComponent<BoxCollider>().size;
+                Vector3 frameSize = holeFrame.GetComponent<BoxCollider>().size;
                 // Frame scale is the new length over the collider's unscaled length, times this
                 // object's scale, so it does not compound on repeated calls.
-                float scale1 = l / size1.x * transform.localScale.x;
-                holeFrame.transform.localScale = new Vector3(scale1, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
+                float frameScale = l / frameSize.x * transform.localScale.x;
+                holeFrame.transform.localScale = new Vector3(frameScale, holeFrame.transform.localScale.y, holeFrame.transform.localScale.z);
                 if(holeObj)
-                holeObj.transform.localScale = new Vector3(scale1, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
+                holeObj.transform.localScale = new Vector3(frameScale, holeObj.transform.localScale.y, holeObj.transform.localScale.z);
             }
             return true;
         }
@@ -298,22 +298,22 @@ public class DWinfo : MonoBehaviour
     /// </summary>
     Vector2[] GetHoulePointsV2()
     {
-        Vector2 v1 = new Vector2(p0.position.x, p0.position.z);
-        Vector2 v2 = new Vector2(p1.position.x, p1.position.z);
+        Vector2 start = new Vector2(p0.position.x, p0.position.z);
+        Vector2 end = new Vector2(p1.position.x, p1.position.z);
         Vector2 dir;
         if (wall == null)
         {
             // Perpendicular in the XZ plane: a 90° turn about z rotates the 2D direction, scaled
             // to half the wall thickness.
-            dir = (Quaternion.Euler(0, 0, 90) * (Vector3)(v2 - v1)).normalized * DHConfig.wallWidth / 2;
+            dir = (Quaternion.Euler(0, 0, 90) * (Vector3)(end - start)).normalized * DHConfig.wallWidth / 2;
         }
         else
         {
-            dir = (Quaternion.Euler(0, 0, 90) * (Vector3)(v2 - v1)).normalized * wall.width / 2;
+            dir = (Quaternion.Euler(0, 0, 90) * (Vector3)(end - start)).normalized * wall.width / 2;
         }
 
         // Rectangle corners in order: p0 side, p1 side, then back across the wall.
-        return new Vector2[] { v1 + dir , v2 + dir , v2 - dir , v1 - dir};
+        return new Vector2[] { start + dir , end + dir , end - dir , start - dir};
     }
     public GameObject InitialHole(string name)
     {
