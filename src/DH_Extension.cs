@@ -141,20 +141,18 @@ public class DHEdge : RegEdge
     /// </summary>
     public static Vector3[] GetSizeLine(AnalyticGeometry2D.Point p1, AnalyticGeometry2D.Point p2, float height = 0.0f)
     {
-        Vector2 vector2;
-        vector2 = Quaternion.Euler(0, 0, 90) * new Vector2(p2.x - p1.x, p2.y - p1.y);
-        Vector3[] point = new Vector3[7] {    
-            new Vector3(p1.x + vector2.normalized.x * 0.2f, height,p1.y + vector2.normalized.y*0.2f),
-            new Vector3(p1.x + vector2.normalized.x * 0.6f, height,p1.y + vector2.normalized.y*0.6f),
-            new Vector3(p2.x + vector2.normalized.x * 0.2f, height,p2.y + vector2.normalized.y*0.2f),
-            new Vector3(p2.x + vector2.normalized.x * 0.6f, height,p2.y + vector2.normalized.y*0.6f),
+        Vector2 side = Quaternion.Euler(0, 0, 90) * new Vector2(p2.x - p1.x, p2.y - p1.y);
+        return new Vector3[7] {    
+            new Vector3(p1.x + side.normalized.x * 0.2f, height,p1.y + side.normalized.y*0.2f),
+            new Vector3(p1.x + side.normalized.x * 0.6f, height,p1.y + side.normalized.y*0.6f),
+            new Vector3(p2.x + side.normalized.x * 0.2f, height,p2.y + side.normalized.y*0.2f),
+            new Vector3(p2.x + side.normalized.x * 0.6f, height,p2.y + side.normalized.y*0.6f),
 
-            new Vector3(p1.x + vector2.normalized.x * 0.4f,height,p1.y + vector2.normalized.y*0.4f), 
-            new Vector3(p2.x + vector2.normalized.x * 0.4f, height,p2.y + vector2.normalized.y*0.4f),
+            new Vector3(p1.x + side.normalized.x * 0.4f,height,p1.y + side.normalized.y*0.4f), 
+            new Vector3(p2.x + side.normalized.x * 0.4f, height,p2.y + side.normalized.y*0.4f),
             //显示墙长文本点
-            new Vector3((p1.x+p2.x)/2 + vector2.normalized.x * 0.4f, height,(p1.y+p2.y)/2+vector2.normalized.y*0.4f)
+            new Vector3((p1.x+p2.x)/2 + side.normalized.x * 0.4f, height,(p1.y+p2.y)/2+side.normalized.y*0.4f)
         };
-        return point;
     }
 
     /// <summary>
@@ -178,8 +176,8 @@ public class DHEdge : RegEdge
         }
         else
         {
-            List<DWinfo> dwInfosFloor = new List<DWinfo>();
-            SortedList<float, DWinfo> dwInfosWaIcing = new SortedList<float, DWinfo>();
+            List<DWinfo> raisedOpenings = new List<DWinfo>();
+            SortedList<float, DWinfo> groundOpenings = new SortedList<float, DWinfo>();
             foreach (var item in dws)
             {
                 // Openings starting at ground level, such as doors, cut the outline itself, so
@@ -189,20 +187,20 @@ public class DHEdge : RegEdge
                 {
                     // SortedList throws on a duplicate key, so two openings at the same distance
                     // from the corner would fail here.
-                    dwInfosWaIcing.Add(new Vector2(p2.x - item.transform.parent.position.x, p2.y - item.transform.parent.position.z).magnitude, item);
+                    groundOpenings.Add(new Vector2(p2.x - item.transform.parent.position.x, p2.y - item.transform.parent.position.z).magnitude, item);
                 }
                 else
                 {
-                    dwInfosFloor.Add(item);
+                    raisedOpenings.Add(item);
                 }
             }
-            IEnumerator<KeyValuePair<float, DWinfo>> erL = dwInfosWaIcing.GetEnumerator();
+            IEnumerator<KeyValuePair<float, DWinfo>> erL = groundOpenings.GetEnumerator();
             float angle = AngleToX(false);//取xoz平面的值，方便后面Mathf.PI/4判断
             while (erL.MoveNext())
             {
                 poly.AddRange(erL.Current.Value.GetPoly(this));
             }
-            if (dwInfosFloor.Count == 0)
+            if (raisedOpenings.Count == 0)
             {
 
                 // The wall is projected onto whichever axis plane it faces most: angles near 0 or
@@ -229,7 +227,7 @@ public class DHEdge : RegEdge
             {
                 //增加dw处理
                 List<List<Vector3>> holes = new List<List<Vector3>>();
-                foreach (var item in dwInfosFloor)
+                foreach (var item in raisedOpenings)
                 {
                     holes.Add(new List<Vector3>(item.GetPoly(this)));
                 }
