@@ -12,7 +12,7 @@ public class PointUnit : MonoBehaviour
 
     Material[] mats;
 
-    DHPoint op;
+    DHPoint startPoint;
     bool moved;
     Vector3 offset = new Vector3();//计算大地板 拖动 顶点 编辑
 
@@ -47,7 +47,7 @@ public class PointUnit : MonoBehaviour
         if (EnumList.mType != EnumList.ViewType.TwoD || DrawHouseUnit.unique.drawType != Enums.DrawType.Edit) return;
         // Keeps the starting position so the drag can tell whether the point really moved and so
         // Attach can ignore it.
-        op = new DHPoint(p.x, p.y);
+        startPoint = new DHPoint(p.x, p.y);
 
         // The offset keeps the grab point under the cursor instead of snapping the point's centre
         // to it.
@@ -133,30 +133,30 @@ public class PointUnit : MonoBehaviour
 
         CameraCtr.freezeCam = true;
 
-        Vector3 _v3 = Camera.main.ScreenToWorldPoint(Input.mousePosition) - offset;
+        Vector3 dragPos = Camera.main.ScreenToWorldPoint(Input.mousePosition) - offset;
 
         // The point and its walls are flagged during Attach so snapping skips them, then the flags
         // are cleared at once.
         p.isDrag = true;
         for (var i = 0; i < p.linkedEdges.Count; i++) ((DHEdge)p.linkedEdges[i]).isDrag = true;//捡到的点相连的墙设置为拖动
-        DHUnit.attachPoint = DHUnit.Attach(new DHPoint(_v3.x, _v3.z), DrawHouseUnit.axiskValue, DrawHouseUnit.pointValue, null, op);//捡到的点不是attachPoint属性
+        DHUnit.attachPoint = DHUnit.Attach(new DHPoint(dragPos.x, dragPos.z), DrawHouseUnit.axiskValue, DrawHouseUnit.pointValue, null, startPoint);//捡到的点不是attachPoint属性
         p.isDrag = false;
         for (var i = 0; i < p.linkedEdges.Count; i++) ((DHEdge)p.linkedEdges[i]).isDrag = false;
         if (DHUnit.attachPoint != null)
         {
             p.x = DHUnit.attachPoint.p.x;
             p.y = DHUnit.attachPoint.p.y;
-            transform.position = new Vector3(p.x, _v3.y, p.y);
+            transform.position = new Vector3(p.x, dragPos.y, p.y);
         }
         else
         {
-            p.x = _v3.x;
-            p.y = _v3.z;
-            transform.position = new Vector3(p.x, _v3.y, p.y);
+            p.x = dragPos.x;
+            p.y = dragPos.z;
+            transform.position = new Vector3(p.x, dragPos.y, p.y);
         }
 
         // Only a real position change triggers the expensive rebuild on mouse-up.
-        moved = !op.Equals(p);
+        moved = !startPoint.Equals(p);
     }
 
     /// <summary>
