@@ -75,8 +75,8 @@ public class DrawHouseUnit : RegionAlgorism.Region
         List<Vector3> temp = new List<Vector3>();
         const int length = 60;
         // Grid half-extent 60 at spacing 0.5 gives 60*2/0.5 = 240 steps, so 241 positions from -60
-        // to +60 inclusive; the int cast and the double "* 2" encode exactly that.
-        const int lineCount = (int)length * 2 * 2 + 1;
+        // to +60 inclusive; the double "* 2" encodes exactly that.
+        const int lineCount = length * 2 * 2 + 1;
         for (int i = 0; i < lineCount; i++)
         {
             const float space = 0.5f;
@@ -589,8 +589,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
         p.AddComponent<PointUnit>().p = point;
         point.pInfo = p.GetComponent<PointUnit>();
 
-        PointUnit pu = p.GetComponent<PointUnit>();
-        pu.DHUnit = this;
+        p.GetComponent<PointUnit>().DHUnit = this;
 
         points.Add(point, p);
     }
@@ -612,8 +611,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
         w.transform.SetParent(HouseMng.GetDraft2D());
         w.AddComponent<EdgeUnit>().e = edge;
 
-        EdgeUnit em = w.GetComponent<EdgeUnit>();
-        em.region = this;
+        w.GetComponent<EdgeUnit>().region = this;
 
         walls.Add(edge, w);
     }
@@ -728,7 +726,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
     {
         if (sl == null)
         {
-            inputRect.transform.position = new Vector3(-99999, -99999, -99999);
+            inputRect.transform.position = min;
         }
         else
         {
