@@ -41,7 +41,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
     private Vector3[] sl;
 
     private bool mouseMoved = false;
-    private Vector2 vector = Vector2.zero;
+    private Vector2 inputDirection = Vector2.zero;
 
 
     public static readonly float axiskValue = 0.1f;
@@ -753,18 +753,18 @@ public class DrawHouseUnit : RegionAlgorism.Region
             // extending along the same direction even though each press moves the start point.
             if (mouseMoved)
             {
-                vector = new Vector2(secHitPoint.x - fstHitPoint.x, secHitPoint.y - fstHitPoint.y);
+                inputDirection = new Vector2(secHitPoint.x - fstHitPoint.x, secHitPoint.y - fstHitPoint.y);
                 mouseMoved = false;
             }
 
             float length;
-            if (vector != Vector2.zero && float.TryParse(input.text, out length))
+            if (inputDirection != Vector2.zero && float.TryParse(input.text, out length))
             {
                 // Typed value is divided by 1000 back to plan units; text that is not a number draws
                 // nothing.
-                vector = vector.normalized * (length / 1000f);
+                inputDirection = inputDirection.normalized * (length / 1000f);
 
-                var temp = new DHPoint(fstHitPoint.x + vector.x, fstHitPoint.y + vector.y);
+                var temp = new DHPoint(fstHitPoint.x + inputDirection.x, fstHitPoint.y + inputDirection.y);
 
                 // No reference point is passed, so the typed end point snaps only to existing
                 // geometry and not to axes through the start.
