@@ -223,12 +223,10 @@ public class HouseMng
                 Text sizeT = UIobj.transform.Find("area").GetComponent<Text>();
                 sizeT.gameObject.SetActive(shouArea);
                 // Area is formatted to two decimals, e.g. a 3 × 4 room shows "12.00m²".
-                string a = Polygon.Area(ps).ToString("f2");
-                sizeT.text = a + "m²";
+                sizeT.text = Polygon.Area(ps).ToString("f2") + "m²";
 
 
-                GameObject walls;
-                walls = new GameObject("walls");
+                GameObject walls = new GameObject("walls");
                 walls.transform.SetParent(Room.transform);
                 for (int j = 0; j < item.Value[i].Count; j++)
                 {
@@ -284,9 +282,9 @@ public class HouseMng
                 {
                     polyP.Add(new Vector3(item.Value[i][j].p1.x, 0, item.Value[i][j].p1.y));
                 }
-                PolygonInfo points = topFloor.AddComponent<PolygonInfo>();
-                points.polygon = polyP;
-                points.polyNormal = Vector3.down;
+                PolygonInfo polygonInfo = topFloor.AddComponent<PolygonInfo>();
+                polygonInfo.polygon = polyP;
+                polygonInfo.polyNormal = Vector3.down;
                 topFloor.transform.Translate(0, roofVisible ? DHConfig.wallHeight : DHConfig.wallHeight - 2, 0);
                 topFloor.AddComponent<ObjectMeta>();
                 topFloor.layer = LyMgr.L_RoofLayer;
