@@ -41,7 +41,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
     private Vector3[] sl;
 
     private bool mouseMoved = false;
-    private Vector2 vector = Vector2.zero;
+    private Vector2 inputDirection = Vector2.zero;
 
 
     public static readonly float axiskValue = 0.1f;
@@ -75,8 +75,8 @@ public class DrawHouseUnit : RegionAlgorism.Region
         List<Vector3> temp = new List<Vector3>();
         const int length = 60;
         // Grid half-extent 60 at spacing 0.5 gives 60*2/0.5 = 240 steps, so 241 positions from -60
-        // to +60 inclusive; the int cast and the double "* 2" encode exactly that.
-        const int lineCount = (int)length * 2 * 2 + 1;
+        // to +60 inclusive; the double "* 2" encodes exactly that.
+        const int lineCount = length * 2 * 2 + 1;
         for (int i = 0; i < lineCount; i++)
         {
             const float space = 0.5f;
@@ -589,8 +589,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
         p.AddComponent<PointUnit>().p = point;
         point.pInfo = p.GetComponent<PointUnit>();
 
-        PointUnit pu = p.GetComponent<PointUnit>();
-        pu.DHUnit = this;
+        p.GetComponent<PointUnit>().DHUnit = this;
 
         points.Add(point, p);
     }
@@ -612,8 +611,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
         w.transform.SetParent(HouseMng.GetDraft2D());
         w.AddComponent<EdgeUnit>().e = edge;
 
-        EdgeUnit em = w.GetComponent<EdgeUnit>();
-        em.region = this;
+        w.GetComponent<EdgeUnit>().region = this;
 
         walls.Add(edge, w);
     }
@@ -728,7 +726,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
     {
         if (sl == null)
         {
-            inputRect.transform.position = new Vector3(-99999, -99999, -99999);
+            inputRect.transform.position = min;
         }
         else
         {
@@ -755,18 +753,18 @@ public class DrawHouseUnit : RegionAlgorism.Region
             // extending along the same direction even though each press moves the start point.
             if (mouseMoved)
             {
-                vector = new Vector2(secHitPoint.x - fstHitPoint.x, secHitPoint.y - fstHitPoint.y);
+                inputDirection = new Vector2(secHitPoint.x - fstHitPoint.x, secHitPoint.y - fstHitPoint.y);
                 mouseMoved = false;
             }
 
             float length;
-            if (vector != Vector2.zero && float.TryParse(input.text, out length))
+            if (inputDirection != Vector2.zero && float.TryParse(input.text, out length))
             {
                 // Typed value is divided by 1000 back to plan units; text that is not a number draws
                 // nothing.
-                vector = vector.normalized * (length / 1000f);
+                inputDirection = inputDirection.normalized * (length / 1000f);
 
-                var temp = new DHPoint(fstHitPoint.x + vector.x, fstHitPoint.y + vector.y);
+                var temp = new DHPoint(fstHitPoint.x + inputDirection.x, fstHitPoint.y + inputDirection.y);
 
                 // No reference point is passed, so the typed end point snaps only to existing
                 // geometry and not to axes through the start.
