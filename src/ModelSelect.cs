@@ -45,7 +45,7 @@ public class ModelSelect
 			return;
 		}
 		// Only the outline of the previous item is turned off; its component stays for reuse.
-		if ((bool)lastEelecObj && (bool)lastEelecObj.GetComponent<OpenGLOutLine>())
+		if (lastEelecObj && lastEelecObj.GetComponent<OpenGLOutLine>())
 		{
 			lastEelecObj.GetComponent<OpenGLOutLine>().enabled = false;
 			OverrideModelToolPlaneController.sType = OverrideModelToolPlaneController.ToolSelect.None;
@@ -81,7 +81,7 @@ public class ModelSelect
 	public static void UnSelect()
 	{
 		// Nothing is closed unless an item was selected with an outline.
-		if ((bool)lastEelecObj && (bool)lastEelecObj.GetComponent<OpenGLOutLine>())
+		if (lastEelecObj && lastEelecObj.GetComponent<OpenGLOutLine>())
 		{
 			CommInter.OnCloseWindow(PanelName.UIEditorWall, true);
 			CommInter.OnCloseWindow(PanelName.UIProduct, true);
@@ -139,7 +139,7 @@ public class ModelSelect
 		lastEelecObj.transform.localScale = Vector3.Scale(initScale, new Vector3(arg.width / initSize.x, arg.hight / initSize.y, arg.depth / initSize.z));
 		// The panel's off-ground value is in thousandths of a world unit, so 250 puts the item at
 		// y = 0.25.
-		lastEelecObj.transform.position = new Vector3(position.x, (float)arg.offground / 1000f, position.z);
+		lastEelecObj.transform.position = new Vector3(position.x, arg.offground / 1000f, position.z);
 		lastEelecObj.transform.eulerAngles = new Vector3(eulerAngles.x, arg.angle, eulerAngles.z);
 	}
 
@@ -148,13 +148,13 @@ public class ModelSelect
 		// Width is measured along the collider's local x edge and depth along its local z edge,
 		// both mapped through the transform so rotation and scale count; height comes from the
 		// world bounds.
-		Vector3 vector = trans.GetComponent<BoxCollider>().size / 2f;
-		Vector3 vector2 = trans.GetComponent<BoxCollider>().center;
-		Vector3 position = new Vector3(vector2.x - vector.x, vector2.y, vector2.z + vector.z);
-		Vector3 position2 = new Vector3(vector2.x + vector.x, vector2.y, vector2.z + vector.z);
-		Vector3 position3 = new Vector3(vector2.x - vector.x, vector2.y, vector2.z + vector.z);
-		Vector3 position4 = new Vector3(vector2.x - vector.x, vector2.y, vector2.z - vector.z);
-		return new Vector3(Vector3.Distance(trans.TransformPoint(position), trans.TransformPoint(position2)), trans.GetComponent<BoxCollider>().bounds.size.y, Vector3.Distance(trans.TransformPoint(position3), trans.TransformPoint(position4))) * 1000f;
+		Vector3 halfSize = trans.GetComponent<BoxCollider>().size / 2f;
+		Vector3 center = trans.GetComponent<BoxCollider>().center;
+		Vector3 widthStart = new Vector3(center.x - halfSize.x, center.y, center.z + halfSize.z);
+		Vector3 widthEnd = new Vector3(center.x + halfSize.x, center.y, center.z + halfSize.z);
+		Vector3 depthStart = new Vector3(center.x - halfSize.x, center.y, center.z + halfSize.z);
+		Vector3 depthEnd = new Vector3(center.x - halfSize.x, center.y, center.z - halfSize.z);
+		return new Vector3(Vector3.Distance(trans.TransformPoint(widthStart), trans.TransformPoint(widthEnd)), trans.GetComponent<BoxCollider>().bounds.size.y, Vector3.Distance(trans.TransformPoint(depthStart), trans.TransformPoint(depthEnd))) * 1000f;
 	}
 
 	public static void UIToolplane(GameObject m_SetleObj = null)
