@@ -159,15 +159,14 @@ public class ModelSelect
 
 	public static void UIToolplane(GameObject m_SetleObj = null)
 	{
-		GameObject gameObject = CommonUtils.SetProductTool();
-		RectTransform component = gameObject.GetComponent<RectTransform>();
-		if ((bool)m_SetleObj)
+		GameObject productTool = CommonUtils.SetProductTool();
+		RectTransform productToolRect = productTool.GetComponent<RectTransform>();
+		if (m_SetleObj)
 		{
-			gameObject.SetActive(true);
-			gameObject.GetComponent<UIProductTool>();
+			productTool.SetActive(true);
 			// The bar slides to a point 1/2.5 of the parent height below centre when shown, and a
 			// full parent height down when hidden.
-			component.DOLocalMoveY(0f - gameObject.transform.parent.GetComponent<RectTransform>().rect.height / 2.5f, delayTime);
+			productToolRect.DOLocalMoveY(-productTool.transform.parent.GetComponent<RectTransform>().rect.height / 2.5f, delayTime);
 			MessageInterface<MessageDef.IsModel>.Dispatch(new MessageDef.IsModel
 			{
 				arg_obj = m_SetleObj
@@ -182,27 +181,27 @@ public class ModelSelect
 			case "51":
 			case "52":
 			case "53":
-				gameObject.transform.Find("Copy").GetComponent<Button>().interactable = false;
-				gameObject.transform.Find("XuanZhuan").GetComponent<Button>().interactable = false;
-				gameObject.transform.Find("Del").GetComponent<Button>().interactable = false;
+				productTool.transform.Find("Copy").GetComponent<Button>().interactable = false;
+				productTool.transform.Find("XuanZhuan").GetComponent<Button>().interactable = false;
+				productTool.transform.Find("Del").GetComponent<Button>().interactable = false;
 				break;
 			default:
 				{
-					for (int i = 0; i < gameObject.transform.childCount; i++)
+					for (int i = 0; i < productTool.transform.childCount; i++)
 					{
-						gameObject.transform.GetChild(i).GetComponent<Button>().interactable = true;
+						productTool.transform.GetChild(i).GetComponent<Button>().interactable = true;
 					}
 					break;
 				}
 			}
 		}
-		else if (gameObject.activeSelf)
+		else if (productTool.activeSelf)
 		{
 			OverrideModelToolPlaneController.sType = OverrideModelToolPlaneController.ToolSelect.None;
-			component.DOLocalMoveY(0f - gameObject.transform.parent.GetComponent<RectTransform>().rect.height, delayTime);
+			productToolRect.DOLocalMoveY(-productTool.transform.parent.GetComponent<RectTransform>().rect.height, delayTime);
 			// The bar is deactivated only after the slide-out tween of the same length has
 			// finished.
-			SystemEvt.StartCoroutineAction(CloseUI(gameObject));
+			SystemEvt.StartCoroutineAction(CloseUI(productTool));
 		}
 	}
 
