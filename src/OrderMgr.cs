@@ -122,7 +122,7 @@ public class OrderMgr
         System.Action drawGridEvt = UFrame.DrawGridEvt;
         UFrame.DrawGridEvt = null;
         // Room UI visibility is saved so it can be restored after the capture.
-        bool flag = HouseMng.UIactive;
+        bool roomUIWasActive = HouseMng.UIactive;
         HouseMng.SetRoomUIActive(true);
         // Looks straight down, so the plan's x/y rectangle maps onto world x/z.
         cam1.transform.eulerAngles = new Vector3(90, 0, 0);
@@ -140,7 +140,7 @@ public class OrderMgr
         Object.Destroy(cam1.gameObject);
         CommonUtils.CADtex = CADimage;
         CadData = System.Convert.ToBase64String(CADimage.EncodeToJPG());
-        HouseMng.SetRoomUIActive(flag);
+        HouseMng.SetRoomUIActive(roomUIWasActive);
         UFrame.DrawGridEvt = drawGridEvt;
         UFrame.DrawSizeLineEvt = drawLineEvt;
         JieGouAddHole.VisiHole(false);
@@ -311,15 +311,15 @@ public class OrderMgr
         if (itemData.isDone && itemData.error == null && Design.isDone && Design.error == null && FSdata.isDone && FSdata.error == null)
         {
             JsonData data = JsonMapper.ToObject(itemData.text);
-            if (((object)data["code"]).ToString() == "200")
+            if (data["code"].ToString() == "200")
             {
                 //上传成功了
-                string m_tipsStr = ((object)data["data"]).ToString();
+                string m_tipsStr = data["data"].ToString();
                 CommonUtils.SetTips(true, m_tipsStr, true);
                 // Only a new order takes its ID from the reply; a saved order keeps its own.
                 if (!LoginSucces.Saved())//新的订单
                 {
-                    LoginSucces.OrderID = ((object)data["id"]).ToString();
+                    LoginSucces.OrderID = data["id"].ToString();
                 }
                 if (XuanRanPanel.isCreateRenderingPanel)
                 {
@@ -332,7 +332,7 @@ public class OrderMgr
             else
             {
                 //保存失败了
-                CommonUtils.SetTips(true, ((object)data["data"]).ToString(), true);
+                CommonUtils.SetTips(true, data["data"].ToString(), true);
                 saveFailed = true;
                 yield return new WaitForSeconds(2);
                 CommonUtils.SetTips(false, string.Empty, false);
