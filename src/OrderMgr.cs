@@ -219,16 +219,16 @@ public class OrderMgr
         }
         // Only this layer's items are stored per layer; the merged result from mSortGoodsData
         // is used just for the upload.
-        string allllData = data;
+        string layerData = data;
         data = mSortGoodsData(data);
         if (FloorLayerGoodsData.ContainsKey("FloorLayer" + floorID))
         {
             FloorLayerGoodsData.Remove("FloorLayer" + floorID);
-            FloorLayerGoodsData.Add("FloorLayer" + floorID, allllData);
+            FloorLayerGoodsData.Add("FloorLayer" + floorID, layerData);
         }
         else
         {
-            FloorLayerGoodsData.Add("FloorLayer" + floorID, allllData);
+            FloorLayerGoodsData.Add("FloorLayer" + floorID, layerData);
         }
         data = DWMng.SaveData(data);
         return data;
@@ -421,9 +421,8 @@ public class OrderMgr
         }
         else
         {
-            List<OrderModelData> tList2 = new List<OrderModelData>();
-            tList2.Add(info);
-            tList = tList2;
+            tList = new List<OrderModelData>();
+            tList.Add(info);
             DataMgr.OrderModelData.Add(info.json["id"].ToString(), tList);
         }
     }
