@@ -240,8 +240,7 @@ public class DownAssetController
     {
         yield return new WaitUntil(() =>
         {
-            bool flag = true;
-            return SetTransPosition(obj) == flag;
+            return SetTransPosition(obj);
         });
     }
 
