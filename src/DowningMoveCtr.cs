@@ -23,7 +23,7 @@ public class DowningMoveCtr : MonoBehaviour
     private int fllowAble;
     private int layerMask;
     /// <summary>
-    /// Static so mGetBool shows whether a follower is still tracking; it goes false on the click
+    /// Static so IsFollowing shows whether a follower is still tracking; it goes false on the click
     /// that places the item.
     /// </summary>
     private static bool fllow;
@@ -172,7 +172,7 @@ public class DowningMoveCtr : MonoBehaviour
         }
     }
 
-    public static bool mGetBool()
+    public static bool IsFollowing()
     {
         return fllow;
     }

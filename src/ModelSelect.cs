@@ -33,7 +33,7 @@ public class ModelSelect
 
 	private static MessageInterface<MessageDef.OnYZAttribute>.MessageHandle wt;
 
-	public static DelegateFunc.FllowMouse fllowMouse = DowningMoveCtr.mGetBool;
+	public static DelegateFunc.FllowMouse fllowMouse = DowningMoveCtr.IsFollowing;
 
 	private static readonly float delayTime = 0.3f;
 
