@@ -236,35 +236,35 @@ public class ShareFunction
                 // Example with 3 columns, cell height 100, spacing 10, top 5: i = 6 gives 2 full
                 // rows, so height = 5 + 200 + 20 = 225. i = 7 adds a third, partial row, so height
                 // = 225 + 100 = 325.
-                if (i % (int)columnCount==0)
+                if (i % columnCount==0)
                 {
                     //刚好满
-                    float y = top + (i / (int)columnCount) * cellSize.y + (i / (int)columnCount) * spacing.y;
-                    rect.sizeDelta = new Vector2((float)(cellSize.x * (int)columnCount + spacing.x + left), (float)y);
-                    CommonUtils.SetLog("这里执行了两次????" + cellSize.x * (int)columnCount + "==" + y);
+                    float y = top + (i / columnCount) * cellSize.y + (i / columnCount) * spacing.y;
+                    rect.sizeDelta = new Vector2(cellSize.x * columnCount + spacing.x + left, y);
+                    CommonUtils.SetLog("这里执行了两次????" + cellSize.x * columnCount + "==" + y);
                 }
                 else
                 {
                     //刚大于    最终的尺寸是间距*间隔数量 ，当前  i 对应于 第  i/columnCount+1 行  
 
-                    float y1 = top + (i / (int)columnCount) * cellSize.y + (i / (int)columnCount) * spacing.y + cellSize.y;
-                    rect.sizeDelta = new Vector2((float)(cellSize.x * (int)columnCount + spacing.x + left), (float)y1);
-                    CommonUtils.SetLog("这里执行了san次????" + cellSize.x * (int)columnCount + "==" + y1);
+                    float y1 = top + (i / columnCount) * cellSize.y + (i / columnCount) * spacing.y + cellSize.y;
+                    rect.sizeDelta = new Vector2(cellSize.x * columnCount + spacing.x + left, y1);
+                    CommonUtils.SetLog("这里执行了san次????" + cellSize.x * columnCount + "==" + y1);
                 }               
                 break;
             case GridLayoutGroup.Constraint.FixedRowCount: // 返回几行，向上取整
                 // 这里是已经知道行 需要 计算宽度
-                if (i % (int)columnCount == 0)
+                if (i % columnCount == 0)
                 {
                     //刚好满
-                    float x = left + (i / (int)columnCount) * cellSize.x + (i / (int)columnCount) * spacing.x;
-                    rect.sizeDelta = new Vector2((float)x, (float)(cellSize.y * (int)columnCount + spacing.y + top));
+                    float x = left + (i / columnCount) * cellSize.x + (i / columnCount) * spacing.x;
+                    rect.sizeDelta = new Vector2(x, cellSize.y * columnCount + spacing.y + top);
                 }
                 else
                 {
                     //刚大于    最终的尺寸是间距*间隔数量 ，当前  i 对应于 第  i/columnCount+1 列                  
-                    float x = left + (i / (int)columnCount) * cellSize.x + (i / (int)columnCount) * spacing.x + cellSize.x;
-                    rect.sizeDelta = new Vector2((float)x, (float)(cellSize.y * (int)columnCount + spacing.y + top));
+                    float x = left + (i / columnCount) * cellSize.x + (i / columnCount) * spacing.x + cellSize.x;
+                    rect.sizeDelta = new Vector2(x, cellSize.y * columnCount + spacing.y + top);
                 }
                 break;
         }
