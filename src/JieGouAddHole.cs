@@ -102,7 +102,7 @@ public class JieGouAddHole
         GameObject cube = NewHole();
         // Frees the assets Resources.Load just pulled in that nothing references.
         Resources.UnloadUnusedAssets();
-        evt.distance = 0.1f;
+        evt.distance = distance;
         evt.CubeObj = cube;
 
         holeList.Add(cube);
@@ -124,7 +124,7 @@ public class JieGouAddHole
         cube.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE;
         cube.GetComponent<OpenGLOutLine>().CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;
         cube.AddComponent<JieGouHoleMgr>();
-        cube.layer = 21;
+        cube.layer = LyMgr.L_JieGou;
         return cube;
     }
 
@@ -387,11 +387,9 @@ public class JieGouAddHole
     /// </summary>
     private static void RomeListElm()
     {
-        ICollection keys = hash.Keys;
-
         // Breaks right after Remove; continuing to enumerate a Hashtable after removing from it
         // would throw.
-        foreach (GameObject item in keys)
+        foreach (GameObject item in hash.Keys)
         {
             if (item == evt.CubeObj)
             {
