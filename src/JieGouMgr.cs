@@ -109,9 +109,9 @@ public class JieGouMgr
     /// <param name="type"></param>
     public static void CreateJieGou(JieGouType type)
     {
-        // Creation is only allowed when EnumList.mType is 0. Any other value leaves the scene
+        // Creation is only allowed when EnumList.mType is TwoD. Any other value leaves the scene
         // unchanged.
-        if (EnumList.mType!=0)
+        if (EnumList.mType!=EnumList.ViewType.TwoD)
         {
             return;
         }
@@ -312,7 +312,7 @@ public class JieGouMgr
                 //横梁工具状态
                 GameToolCtr.ActiveTool(trans);
                 //UI判断是否在GUI上否
-                if (ModelSelect.lastEelecObj.name.Contains("hengliang") && (EnumList.mType == 0) && !ShareFunction.CheckGuiRaycastObjects()
+                if (ModelSelect.lastEelecObj.name.Contains("hengliang") && (EnumList.mType == EnumList.ViewType.TwoD) && !ShareFunction.CheckGuiRaycastObjects()
                     && ModelAttribute_Struc.runingEnd == ModelAttribute_Struc.runingEndType.finish)
                 {
                     // useFunc is switched to Scale just for the size refresh, then set back to
@@ -365,8 +365,8 @@ public class JieGouMgr
     {
         //安全校验.
         if (mTrans == null || !mTrans.name.Equals("rotation")) return;
-        // Rotation only works in view type 0 or Top, and only while the handle's parent is active.
-        if (EnumList.mType != 0 && EnumList.mType != EnumList.ViewType.Top) return;
+        // Rotation only works in view type TwoD or Top, and only while the handle's parent is active.
+        if (EnumList.mType != EnumList.ViewType.TwoD && EnumList.mType != EnumList.ViewType.Top) return;
         if (!mTrans.parent.gameObject.activeSelf) return;
 
         Vector3 lastPoint = Vector3.zero;
