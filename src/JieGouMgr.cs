@@ -138,35 +138,35 @@ public class JieGouMgr
             CreateJieGouParent();
         }
 
-        GameObject zhuziObj = GameObject.Instantiate(Resources.Load<GameObject>("JieGou/" + name));
+        GameObject piece = GameObject.Instantiate(Resources.Load<GameObject>("JieGou/" + name));
         Resources.UnloadUnusedAssets();
 
         // The child count is read before SetParent, so the suffix is this object's own index. The
         // first beam becomes "hengliang0".
-        zhuziObj.name = name + JieGouParent.transform.childCount;
-        zhuziObj.transform.SetParent(JieGouParent.transform);
-        zhuziObj.layer = LayerMask.NameToLayer("JieGou");
-        zhuziObj.tag = "JieGou";
+        piece.name = name + JieGouParent.transform.childCount;
+        piece.transform.SetParent(JieGouParent.transform);
+        piece.layer = LayerMask.NameToLayer("JieGou");
+        piece.tag = "JieGou";
         // The recorded size is the world bounds of the prefab's BoxCollider at spawn time, before
         // any user scaling.
-        zhuziObj.AddComponent<JieGouInfo>().size = zhuziObj.GetComponent<BoxCollider>().bounds.size;
-        zhuziObj.AddComponent<OpenGLOutLine>().enabled = false;
-        zhuziObj.GetComponent<OpenGLOutLine>().m_type = true;
-        zhuziObj.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE_RAY_INPUT_DRAGPOINT;
-        zhuziObj.GetComponent<OpenGLOutLine>().CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;//线框类型
-        zhuziObj.GetComponent<Renderer>().material.SetColor("_Color", ColorMgr.cubeColor);
-        zhuziObj.AddComponent<MeshCollider>();
+        piece.AddComponent<JieGouInfo>().size = piece.GetComponent<BoxCollider>().bounds.size;
+        piece.AddComponent<OpenGLOutLine>().enabled = false;
+        piece.GetComponent<OpenGLOutLine>().m_type = true;
+        piece.GetComponent<OpenGLOutLine>().MGLType = StrokeMgr.GLType.STROKE_RAY_INPUT_DRAGPOINT;
+        piece.GetComponent<OpenGLOutLine>().CabinetType = StrokeMgr.CabinetType.HOME_DESIGN;//线框类型
+        piece.GetComponent<Renderer>().material.SetColor("_Color", ColorMgr.cubeColor);
+        piece.AddComponent<MeshCollider>();
 
         // When the house is not being restored, the piece follows the mouse until release. During
         // a restore, the saved transform is applied instead.
         if (RegainHouseMgr.backmgr == RegainHouseMgr.BackMgr.close)
         {
-            ModelSelect.lastEelecObj = zhuziObj;
-            coro = SystemEvt.StartCoroutineCorouDelgate(UpdatePosition(zhuziObj));
+            ModelSelect.lastEelecObj = piece;
+            coro = SystemEvt.StartCoroutineCorouDelgate(UpdatePosition(piece));
         }
         else
         {
-            RegainHouseMgr.SetJieGouInfo(zhuziObj, JieGouParent.transform.childCount);
+            RegainHouseMgr.SetJieGouInfo(piece, JieGouParent.transform.childCount);
         }
     }
 
@@ -390,9 +390,9 @@ public class JieGouMgr
 
             //获得朝向. 
             obj.transform.LookAt(lastPoint);
-            Vector3 ratio = obj.transform.eulerAngles;
+            Vector3 angles = obj.transform.eulerAngles;
             //--05/06 增加新模型 因为资源的南北方轴向(-z, x),朝向需要作额外的+90度; 
-            obj.transform.eulerAngles = new Vector3(0, ratio.y - 90, 0);
+            obj.transform.eulerAngles = new Vector3(0, angles.y - 90, 0);
 
             //--获得本地坐标下的世界坐标;
             lastPoint = terrian.transform.InverseTransformPoint(lastPoint);
