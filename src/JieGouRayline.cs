@@ -288,11 +288,11 @@ public class JieGouRayline
                     if (Physics.Raycast(target2Dpos[4], -lastEelecObj.transform.up, out hit, float.PositiveInfinity,
                             1 << LayerMask.NameToLayer("FloorLayer")) && hit.collider.tag == "FLOOR")
                     {
-                        var posss = GetPos(cabinetType, dlWay);
+                        var facePoints = GetPos(cabinetType, dlWay);
                         // For "up", the distance from the bottom point to the floor is stored as
                         // whole millimetres, with the fraction cut off. If the floor is missed, 0
                         // is used.
-                        off = (int)(Vector3.Distance(posss[5], hit.point) * 1000);
+                        off = (int)(Vector3.Distance(facePoints[5], hit.point) * 1000);
                     }
                     if (CabinetData.CabinetObjsDic.ContainsKey(lastEelecObj.name))
                     {
@@ -397,8 +397,7 @@ public class JieGouRayline
             // The origin is first placed at the target. It is then shifted by origin minus face
             // point, so the measured face point lands on the target. For example, with the origin
             // at (1,0,0) and the face at (1.2,0,0), the origin moves to (0.8,0,0).
-            var dis = ct.transform.position * 2 - target2Dpos[id];
-            ct.transform.position = dis;
+            ct.transform.position = ct.transform.position * 2 - target2Dpos[id];
             if (EnumList.payProject == EnumList.PayProjec.NONE)
             {
                 GameToolCtr.ActiveTool(ct.transform);
