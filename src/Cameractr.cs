@@ -61,10 +61,9 @@ public class CameraCtr
 
         // Camera and target start at the same point. In the top views Drag copies target to the
         // camera, so moving target pans the view.
-        Transform m_target = target.transform;
         Vector3 pos = new Vector3(0, 12, 0);
         cam.transform.position = pos;
-        m_target.position = pos;
+        target.position = pos;
 
         SystemEvt.updateEvt += CameraMgr;
         // The projection blend runs in late update, after CameraMgr has started it in the same
