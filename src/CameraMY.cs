@@ -92,13 +92,13 @@ public class CameraMY : MonoBehaviour
         // starts at (0, 1.5, 0).
         if (GameObject.Find("player") == null)
         {
-            var gameobject = new GameObject("player");
+            var player = new GameObject("player");
             {
-                gameobject.transform.position = new Vector3(0, 1.5f, 0);
-                gameobject.transform.localScale = Vector3.one;
-                gameobject.transform.eulerAngles = new Vector3(90, 0, 0);
+                player.transform.position = new Vector3(0, 1.5f, 0);
+                player.transform.localScale = Vector3.one;
+                player.transform.eulerAngles = new Vector3(90, 0, 0);
             }
-            return gameobject;
+            return player;
         }
         else
         {
@@ -134,9 +134,9 @@ public class CameraMY : MonoBehaviour
         m_camRot.y += mouseX;
         m_camTransform.eulerAngles = m_camRot;//相机旋转
         // The player keeps yaw only, so Translate stays level whatever the camera pitch.
-        Vector3 forward = m_camTransform.eulerAngles;//人物只保留y轴的旋转
-        forward.x = forward.z = 0;
-        m_transform.eulerAngles = forward;
+        Vector3 angles = m_camTransform.eulerAngles;//人物只保留y轴的旋转
+        angles.x = angles.z = 0;
+        m_transform.eulerAngles = angles;
 
     }
 
