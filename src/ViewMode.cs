@@ -38,22 +38,22 @@ public class ViewMode : MonoBehaviour {
         int len = btnList.Length;
         m_btn = new Button[len];
         for (int i = 0; i < len; i++) {
-            Button _obj = btnList[i];
-            m_btn[i] = _obj;
+            Button btn = btnList[i];
+            m_btn[i] = btn;
 
             if (m_btn[i].name == "2D") {
-                pmTog = _obj;
+                pmTog = btn;
                 mUI2d(pmTog);
             }
 
             // 按钮绑定
-            _obj.onClick.AddListener(() => {
+            btn.onClick.AddListener(() => {
 
                 // The switch runs only when SetHouseTips(true) returns true. The last-clicked name
                 // is recorded only after that.
                 if (CommonUtils.SetHouseTips(true)) {
-                    SetViewMode(_obj);
-                    m_LastTogg = _obj.name;
+                    SetViewMode(btn);
+                    m_LastTogg = btn.name;
 
                 }
             });
@@ -70,16 +70,16 @@ public class ViewMode : MonoBehaviour {
     /// sends the view message and recolours the 2D button.
     /// </summary>
     private void mUI2d(Button button) {
-        Button bt = button.transform.Find("Pnl/pingmian").GetComponent<Button>();
-        Button bt2 = button.transform.Find("Pnl/dingmian").GetComponent<Button>();
-        bt.onClick.AddListener(() => {
+        Button pingMianBtn = button.transform.Find("Pnl/pingmian").GetComponent<Button>();
+        Button dingMianBtn = button.transform.Find("Pnl/dingmian").GetComponent<Button>();
+        pingMianBtn.onClick.AddListener(() => {
             button.transform.Find("Text").GetComponent<Text>().text = "平面";
             Mess.OnViewState(EnumList.ViewType.TwoD);
             UI_PingMian();
 
         });
 
-        bt2.onClick.AddListener(() => {
+        dingMianBtn.onClick.AddListener(() => {
             button.transform.Find("Text").GetComponent<Text>().text = "顶面";
             Mess.OnViewState(EnumList.ViewType.Top);
             UI_TopMian();
