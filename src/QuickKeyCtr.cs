@@ -67,13 +67,12 @@ public class QuickKeyCtr {
                 BoxData data = Alchemy.ClosetTools.GetData(ModelSelect.lastEelecObj);
                 if (data.type == BoxType.Frame)
                 {
-                    var arr = ModelSelect.lastEelecObj.GetComponentsInChildren<Transform>();
-                    foreach (var o in arr)
+                    foreach (var child in ModelSelect.lastEelecObj.GetComponentsInChildren<Transform>())
                     {
-                        data = Alchemy.ClosetTools.GetData(o.gameObject);
+                        data = Alchemy.ClosetTools.GetData(child.gameObject);
                         if (data.type == BoxType.ClosetFloor || data.type == BoxType.ClosetCeil || data.type == BoxType.KitchenBox || data.type == BoxType.KitchenCeil)
                         {
-                            CabinetData.RemoveValue(o.name);
+                            CabinetData.RemoveValue(child.name);
                         }
                     }
                 }
