@@ -87,7 +87,7 @@ public class VRProductCanvas : MonoBehaviour
     /// </summary>
     private void SetAttValue()
     {
-        float v = 0.5f;
+        float spread = 0.5f;
         for (int i = 0; i < productGoItem.Length; i++)
         {
             float value = 0;
@@ -111,8 +111,8 @@ public class VRProductCanvas : MonoBehaviour
             }
 
             mInput[i].text = value.ToString();
-            mSlider[i].minValue = value * (1 - v);
-            mSlider[i].maxValue = value * (1 + v);
+            mSlider[i].minValue = value * (1 - spread);
+            mSlider[i].maxValue = value * (1 + spread);
             if (i == 3)
             {
                 mSlider[i].minValue = 0;
@@ -159,8 +159,8 @@ public class VRProductCanvas : MonoBehaviour
     /// </summary>
     void FanZhuan()
     {
-        Vector3 temp = jiaju.transform.localScale;
-        jiaju.transform.localScale = new Vector3(temp.x, temp.y, -temp.z);
+        Vector3 scale = jiaju.transform.localScale;
+        jiaju.transform.localScale = new Vector3(scale.x, scale.y, -scale.z);
     }
 
     /// <summary>
@@ -168,8 +168,8 @@ public class VRProductCanvas : MonoBehaviour
     /// </summary>
     void XuanZhuan()
     {
-        Vector3 temp = jiaju.transform.eulerAngles;
-        jiaju.transform.eulerAngles = new Vector3(temp.x, temp.y + 45, temp.z);
+        Vector3 angles = jiaju.transform.eulerAngles;
+        jiaju.transform.eulerAngles = new Vector3(angles.x, angles.y + 45, angles.z);
     }
 
     /// <summary>
@@ -195,17 +195,17 @@ public class VRProductCanvas : MonoBehaviour
 
         // The copy gets a new GUID-based name that keeps the model id, shares the same info
         // object, and is moved off the original so they do not overlap.
-        GameObject jiaju1 = GameObject.Instantiate(jiaju);
-        jiaju1.transform.SetParent(jiaju.transform.parent);
-        jiaju1.transform.position = jiaju.transform.position;
-        jiaju1.transform.localScale = jiaju.transform.localScale;
-        jiaju1.tag = jiaju.tag;
-        jiaju1.layer = jiaju.layer;
-        jiaju1.name = ShareFunction.GetGUID() + "&" + jiaju.GetComponent<ModelInfo>().info.json["id"];
-        jiaju1.GetComponent<ModelInfo>().info = jiaju.GetComponent<ModelInfo>().info;
-        VRPublicFunc.CollisionMove(jiaju1.transform, jiaju.transform);
+        GameObject jiajuCopy = GameObject.Instantiate(jiaju);
+        jiajuCopy.transform.SetParent(jiaju.transform.parent);
+        jiajuCopy.transform.position = jiaju.transform.position;
+        jiajuCopy.transform.localScale = jiaju.transform.localScale;
+        jiajuCopy.tag = jiaju.tag;
+        jiajuCopy.layer = jiaju.layer;
+        jiajuCopy.name = ShareFunction.GetGUID() + "&" + jiaju.GetComponent<ModelInfo>().info.json["id"];
+        jiajuCopy.GetComponent<ModelInfo>().info = jiaju.GetComponent<ModelInfo>().info;
+        VRPublicFunc.CollisionMove(jiajuCopy.transform, jiaju.transform);
 
-        DataMgr.AllModelInfoList.Add(jiaju1);
+        DataMgr.AllModelInfoList.Add(jiajuCopy);
     }
 
     private void Update()
