@@ -29,14 +29,12 @@ public class EnterAndExitFontColor : MonoBehaviour, IPointerEnterHandler, IPoint
     }
     public void OnPointerEnter(PointerEventData data)
     {
-        Transform trans = transform.GetChild(0);
-        trans.GetComponent<Text>().color = new Color32(93, 148, 248, 255);
+        transform.GetChild(0).GetComponent<Text>().color = new Color32(93, 148, 248, 255);
     }
 
     public void OnPointerExit(PointerEventData data)
     {
-        Transform trans = transform.GetChild(0);
-        trans.GetComponent<Text>().color = new Color32(66, 66, 66, 255);
+        transform.GetChild(0).GetComponent<Text>().color = new Color32(66, 66, 66, 255);
     }
 
 }
