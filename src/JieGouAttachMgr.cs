@@ -49,17 +49,17 @@ public class JieGouAttachMgr
         }
     }
 
-    private static void UpdateP(RaycastHit hit, GameObject obj, Vector3 a1, string str, Vector3 direction)
+    private static void UpdateP(RaycastHit hit, GameObject obj, Vector3 anchorPos, string side, Vector3 direction)
     {
         // Snaps only to walls closer than 0.3 units. For each qualifying side, the object moves by
         // the hit point minus the anchor position.
         if (hit.distance < 0.3f)
         {
-            Vector3 pos = obj.transform.position + hit.point - a1;
+            Vector3 pos = obj.transform.position + hit.point - anchorPos;
             obj.transform.position = pos;
             script.common.AttachMgr.SetAnagle(hit, obj, direction, false);
 
-            if (str == "forward" || str == "back")
+            if (side == "forward" || side == "back")
             {
                 // A beam's parallel axis is set only from the first snap while it is none. Front
                 // or back gives x; right or left gives z.
@@ -68,7 +68,7 @@ public class JieGouAttachMgr
                     JieGouMgr._pingXingAxis = JieGouMgr.PingXingAxis.x;
                 }
             }
-            else if (str == "right" || str == "left")
+            else if (side == "right" || side == "left")
             {
                 if (JieGouMgr._pingXingAxis == JieGouMgr.PingXingAxis.none && obj.name.Contains("hengliang"))
                 {
