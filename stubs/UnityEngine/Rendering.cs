@@ -71,8 +71,7 @@ namespace UnityEngine
 
         internal override Object CloneAsset()
         {
-            var copy = new Material(this);
-            return copy;
+            return new Material(this);
         }
 
         internal Shader shader { get; set; }
@@ -325,7 +324,7 @@ namespace UnityEngine
 
         internal override Object CloneAsset()
         {
-            var copy = new Mesh
+            return new Mesh
             {
                 m_vertices = (Vector3[])m_vertices.Clone(),
                 m_normals = (Vector3[])m_normals.Clone(),
@@ -336,7 +335,6 @@ namespace UnityEngine
                 m_submeshes = m_submeshes.Select(s => (int[])s.Clone()).ToList(),
                 bounds = bounds
             };
-            return copy;
         }
 
         public Vector3[] vertices
