@@ -193,7 +193,7 @@ class Catalogue
     public JsonObject Categories(string categoryId)
     {
         string parent = string.IsNullOrEmpty(categoryId) ? "0" : categoryId;
-        var list = categories.Where(c => Json.Str(c, "parent_id") == parent).Select(c => (JsonNode)c.DeepClone());
+        var list = categories.Where(c => Json.Str(c, "parent_id") == parent).Select(c => c.DeepClone());
         return Json.Ok(new JsonArray(list.ToArray()));
     }
 
