@@ -829,7 +829,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
     {
         if (attachPoint == null) return;
         // A set flag means the snap was to a point, so no guide line is drawn.
-        if (attachPoint.flag) return;
+        if (attachPoint.onPoint) return;
 
         // X snap draws a horizontal guide at the snapped y, Y snap a vertical one at the snapped
         // x, and XY draws both. The lines span ±10000 at height 0.01, just above the floor.

@@ -764,7 +764,7 @@ public class EditRegion : RegionAlgorism.Region
     static void DrawHight()
     {
         if (attachPoint == null) return;
-        if (attachPoint.flag)
+        if (attachPoint.onPoint)
         {
             // A point snap draws a square of side 2 * halfSize, which is 0.08 with halfSize 0.04.
             Vector2[] box = { new Vector2(attachPoint.p.x + halfSize, attachPoint.p.y + halfSize), new Vector2(attachPoint.p.x + halfSize, attachPoint.p.y - halfSize), new Vector2(attachPoint.p.x - halfSize, attachPoint.p.y - halfSize), new Vector2(attachPoint.p.x - halfSize, attachPoint.p.y + halfSize) };

@@ -450,13 +450,13 @@ public static class AnalyticGeometry3D
 namespace ClassDef
 {
     /// <summary>
-    /// A snap found by Region.Attach: a point snap (flag), or an axis snap (Axis X: same y as a point,
+    /// A snap found by Region.Attach: a point snap (onPoint), or an axis snap (Axis X: same y as a point,
     /// Y: same x, XY: both), or a foot on a wall (neither).
     /// </summary>
     public class AttachPoint
     {
         public AnalyticGeometry2D.Point p;
-        public bool flag;
+        public bool onPoint;
         public Enums.Axis Axis;
     }
 }

@@ -403,7 +403,7 @@ namespace RegionAlgorism
                 }
             }
             if (nearest != null)
-                return new ClassDef.AttachPoint { p = nearest, flag = true, Axis = Enums.Axis.None };
+                return new ClassDef.AttachPoint { p = nearest, onPoint = true, Axis = Enums.Axis.None };
             Point foot = null;
             best = axisValue;
             foreach (var e in allEdges.Values)
@@ -418,7 +418,7 @@ namespace RegionAlgorism
                 }
             }
             if (foot != null)
-                return new ClassDef.AttachPoint { p = foot, flag = false, Axis = Enums.Axis.None };
+                return new ClassDef.AttachPoint { p = foot, onPoint = false, Axis = Enums.Axis.None };
             if (!axisAttach)
                 return null;
             if (refPoint != null)
@@ -441,7 +441,7 @@ namespace RegionAlgorism
             if (ax == null && ay == null)
                 return null;
             var axis = ax != null && ay != null ? Enums.Axis.XY : ax != null ? Enums.Axis.Y : Enums.Axis.X;
-            return new ClassDef.AttachPoint { p = new Point(ax ?? p.x, ay ?? p.y), flag = false, Axis = axis };
+            return new ClassDef.AttachPoint { p = new Point(ax ?? p.x, ay ?? p.y), onPoint = false, Axis = axis };
         }
 
         private static Point Foot(Point p, Edge e)

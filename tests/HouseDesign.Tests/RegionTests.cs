@@ -51,7 +51,7 @@ namespace HouseDesign.Tests
         {
             var region = Square(new Region(), 0, 0, 4);
             var snap = region.Attach(new Point(4.05f, 4.05f), 0.1f, 0.1414f);
-            Assert.True(snap.flag);
+            Assert.True(snap.onPoint);
             Assert.Equal(new Point(4, 4), snap.p);
             snap = region.Attach(new Point(2, 0.05f), 0.1f, 0.1414f);
             Assert.Equal(new Point(2, 0), snap.p);
