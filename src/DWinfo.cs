@@ -143,7 +143,7 @@ public class DWinfo : MonoBehaviour
     bool ChecklLegal(DHEdge e)
     {
         // Minimum centre-to-end distance is half the opening, the gap and half a wall thickness;
-        // with HalfLentgh 0.45 and wallWidth 0.24 that is 0.45 + 0.02 + 0.12 = 0.59.
+        // with HalfLentgh 0.45 and wallWidth 0.12 that is 0.45 + 0.02 + 0.06 = 0.53.
         float minDistance = HalfLentgh + gap + DHConfig.wallWidth / 2;
         if (e.p1.Distance(transform.position.x, transform.position.z) < minDistance
             || e.p2.Distance(transform.position.x, transform.position.z) < minDistance)

@@ -408,7 +408,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
                 yMin = Mathf.Min(yMin, outlineRegions[i][j].y);
                 edges.Add(new AnalyticGeometry2D.Edge(outlineRegions[i][j], outlineRegions[i][(j + 1) % outlineRegions[i].Count]));
             }
-            // Example: xMax 5 with slOffset 0.6 puts the right overall dimension line at x = 5.6.
+            // Example: xMax 5 with slOffset 1.7 puts the right overall dimension line at x = 6.7.
             float xMax_t = xMax + DHConfig.slOffset, xMin_t = xMin - DHConfig.slOffset;
             float yMax_t = yMax + DHConfig.slOffset, yMin_t = yMin - DHConfig.slOffset;
             //给出尺寸线数据
