@@ -828,7 +828,7 @@ public class DrawHouseUnit : RegionAlgorism.Region
     public void DrawHight()
     {
         if (attachPoint == null) return;
-        // A set flag means the snap was to a point, so no guide line is drawn.
+        // A snap to a point (onPoint) draws no guide line.
         if (attachPoint.onPoint) return;
 
         // X snap draws a horizontal guide at the snapped y, Y snap a vertical one at the snapped
