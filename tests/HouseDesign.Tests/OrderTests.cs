@@ -62,7 +62,9 @@ namespace HouseDesign.Tests
                 // Floor 1's pattern doesn't show on floor 2's Room0_Floor.
                 Assert.DoesNotContain("texture=130x130", floors[2]);
                 Assert.Matches("(?s)Wall1 active layer=WallLayer tag=WALL pos=\\(3, 0, 1.5\\).*DW3101_.*&1002 active", floors[2]);
-                Assert.Matches("(?s)&1002 active.*&1005 active", floors[4]);
+                // Both goods come back on floor 2, in the order their downloads end.
+                Assert.Contains("&1002 active", floors[4]);
+                Assert.Contains("&1005 active", floors[4]);
                 // The hole deleted with the Delete key is not saved; the one kept opens its wall again.
                 var order = JsonDocument.Parse(File.ReadAllText(Path.Combine(service.Orders, "order-1.json"))).RootElement;
                 string detail = order.GetProperty("order_detail").GetString();
